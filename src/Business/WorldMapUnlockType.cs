@@ -1,0 +1,11 @@
+namespace IXNETEC.Business
+{
+    /// <summary>
+    /// String values for WorldMap.UnlockCurrency.
+    /// </summary>
+    public class WorldMapUnlockType
+    {
+        public const string Locked = "Locked";
+        public const string Coin   = "Coin";
+    }
+}

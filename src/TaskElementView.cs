@@ -1,0 +1,486 @@
+using System;
+using IXNETEC;
+using IXNETEC.Business;
+using IXNETEC.Views;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// One quest row in the task list. Init fills it from a UserTask and keeps a callback that the go
+/// button calls with that task.
+/// </summary>
+public class TaskElementView : BaseElementView
+{
+	public Text TextTaskTitle;
+
+	public Image ImageFinish;
+
+	public Text TextTaskDetail;
+
+	public Image ImageIcon;
+
+	public Image ImageTraderHead;
+
+	public Image ImageTraderBody;
+
+	public Image ImageIcon2;
+
+	public Button BtnGo;
+
+	public Image ImageFinishBg;
+
+	private const float ImageSize = 20f;
+
+	private UserTask _userTask;
+
+	private Action<UserTask> _cb;
+
+	/// <summary>
+	/// The order matters: the image and description are filled before UpdateTranslateText runs. A
+	/// null task leaves the previous visuals in place, because both updaters return early on null.
+	/// </summary>
+	public void Init(UserTask ut, Action<UserTask> cb)
+	{
+		_userTask = ut;
+		_cb = cb;
+		UpdateImage();
+		UpdateTaskDescription();
+		UpdateTranslateText();
+	}
+
+	/// <summary>
+	/// Shows one main picture for the quest goal, either an icon or a head-and-body pair, plus an
+	/// optional small overlay icon in ImageIcon2. Every image starts hidden, so a reused row never
+	/// keeps the previous task's sprites.
+	/// </summary>
+	private void UpdateImage()
+	{
+		if (_userTask == null)
+		{
+			return;
+		}
+		ImageIcon.gameObject.SetActive(false);
+		ImageIcon2.gameObject.SetActive(false);
+		ImageTraderHead.gameObject.SetActive(false);
+		ImageTraderBody.gameObject.SetActive(false);
+		// text names the main icon in IconAtlas and text2 names the overlay. Either one may stay
+		// null, and then that image stays hidden.
+		string text = null;
+		string text2 = null;
+		switch ((TaskId)_userTask.TaskId)
+		{
+		case TaskId.GetBossTap:
+		case TaskId.ProfitPlayerInvestment:
+		case TaskId.UpgradeBondLicense:
+		case TaskId.UpgradeStockLicense:
+		case TaskId.UpgradeArtifactLicense:
+		case TaskId.HireNewTrader:
+		case TaskId.HirePremiumTrader:
+		case TaskId.UpgradeAnyTrader:
+		case TaskId.UpgradeMaxTrader:
+		case TaskId.ProfitAllTraderInvestment:
+		case TaskId.RecoverTraderInvestment:
+		case TaskId.ProfitMarginalTrading:
+		case TaskId.ProfitIndexTrading:
+		case TaskId.HaveLevelTraders10:
+		case TaskId.HaveLevelTraders20:
+		case TaskId.HaveLevelTraders30:
+		case TaskId.HaveLevelTraders40:
+		case TaskId.HaveLevelTraders50:
+			text = $"quest_icon_{_userTask.TaskId}";
+			break;
+		case TaskId.GetInvestor:
+		{
+			Investor investor2 = UserService.GetInvestor(_userTask.TypeId1);
+			if (investor2 != null)
+			{
+				ImageTraderHead.gameObject.SetActive(value: true);
+				ImageTraderBody.gameObject.SetActive(value: true);
+				ImageTraderHead.sprite = ViewManager.GetInvestorHeadSprite(investor2);
+				ImageTraderBody.sprite = ViewManager.GetInvestorBodySprite(investor2);
+				CommonUIFunction.AdjustTraderHeadImage(ImageTraderHead, -2f);
+				CommonUIFunction.AdjustTraderBodyImage(ImageTraderBody, -2f);
+			}
+			break;
+		}
+		case TaskId.GetInvestorPlayerSkill:
+		case TaskId.HaveCoins:
+		case TaskId.UnlockWorld:
+		case TaskId.MakeCoinsPercentage:
+		case TaskId.ProfitTraderInvestmentByRank:
+			// These goals use a separate icon per target id. For example, a TaskId of 24 with a
+			// TypeId1 of 3 looks up "quest_icon_24_3".
+			text = $"quest_icon_{_userTask.TaskId}_{_userTask.TypeId1}";
+			break;
+		case TaskId.BuyPlayerInvestment:
+		case TaskId.SellPlayerInvestment:
+		case TaskId.UnlockPlayerInvestment:
+		{
+			PlayerInvestment playerInvestment = UserService.GetPlayerInvestment(_userTask.TypeId1);
+			if (playerInvestment != null)
+			{
+				text = playerInvestment.Icon;
+			}
+			// Only task 7 uses the investment's own icon with no overlay. Tasks 4 and 5 add their
+			// own overlay on top.
+			if (_userTask.TaskId != 7)
+			{
+				text2 = $"quest_icon_{_userTask.TaskId}";
+			}
+			break;
+		}
+		case TaskId.UpgradeTrader:
+		{
+			Trader trader2 = UserService.GetTrader(_userTask.TypeId1);
+			if (trader2 != null)
+			{
+				ImageTraderHead.gameObject.SetActive(value: true);
+				ImageTraderBody.gameObject.SetActive(value: true);
+				ImageTraderHead.sprite = ViewManager.GetHeadSprite(trader2);
+				ImageTraderBody.sprite = ViewManager.GetBodySprite(trader2);
+				CommonUIFunction.AdjustTraderHeadImage(ImageTraderHead, -2f);
+				CommonUIFunction.AdjustTraderBodyImage(ImageTraderBody, -2f);
+			}
+			text2 = $"quest_icon_{_userTask.TaskId}";
+			break;
+		}
+		case TaskId.UsePlayerSkill:
+		case TaskId.UnlockPlayerSkill:
+		case TaskId.UpgradePlayerSkill:
+		{
+			Skill skill = UserService.GetSkill(_userTask.TypeId1);
+			if (skill != null)
+			{
+				// Skill 101 is drawn as the player's own character instead of a skill icon.
+				if (skill.SkillId == 101)
+				{
+					ImageTraderHead.gameObject.SetActive(value: true);
+					ImageTraderBody.gameObject.SetActive(value: true);
+					ImageTraderHead.sprite = ViewManager.MapAtlas.GetSprite("player_" + UserService.UserPlayer.PlayerCharacterId + "_head_front_3");
+					ImageTraderBody.sprite = ViewManager.MapAtlas.GetSprite("player_" + UserService.UserPlayer.PlayerCharacterId + "_stand_body_front_3");
+					CommonUIFunction.AdjustTraderHeadImage(ImageTraderHead, -4f);
+					CommonUIFunction.AdjustTraderBodyImage(ImageTraderBody, -4f);
+				}
+				else
+				{
+					text = skill.Icon;
+				}
+			}
+			// Of the three skill tasks, only task 18 gets an overlay.
+			if (_userTask.TaskId == 18)
+			{
+				text2 = $"quest_icon_{_userTask.TaskId}";
+			}
+			break;
+		}
+		case TaskId.HaveDecoration:
+		{
+			Decoration decoration = UserService.GetDecoration(_userTask.TypeId1);
+			if (decoration != null)
+			{
+				ImageIcon.gameObject.SetActive(value: true);
+				ImageIcon.sprite = ViewManager.GetDecorationSprite(decoration);
+				// Decorations and player customs are shown and sized right here, so the later icon
+				// step skips them because ImageIcon is already active.
+				ImageIcon.GetComponent<RectTransform>().SetSize(Converters.GetSpriteResize(ImageIcon.sprite, 20f, 20f));
+			}
+			break;
+		}
+		case TaskId.HavePlayerCustom:
+		{
+			// Male players use TypeId1 and everyone else uses TypeId2.
+			int typeId3 = (UserService.UserPlayer.IsMale() ? _userTask.TypeId1 : _userTask.TypeId2);
+			PlayerCustom playerCustom = UserService.GetPlayerCustom(typeId3);
+			if (playerCustom != null)
+			{
+				ImageIcon.gameObject.SetActive(value: true);
+				ImageIcon.sprite = ViewManager.MapAtlas.GetSprite(playerCustom.GetDisplaySpriteName());
+				ImageIcon.GetComponent<RectTransform>().SetSize(Converters.GetSpriteResize(ImageIcon.sprite, 20f, 20f));
+			}
+			break;
+		}
+		case TaskId.ProfitTraderInvestment:
+		{
+			Trader trader3 = UserService.GetTrader(_userTask.TypeId1);
+			if (trader3 != null)
+			{
+				ImageTraderHead.gameObject.SetActive(value: true);
+				ImageTraderBody.gameObject.SetActive(value: true);
+				ImageTraderHead.sprite = ViewManager.GetHeadSprite(trader3);
+				ImageTraderBody.sprite = ViewManager.GetBodySprite(trader3);
+				CommonUIFunction.AdjustTraderHeadImage(ImageTraderHead, -6f);
+				CommonUIFunction.AdjustTraderBodyImage(ImageTraderBody, -6f);
+				text2 = $"quest_icon_{_userTask.TaskId}";
+			}
+			break;
+		}
+		case TaskId.InvestTraderInvestment:
+		{
+			Trader trader = UserService.GetTrader(_userTask.TypeId1);
+			if (trader != null)
+			{
+				ImageTraderHead.gameObject.SetActive(value: true);
+				ImageTraderBody.gameObject.SetActive(value: true);
+				ImageTraderHead.sprite = ViewManager.GetHeadSprite(trader);
+				ImageTraderBody.sprite = ViewManager.GetBodySprite(trader);
+				CommonUIFunction.AdjustTraderHeadImage(ImageTraderHead, -6f);
+				CommonUIFunction.AdjustTraderBodyImage(ImageTraderBody, -6f);
+				text2 = $"quest_icon_{_userTask.TaskId}";
+			}
+			else
+			{
+				// Without a specific trader, this falls back to the generic icon with the "_0"
+				// suffix.
+				text = $"quest_icon_{_userTask.TaskId}_0";
+			}
+			break;
+		}
+		case TaskId.UnlockIndexCompany:
+		{
+			IndexCompany indexCompany = UserService.GetIndexCompany(_userTask.TypeId1);
+			if (indexCompany != null)
+			{
+				text = indexCompany.Icon;
+			}
+			break;
+		}
+		}
+		// The IsActive check keeps a sprite already set above from being replaced with an
+		// IconAtlas lookup.
+		if (!string.IsNullOrEmpty(text) && !ImageIcon.IsActive())
+		{
+			ImageIcon.sprite = ViewManager.IconAtlas.GetSprite(text);
+			// The icon is fitted into a 20x20 box, while the overlay below keeps its native size.
+			ImageIcon.GetComponent<RectTransform>().SetSize(Converters.GetSpriteResize(ImageIcon.sprite, 20f, 20f));
+			ImageIcon.gameObject.SetActive(value: true);
+		}
+		if (!string.IsNullOrEmpty(text2))
+		{
+			ImageIcon2.sprite = ViewManager.IconAtlas.GetSprite(text2);
+			ImageIcon2.SetNativeSize();
+			ImageIcon2.gameObject.SetActive(value: true);
+		}
+	}
+
+	/// <summary>
+	/// Builds the title by filling [AMOUNT] and [TYPEID] in the translated text. It also builds the
+	/// progress text and sets the finished, go, or idle state.
+	/// </summary>
+	private void UpdateTaskDescription()
+	{
+		if (_userTask == null)
+		{
+			return;
+		}
+		string text = UserService.GetTranslatedNewMessage(_userTask.TaskDescKey);
+		long num = 0L;
+		// Tasks 4 and 5 print the raw target value, which keeps any fractional part.
+		if (_userTask.TaskId == 4 || _userTask.TaskId == 5)
+		{
+			text = text.Replace("[AMOUNT]", _userTask.FinalReachAmount.ToString());
+		}
+		else if (_userTask.TaskId == 29)
+		{
+			text = text.Replace("[AMOUNT]", Converters.ShortenNumberText((long)_userTask.FinalReachAmount).ToString());
+		}
+		else
+		{
+			if (_userTask.TaskId == 6 || _userTask.TaskId == 26)
+			{
+				// Tasks 6 and 26 store a fraction, so it is shown as a whole percent. For example,
+				// 0.25 becomes 25.
+				num = (long)(_userTask.FinalReachAmount * 100.0);
+			}
+			else
+			{
+				num = (long)_userTask.FinalReachAmount;
+			}
+			text = text.Replace("[AMOUNT]", num.ToString());
+		}
+		// This stays empty for tasks without a named target, so [TYPEID] is removed instead of
+		// being left in the text.
+		string text2 = string.Empty;
+		switch (_userTask.TaskId)
+		{
+		case 2:
+		case 3:
+		{
+			Investor investor = UserService.GetInvestor(_userTask.TypeId1);
+			if (investor != null)
+			{
+				text2 = UserService.GetTranslatedNewMessage(investor.InvestorNameKey);
+			}
+			break;
+		}
+		case 4:
+		case 5:
+		case 7:
+		{
+			PlayerInvestment playerInvestment = UserService.GetPlayerInvestment(_userTask.TypeId1);
+			if (playerInvestment != null)
+			{
+				text2 = UserService.GetTranslatedNewMessage(playerInvestment.InvestmentName);
+			}
+			break;
+		}
+		case 13:
+		case 22:
+		case 30:
+		{
+			Trader trader = UserService.GetTrader(_userTask.TypeId1);
+			if (trader != null)
+			{
+				text2 = UserService.GetTranslatedNewMessage(trader.Name);
+			}
+			else
+			{
+				// A trader task with no specific trader reads as any trader.
+				text2 = UserService.GetTranslatedNewMessage("UI_Quest_AnyTrader");
+			}
+			break;
+		}
+		case 16:
+		case 17:
+		case 18:
+		{
+			Skill skill = UserService.GetSkill(_userTask.TypeId1);
+			if (skill != null)
+			{
+				text2 = UserService.GetTranslatedNewMessage(skill.Name);
+			}
+			break;
+		}
+		case 19:
+		{
+			Decoration decoration = UserService.GetDecoration(_userTask.TypeId1);
+			if (decoration != null)
+			{
+				text2 = UserService.GetTranslatedNewMessage(decoration.Name);
+			}
+			break;
+		}
+		case 20:
+		{
+			int num2 = ((!UserService.UserPlayer.IsMale()) ? _userTask.TypeId2 : _userTask.TypeId1);
+			PlayerCustom playerCustom = UserService.GetPlayerCustom(num2);
+			if (playerCustom != null)
+			{
+				text2 = UserService.GetTranslatedNewMessage(playerCustom.ItemName);
+			}
+			break;
+		}
+		case 24:
+		case 25:
+		case 29:
+		{
+			WorldMap worldMap = UserService.GetWorldMap(_userTask.TypeId1);
+			if (worldMap != null)
+			{
+				text2 = UserService.GetTranslatedNewMessage(worldMap.LocationName);
+			}
+			break;
+		}
+		case 28:
+		{
+			IndexCompany indexCompany = UserService.GetIndexCompany(_userTask.TypeId1);
+			if (indexCompany != null)
+			{
+				text2 = UserService.GetTranslatedNewMessage(indexCompany.CompanyName);
+			}
+			break;
+		}
+		case 36:
+			text2 = _userTask.TypeId1.ToString();
+			break;
+		}
+		TextTaskTitle.text = text.Replace("[TYPEID]", text2);
+		string text3 = string.Empty;
+		switch (_userTask.TaskId)
+		{
+		case 1:
+		case 2:
+		case 3:
+		case 8:
+		case 9:
+		case 10:
+		case 11:
+		case 12:
+		case 13:
+		case 14:
+		case 15:
+		case 16:
+		case 18:
+		case 21:
+		case 22:
+		case 23:
+		case 27:
+		case 30:
+		case 31:
+		case 32:
+		case 33:
+		case 34:
+		case 35:
+		case 36:
+			// The counts are cast to int, so fractional progress is truncated. Tasks not listed
+			// here show no progress text.
+			text3 = $"{(int)_userTask.TotalAmount}/{(int)_userTask.FinalReachAmount}";
+			break;
+		case 24:
+		case 29:
+			// World tasks can reach large numbers, so both sides are shortened.
+			text3 = $"{Converters.ShortenNumberText((long)_userTask.TotalAmount)}/{Converters.ShortenNumberText((long)_userTask.FinalReachAmount)}";
+			break;
+		}
+		TextTaskDetail.text = text3;
+		// A finished task shows the finished marks and hides go, then returns before the go-button
+		// logic runs.
+		if (_userTask.TaskState == TaskState.Finished)
+		{
+			ImageFinish.gameObject.SetActive(value: true);
+			ImageFinishBg.gameObject.SetActive(value: true);
+			BtnGo.gameObject.SetActive(value: false);
+			return;
+		}
+		// The go button appears only for goals that have a place the player can be sent to. Every
+		// other goal shows the background without a button.
+		bool flag = true;
+		switch ((TaskId)_userTask.TaskId)
+		{
+		default:
+			flag = false;
+			break;
+		case TaskId.BuyPlayerInvestment:
+		case TaskId.SellPlayerInvestment:
+		case TaskId.UnlockPlayerInvestment:
+		case TaskId.HireNewTrader:
+		case TaskId.HirePremiumTrader:
+		case TaskId.UnlockPlayerSkill:
+		case TaskId.UpgradePlayerSkill:
+		case TaskId.HaveDecoration:
+		case TaskId.HavePlayerCustom:
+		case TaskId.UnlockWorld:
+		case TaskId.UnlockIndexCompany:
+			break;
+		}
+		BtnGo.gameObject.SetActive(flag);
+		ImageFinishBg.gameObject.SetActive(!flag);
+		ImageFinish.gameObject.SetActive(value: false);
+	}
+
+	/// <summary>
+	/// Drops the task and the callback so a pooled row cannot call back for an old task.
+	/// </summary>
+	public void ResetElement()
+	{
+		_userTask = null;
+		_cb = null;
+	}
+
+	public void OnBtnGoClick()
+	{
+		if (_cb != null && _userTask != null)
+		{
+			_cb(_userTask);
+		}
+	}
+}
