@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Melsatra;
 using IXNETEC.Business;
-using IXNETEC.Manager;
 using System;
 using System.Linq.Expressions;
 using IXNETEC.Views;
@@ -438,7 +437,7 @@ public class LendRecordElementView : BaseElementView
         TextTitleUpper.gameObject.SetActive(true);
     }
 
-    private void OnBtnUnlockClick()
+    public void OnBtnUnlockClick()
     {
         UserService.UnlockLenderClass(_userLendRecord.LenderClassType);
     }

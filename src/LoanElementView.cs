@@ -2,10 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Melsatra;
 using IXNETEC.Business;
-using Facebook.Unity;
 using System;
 using IXNETEC.Views;
-using IXNETEC.Manager;
 
 public class LoanElementView : BaseElementView
 {

@@ -42,13 +42,13 @@ public class WorldInfoPanelView : IXNETEC.Views.BasePanelView
 		Sprite[] headIdleSpirte = new Sprite[headIdleSprites.Length];
 		for (int i = 0; i < headIdleSprites.Length; ++i)
 		{
-			headIdleSpirte[i] = IXNETEC.Views.ViewManager.MapAtlas.GetSprite(headIdleSprites[i]);
+			headIdleSpirte[i] = ViewManager.MapAtlas.GetSprite(headIdleSprites[i]);
 		}
 
 		Sprite[] bodyIdleSpirte = new Sprite[bodyIdleSprites.Length];
 		for (int i = 0; i < bodyIdleSprites.Length; ++i)
 		{
-			bodyIdleSpirte[i] = IXNETEC.Views.ViewManager.MapAtlas.GetSprite(bodyIdleSprites[i]);
+			bodyIdleSpirte[i] = ViewManager.MapAtlas.GetSprite(bodyIdleSprites[i]);
 		}
 
 		string animationName = "idle";
@@ -62,7 +62,7 @@ public class WorldInfoPanelView : IXNETEC.Views.BasePanelView
 
 		DialogText.text = UserService.GetTranslatedNewMessage(_userWorldMap.WorldMap.InfoInvestorDialog);
 
-		ImageFlag.sprite = IXNETEC.Views.ViewManager.UIAtlas.GetSprite(_userWorldMap.WorldMap.WorldIconSpriteName);
+		ImageFlag.sprite = ViewManager.UIAtlas.GetSprite(_userWorldMap.WorldMap.WorldIconSpriteName);
 		TextWorldName.text = UserService.GetTranslatedNewMessage(_userWorldMap.WorldMap.LocationName);
 
 		// Each badge is toggled from its own check, so a map matching none shows no badge and one
@@ -74,7 +74,7 @@ public class WorldInfoPanelView : IXNETEC.Views.BasePanelView
 		// Preview sprite name is built from the lower-cased location, e.g. "Egypt" gives
 		// "panel_world_info_egypt".
 		string assetName = string.Format("panel_world_info_{0}", _userWorldMap.WorldMap.Location.ToLower());
-		ImageWorldDemo.sprite = IXNETEC.Views.ViewManager.UIAtlas.GetSprite(assetName);
+		ImageWorldDemo.sprite = ViewManager.UIAtlas.GetSprite(assetName);
 
 		ImageKey.gameObject.SetActive(_userWorldMap.IsKeyEarned);
 		ImageTick.gameObject.SetActive(_userWorldMap.IsKeyEarned);

@@ -8,6 +8,9 @@ namespace IXNETEC.Business
     /// </summary>
     public class UserBuff : INotifyPropertyChanged
     {
+        public const string CoinHold = "CoinHold";
+        public const string MajorTrade = "MajorTrade";
+
         private string _BuffType;
         private int _RemainTime;
         private float _Amount;

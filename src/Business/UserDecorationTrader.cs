@@ -8,6 +8,9 @@ namespace IXNETEC.Business
     /// </summary>
     public class UserDecorationTrader : INotifyPropertyChanged
     {
+        public const string ActionTypeComeTransition = "ComeTransition";
+        public const string ActionTypeLeaveTransition = "LeaveTransition";
+
         private int _DecorationId;
         private string _ActionType;
         private int _ActionRemainTime;

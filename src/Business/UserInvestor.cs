@@ -10,6 +10,9 @@ namespace IXNETEC.Business
     /// </summary>
     public class UserInvestor
     {
+        public const string ActionTypeComeTransition = UserInvestorActionType.COME_TRANSITION;
+        public const string ActionTypeLeaveTransition = UserInvestorActionType.LEAVE_TRANSITION;
+
         private bool _usedSkill;
         private List<InvestorLocationData> _investorLocationDataList;
         private string _iconStr;

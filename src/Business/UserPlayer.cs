@@ -1,4 +1,3 @@
-using struGame;
 using System.ComponentModel;
 
 namespace IXNETEC.Business
@@ -9,6 +8,10 @@ namespace IXNETEC.Business
     /// </summary>
     public class UserPlayer : INotifyPropertyChanged
     {
+        public const string ActionTypeIdle = PlayerActionType.Idle;
+        public const string ActionTypeDisabled = PlayerActionType.Disabled;
+        public const string ActionTypeDisableReturn = PlayerActionType.DisableReturn;
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         public int UserPlayerId { get; set; }

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using struGame;
 
 namespace IXNETEC.Business
 {

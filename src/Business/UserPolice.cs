@@ -1,4 +1,3 @@
-using struGame;
 using System.ComponentModel;
 using IXNETEC.Models;
 
@@ -9,6 +8,13 @@ namespace IXNETEC.Business
     /// </summary>
     public class UserPolice : INotifyPropertyChanged
     {
+        public const string ActionTypeStandby = "Standby";
+        public const string ActionTypeStandbyComeTransition = "StandbyComeTransition";
+        public const string ActionTypeStandbyLeaveTransition = "StandbyLeaveTransition";
+        public const string ActionTypeComeTransition = "ComeTransition";
+        public const string ActionTypeLeaveTransition = "LeaveTransition";
+        public const string ActionTypeCooldown = "Cooldown";
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         public int UserPoliceId { get; set; }

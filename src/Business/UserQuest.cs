@@ -1,4 +1,3 @@
-using struGame;
 using System.Collections.Generic;
 using System.Linq;
 using IXNETEC.Models;

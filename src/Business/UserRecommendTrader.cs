@@ -1,4 +1,3 @@
-using struGame;
 using System.ComponentModel;
 
 namespace IXNETEC.Business
@@ -9,6 +8,9 @@ namespace IXNETEC.Business
     /// </summary>
     public class UserRecommendTrader : INotifyPropertyChanged
     {
+        public const string ActionTypeComeTransition = "ComeTransition";
+        public const string ActionTypeLeaveTransition = "LeaveTransition";
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         public int UserRecommendTraderId { get; set; }

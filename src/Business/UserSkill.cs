@@ -1,4 +1,3 @@
-using struGame;
 using System.Collections.Generic;
 using System.ComponentModel;
 
@@ -9,6 +8,8 @@ namespace IXNETEC.Business
     /// </summary>
     public class UserSkill : INotifyPropertyChanged
     {
+        public const string ActionTypeActive = SkillActionType.Active;
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         public int UserSkillId { get; set; }

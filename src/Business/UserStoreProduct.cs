@@ -1,4 +1,3 @@
-using struGame;
 using System.ComponentModel;
 
 namespace IXNETEC.Business

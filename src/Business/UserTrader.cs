@@ -7,6 +7,13 @@ namespace IXNETEC.Business
 {
     public class UserTrader : INotifyPropertyChanged
     {
+        public const string ActionTypeBuyTransition = TraderActionType.BuyTransition;
+        public const string ActionTypeBuyReturn = TraderActionType.BuyReturn;
+        public const string ActionTypeBuyReturnFail = TraderActionType.BuyReturnFail;
+        public const string ActionTypeSellTransition = TraderActionType.SellTransition;
+        public const string ActionTypeSellReturn = TraderActionType.SellReturn;
+        public const string ActionTypeSellReturnFail = TraderActionType.SellReturnFail;
+
         public int TargetStep = 1;
         public int StepUpgradeCoin;
         private int _EarnCoinRemainTime;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using Melsatra;
 using UnityEngine;
-using UI;
-using Melsatra.Sound;
 using UnityEngine.Purchasing;
 using IXNETEC;
 using IXNETEC.Business;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Melsatra;
 using UnityEngine;
-using UnityEngine.iOS;
 using IXNETEC.Business;
 
 namespace IXNETEC.Services

@@ -3,11 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Numerics;
-using ModestTree;
 using IXNETEC.Business;
-using IXNETEC.Controllers;
-using IXNETEC.Controllers.Tutorial;
-using IXNETEC.Libs;
 using IXNETEC.Models;
 using UnityEngine;
 

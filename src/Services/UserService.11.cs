@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Melsatra;
 using IXNETEC.Business;
-using IXNETEC.Common;
 using IXNETEC.Models;
 using UnityEngine;
 
@@ -49,7 +48,7 @@ namespace IXNETEC.Services
 			}
 		}
 
-		public void TaskFullfill(TaskId task, int typeId, double amount)
+		public void TaskFullfill(TaskId task, int typeId = 0, double amount = 1)
 		{
 			// Passes nextQuest false so that reporting progress never starts a new quest. With no
 			// current quest the report is dropped.
@@ -822,7 +821,7 @@ namespace IXNETEC.Services
 		/// 取得信箱獎勵
 		/// </summary>
 		/// <param name="rInfo"></param>
-		public void GainRewardFomrMail(MailService.MailRewardInfo rInfo, out bool isAlreadyOwned, out int duplicateGem)
+		public void GainRewardFomrMail(Melsatra.MailService.MailService.MailRewardInfo rInfo, out bool isAlreadyOwned, out int duplicateGem)
 		{
 			isAlreadyOwned = false;
 

@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Threading;
 using IXNETEC;
 using IXNETEC.Business;
-using IXNETEC.Business.Locale;
 using IXNETEC.Models;
 using UnityEngine;
 using Melsatra;

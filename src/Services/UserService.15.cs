@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using IXNETEC.Business;
-using IXNETEC.Configs;
 using IXNETEC.Models;
 using UnityEngine;
 

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using IXNETEC.Models;
 using System.Linq;
 using IXNETEC.Business;
-using IXNETEC.Enums;
-using IXNETEC.Util;
 using System;
 using System.Collections.ObjectModel;
 

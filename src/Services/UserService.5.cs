@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using IXNETEC.Models;
 using System.Linq;
 using IXNETEC.Business;
-using IXNETEC.Util;
 using System;
-using IXNETEC.Enums;
 using DG.Tweening;
 
 namespace IXNETEC.Services

@@ -1,18 +1,13 @@
 using System;
 using System.Linq;
-using Facebook.Unity;
-using Tapjoy;
 using IXNETEC.Models;
 using IXNETEC.Business;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using SQLite4Unity3d;
-using UnityEngine.Networking;
 using DG.Tweening;
 using Serializable = System.SerializableAttribute;
 #if UNITY_IOS
-using forceTouchHandlerNamespace;
 #endif
 
 namespace IXNETEC.Services

@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 using IXNETEC.Models;
 using IXNETEC.Business;
 using UnityEngine;
-using IXNETEC.StandardControls;
 
 namespace IXNETEC.Services
 {
@@ -350,8 +349,6 @@ namespace IXNETEC.Services
             return trader;
         }
 
-        Dictionary<int, List<int>> _traderGachaRankDictionary = null;
-
         private Dictionary<int, List<int>> TraderGachaRankDictionary
         {
             get
@@ -391,8 +388,6 @@ namespace IXNETEC.Services
         #endregion
 
         #region Trader Upgrade Data
-
-        Dictionary < int, Dictionary < int, Dictionary<int, TraderUpgrade>>> _traderUpgradeDictionary = null;
 
         [Models.Preload]
         public Dictionary<int, Dictionary<int, Dictionary<int, TraderUpgrade>>> TraderUpgradeDictionary

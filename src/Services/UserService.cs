@@ -5,22 +5,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using SQLite4Unity3d;
 using Melsatra.Data;
-using Melsatra.Data.SQLite;
-using Melsatra.ORM;
-using Melsatra.Config;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Melsatra.Encryption;
 using IXNETEC.Business;
 using IXNETEC.Managers;
-using Melsatra.QOS;
-using Melsatra.Logging;
-using Melsatra.EnhancedTimer;
 using System.Linq.Expressions;
 using Melsatra.AdsService;
-using IXNETEC.AdsService;
 using System.Collections.ObjectModel;
-using Melsatra.Network;
 using System.Reflection;
 
 namespace IXNETEC.Services

@@ -5,7 +5,6 @@ using Melsatra;
 using IXNETEC.Business;
 using IXNETEC.Managers;
 using IXNETEC.Services;
-using Tapjoy;
 using UnityEngine;
 using UnityEngine.UI;
 

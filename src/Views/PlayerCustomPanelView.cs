@@ -1,6 +1,4 @@
 using Melsatra;
-using Melsatra.Analytics;
-using Melsatra.Apis;
 using System;
 using System.Collections.Generic;
 using System.Linq;

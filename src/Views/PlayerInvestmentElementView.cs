@@ -1,8 +1,6 @@
 using System;
 using System.Linq.Expressions;
 using Melsatra;
-using Melsatra.Analytics;
-using Melsatra.Apis;
 using IXNETEC.Business;
 using UnityEngine;
 using UnityEngine.UI;

@@ -23,7 +23,7 @@ namespace IXNETEC.Views
 		{
 			SoundManager.PlayButtonGeneral();
 			// The panel closes before the callback runs, so the callback can open another panel.
-			Close(isForced: true);
+			Close(false);
 			if (_cb != null)
 			{
 				_cb();

@@ -1,7 +1,6 @@
 using System.Linq.Expressions;
 using UnityEngine;
 using UnityEngine.UI;
-using Tapjoy;
 using IXNETEC.Business;
 using Melsatra;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using IXNETEC.Business.Translation;
+using static IXNETEC.Business.Translation;
 
 namespace IXNETEC.Views
 {

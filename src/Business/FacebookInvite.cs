@@ -1,0 +1,7 @@
+namespace IXNETEC.Business
+{
+    public class FacebookInvite
+    {
+        public int InviteAmount { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace IXNETEC.Business
+{
+    public class HistoricalDefaultConfig
+    {
+        public float HistoricalDefaultRate { get; set; }
+
+        public float DefaultRate { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace IXNETEC.Views
+{
+    public class IndexChartPanelView : BasePanelView
+    {
+    }
+}

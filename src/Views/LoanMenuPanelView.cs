@@ -1,0 +1,93 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace IXNETEC.Views
+{
+    /// <summary>
+    /// Lending: for each lender class, its lend record row and its loan row (shown only while the
+    /// loan runs). Timers run down while open, so the rows are refreshed every second.
+    /// </summary>
+    public class LoanMenuPanelView : BaseBottomPanelView
+    {
+        public Transform LendRecordContent;
+        public LendRecordElementView LendRecordElementPrefab;
+        public Transform LoanContent;
+        public LoanElementView LoanElementPrefab;
+
+        private List<LendRecordElementView> _lendRecordList = new List<LendRecordElementView>();
+        private List<LoanElementView> _loanList = new List<LoanElementView>();
+
+        public override void Show(bool transition = true)
+        {
+            base.Show(transition);
+            LendRecordElementPrefab.gameObject.SetActive(false);
+            LoanElementPrefab.gameObject.SetActive(false);
+            foreach (var lenderClass in UserService.GetAllLenderClass())
+            {
+                var userLendRecord = UserService.GetUserLendRecord(lenderClass);
+
+                var lendRecord = GameObject.Instantiate(LendRecordElementPrefab);
+                lendRecord.name = "LendRecordElementView" + lenderClass;
+                lendRecord.transform.SetParent(LendRecordContent);
+                lendRecord.gameObject.SetActive(true);
+                lendRecord.Init(userLendRecord, null);
+                _lendRecordList.Add(lendRecord);
+
+                var loan = GameObject.Instantiate(LoanElementPrefab);
+                loan.name = "LoanElementView" + lenderClass;
+                loan.transform.SetParent(LoanContent);
+                loan.gameObject.SetActive(true);
+                loan.Init(userLendRecord);
+                _loanList.Add(loan);
+            }
+            StartCoroutine(UpdateInfo());
+        }
+
+        public override void Close(bool transition = true)
+        {
+            foreach (var elem in _lendRecordList)
+            {
+                elem.ClearDisposables();
+                GameObject.Destroy(elem.gameObject);
+            }
+            foreach (var elem in _loanList)
+            {
+                elem.ClearDisposables();
+                GameObject.Destroy(elem.gameObject);
+            }
+            _lendRecordList.Clear();
+            _loanList.Clear();
+            base.Close(transition);
+        }
+
+        public override void UpdateTranslateText()
+        {
+            base.UpdateTranslateText();
+            foreach (var elem in _lendRecordList)
+            {
+                elem.UpdateTranslateText();
+            }
+            foreach (var elem in _loanList)
+            {
+                elem.UpdateTranslateText();
+            }
+        }
+
+        IEnumerator UpdateInfo()
+        {
+            while (true)
+            {
+                yield return new WaitForSeconds(1f);
+                foreach (var elem in _lendRecordList)
+                {
+                    elem.Refresh();
+                }
+                foreach (var elem in _loanList)
+                {
+                    elem.Refresh();
+                }
+            }
+        }
+    }
+}

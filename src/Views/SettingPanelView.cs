@@ -1,0 +1,79 @@
+using IXNETEC.Business;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace IXNETEC.Views
+{
+    /// <summary>
+    /// Settings: language, cloud backup, Facebook save and invite, and rating.
+    /// </summary>
+    public class SettingPanelView : BasePanelView
+    {
+        public Text LanguageText;
+
+        public void Init()
+        {
+            UpdateTranslateText();
+        }
+
+        public override void UpdateTranslateText()
+        {
+            base.UpdateTranslateText();
+            LanguageText.text = UserService.GetLang().ToString();
+        }
+
+        /// <summary>
+        /// lang is a Translation.Language value, e.g. 1 for English.
+        /// </summary>
+        public void OnLanguageButtonClick(int lang)
+        {
+            SoundManager.PlayButtonGeneral();
+            UserService.SetLang((Translation.Language)lang);
+            ViewManager.UpdateTranslation();
+        }
+
+        public void OnCloudSaveButtonClick()
+        {
+            SoundManager.PlayButtonGeneral();
+            ViewManager.ShowAskiCloudPanel(null);
+        }
+
+        /// <summary>
+        /// A logged-in player saves to Facebook; otherwise the login flow starts.
+        /// </summary>
+        public void OnFacebookButtonClick()
+        {
+            SoundManager.PlayButtonGeneral();
+            if (FacebookService.IsLoggedIn)
+            {
+                FacebookService.SaveData(delegate(bool success)
+                {
+                    Debug.Log("save facebook in setting success:" + success);
+                });
+            }
+            else
+            {
+                ViewManager.ShowFBLogin();
+            }
+        }
+
+        public void OnInviteButtonClick()
+        {
+            SoundManager.PlayButtonGeneral();
+            ViewManager.FBInviteFriendPanelView.Show();
+            ViewManager.FBInviteFriendPanelView.Init();
+        }
+
+        public void OnRateUsButtonClick()
+        {
+            SoundManager.PlayButtonGeneral();
+            ViewManager.ShowRateUs();
+        }
+
+        public void OnCloseButtonClick()
+        {
+            SoundManager.PlayButtonGeneral();
+            Close();
+        }
+    }
+}
