@@ -28,6 +28,7 @@ public static class Host
             catch (Exception e)
             {
                 Console.WriteLine("error: " + (e.InnerException ?? e).Message);
+                Console.Error.WriteLine(e.InnerException ?? e);
             }
         }
         Stop();

@@ -57,26 +57,30 @@ namespace IXNETEC.Managers
             _userService.InitUserPlayer();
             _userService.InitAddUserWorldMap();
             _userService.InitAddAllUserAchievement();
-            _userService.InitAddAllUserTrader();
             _userService.InitAddAllUserBuff();
             _userService.InitAddAllUserPlayerCustom();
             _userService.InitAddAllPlayerInvestment();
             _userService.InitAddAllUserStoreProductBundle();
             _userService.InitAddAllNewsRecord();
-            _userService.InitUpdatePlayerSkill();
-            _userService.InitUserTutorial();
-            _userService.InitAndAddQuest();
+            // The current world map, as TravelToNewMap sets up a new one.
+            _userService.InitAddAllUserTrader();
             _userService.InitUserTraderSpot(false);
             _userService.InitUserDecorationType();
             _userService.InitAddAllTraderInvestment();
             _userService.InitUserData();
+            _userService.UpdateTraderSkillAmount();
             _userService.InitDecorationSkill();
+            _userService.InitUpdatePlayerSkill();
             _userService.InitUserDecorationTrader();
             _userService.InitUserRecommendTrader();
             _userService.InitAddUserInvestor();
             _userService.InitAddUserPolice();
             _userService.InitUserMail();
             _userService.InitAddAllLend();
+            _userService.UpdateCurrentEarnCoin();
+            _userService.UpdateTraderNeverSleep();
+            _userService.InitUserTutorial();
+            _userService.InitAndAddQuest();
             _userService.InitCheckingAchievement();
             bool firstLaunch = _userService.CheckFirstLaunch();
             if (!firstLaunch)
@@ -88,6 +92,10 @@ namespace IXNETEC.Managers
             this.TapjoyManager.Init(_userService);
             new AppsFlyerService().Init();
             this.ViewManager.Init();
+            if (firstLaunch)
+            {
+                this.ViewManager.InitGamePanelView.Show();
+            }
             _loaded = true;
         }
 

@@ -16,11 +16,14 @@ namespace IXNETEC.Views
 
         private MailService.MailRewardInfo[] _rewards;
 
-        public void Init(params MailService.MailRewardInfo[] rewards)
+        /// <summary>
+        /// The rewards of the mail opened; none without a mail server.
+        /// </summary>
+        public void Init(MailService.MailRewardInfo[] rewards = null)
         {
-            _rewards = rewards;
-            RewardListText.text = string.Join("\n", rewards.Select(x => x.RewardType + " " + x.RewardValue).ToArray());
-            ClaimButton.gameObject.SetActive(rewards.Length > 0);
+            _rewards = rewards ?? new MailService.MailRewardInfo[0];
+            RewardListText.text = string.Join("\n", _rewards.Select(x => x.RewardType + " " + x.RewardValue).ToArray());
+            ClaimButton.gameObject.SetActive(_rewards.Length > 0);
             UpdateTranslateText();
         }
 
