@@ -42,12 +42,14 @@ public static class Host
         GameStarter start = Engine.LoadScene<GameStarter>(t => !typeof(BasePanelView).IsAssignableFrom(t) && !typeof(BaseBottomPanelView).IsAssignableFrom(t)
             && !typeof(BaseElementView).IsAssignableFrom(t))
             .GetComponent<GameStarter>();
-        // As the scene file has it: the panels sit on the UI canvas, the loading screen holds its animation.
+        // As the scene file has it: the panels sit on the UI canvas, the achievement list scrolls, the
+        // loading screen holds its animation.
         ViewManager views = start.ViewManager;
         foreach (BasePanelView panel in views.GetComponentsInChildren<BasePanelView>(true))
         {
             panel.transform.SetParent(views.CanvasUI.transform);
         }
+        views.AchievementMenuPanelView.AchievementElementGrid.gameObject.AddComponent<ScrollRect>();
         views.LoadingScreen.AddComponent<ImageAnimator>();
         Engine.Run(3f, 1f / 60);
     }

@@ -212,6 +212,10 @@ s(id, maxlv, c, a, step, dur, cd) AS (VALUES
   (127, 5, 20, 0.015, 0.01, 0, 0), (128, 5, 20, 0.05, 0.05, 0, 0))
 INSERT INTO skill_upgrade (skill_id, level, currency_type, currency_cost, amount, duration, cooldown_time)
 SELECT id, i, 'Learning', c * i * i, a + step * (i - 1), dur, cd FROM s, n WHERE i <= maxlv ORDER BY id, i;
+-- Daily bonus buffs (501 cheaper gem recovery, 502 more margin borrowing, 503 better accuracy,
+-- 504 refresh time multiplier): the level 1 amount, and the duration in hours.
+INSERT INTO skill_upgrade (skill_id, level, currency_type, currency_cost, amount, duration, cooldown_time) VALUES
+(501, 1, '', 0, 0.5, 2, 0), (502, 1, '', 0, 0.1, 2, 0), (503, 1, '', 0, 0.1, 2, 0), (504, 1, '', 0, 0.75, 2, 0);
 
 -- Outfit items. Ids below 100 are the defaults every player owns; gender '' fits both.
 -- skill_amount is in hundredths (10 = 0.1).
@@ -228,10 +232,10 @@ INSERT INTO player_custom VALUES
 (105, 'Accessory', '',       'glasses01', 'PlayerCustomName105', 2, 308, 10, 0, 'Max Coin',    '20000'),
 (106, 'Accessory', '',       'watch01',   'PlayerCustomName106', 3, 306, 50, 0, 'Achievement', 'CollectPlayerCustomization_1'),
 (107, 'Fire',      '',       'fire01',    'PlayerCustomName107', 1, 303, 10, 0, 'Event',       '1'),
-(108, 'Head',      'Male',   'm_head03',  'PlayerCustomName108', 3, 304, 10, 0, 'Daily',       '1'),
-(109, 'Head',      'Female', 'f_head03',  'PlayerCustomName109', 3, 304, 10, 0, 'Daily',       '1'),
-(110, 'Body',      'Male',   'm_body03',  'PlayerCustomName110', 3, 307, 10, 0, 'Gem',         '80'),
-(111, 'Body',      'Female', 'f_body03',  'PlayerCustomName111', 3, 307, 10, 0, 'Gem',         '80'),
+(108, 'Head',      'Male',   'm_head03',  'PlayerCustomName108', 3, 304, -10, 0, 'Daily',       '1'),
+(109, 'Head',      'Female', 'f_head03',  'PlayerCustomName109', 3, 304, -10, 0, 'Daily',       '1'),
+(110, 'Body',      'Male',   'm_body03',  'PlayerCustomName110', 3, 307, -10, 0, 'Gem',         '80'),
+(111, 'Body',      'Female', 'f_body03',  'PlayerCustomName111', 3, 307, -10, 0, 'Gem',         '80'),
 (112, 'Fire',      '',       'fire02',    'PlayerCustomName112', 2, 302, 10, 5, 'Token',       '20');
 
 -- Decorations. Every open world has a default item of each decoration type, plus two for sale
@@ -246,17 +250,17 @@ WITH w(id, theme, f) AS (VALUES (1, 1, 1), (2, 2, 10), (3, 3, 100), (5, 4, 1000)
 x(k, type, cur, price, earn, earn_amount, earn_cd, chance, min_d, max_d, trader_only, skill, skill_amount, skill_rank) AS (VALUES
   (11, 'Desk',     'Coin', 3000, 'Coin',     10, 30,  0, 0,   0,   0, 402, 10, 0),
   (12, 'Plant',    'Gem',  20,   'Gem',      1,  600, 0, 0,   0,   0, 401, 10, 0),
-  (13, 'Painting', 'Coin', 2000, 'Learning', 1,  60,  1, 0.1, 0.3, 1, 403, 10, 0),
-  (14, 'Chair',    'Gem',  30,   'Token',    1,  900, 1, 0.1, 0.2, 1, 405, 5,  4))
+  (13, 'Painting', 'Coin', 2000, 'Learning', 1,  60,  1, 0.7, 0.9, 1, 403, -10, 0),
+  (14, 'Chair',    'Gem',  30,   'Token',    1,  900, 1, 0.8, 0.9, 1, 405, 5,  4))
 INSERT INTO decoration
 SELECT w.id * 1000 + x.k, 'DecorationName' || (w.id * 1000 + x.k), 'DecorationSellDialog' || (w.id * 1000 + x.k), x.type,
   'deco_' || lower(x.type) || '_' || w.id || '_' || x.k, x.cur, CASE WHEN x.cur = 'Coin' THEN x.price * w.f ELSE x.price END,
   x.earn, CASE WHEN x.earn = 'Coin' THEN x.earn_amount * w.f ELSE x.earn_amount END, x.earn_cd, x.chance, x.min_d, x.max_d,
   x.trader_only, x.trader_only, 0, w.id, w.theme, x.skill, x.skill_amount, x.skill_rank
 FROM w, x ORDER BY w.id, x.k;
--- Event items (theme 6), given by the event gacha only.
+-- Event item (theme 6), given by the event gacha only: not for sale, and the trader never brings it.
 INSERT INTO decoration VALUES
-(1901, 'DecorationName1901', 'DecorationSellDialog1901', 'Plant', 'deco_plant_event_01', 'Gem', 0, 'Gem', 1, 600, 0, 0, 0, 0, 0, 0, 1, 6, 407, 10, 5);
+(1901, 'DecorationName1901', 'DecorationSellDialog1901', 'Plant', 'deco_plant_event_01', 'Gem', 0, 'Gem', 1, 600, 0, 0, 0, 1, 0, 0, 1, 6, 407, 10, 5);
 
 -- Player investments: a free stock on US and Japan, the rest unlocked with coins.
 INSERT INTO player_investment VALUES
@@ -386,10 +390,10 @@ WITH a(type, social, r1, r2, reward) AS (VALUES
   ('MailCollectCount2', '', 200, 0, 10),
   ('InvestorSuccessCount', 'impress_investors', 5, 50, 5),
   ('InvestorSuccessCountJp', '', 5, 50, 5),
-  ('CollectTheme01', 'funiture_collector', 2, 0, 10),
-  ('CollectTheme02', '', 2, 0, 10),
-  ('CollectTheme03', '', 2, 0, 10),
-  ('CollectTheme04', '', 2, 0, 10),
+  ('CollectTheme01', 'funiture_collector', 4, 0, 10),
+  ('CollectTheme02', '', 4, 0, 10),
+  ('CollectTheme03', '', 4, 0, 10),
+  ('CollectTheme04', '', 4, 0, 10),
   ('CollectTheme06', '', 1, 0, 10),
   ('EventId1', '', 3, 0, 10),
   ('EventId4', '', 3, 0, 10)),
@@ -402,7 +406,7 @@ SELECT social, type, rating, type, 'icon_achievement_' || lower(type), 'bg_achie
   'AchievementTitle' || type || rating
 FROM t ORDER BY type, rating;
 
--- Quests. 1-6 are the basic chain, 101-103 the dynamic ones (after quest 3). task_group.group_id =
+-- Quests. 1-7 are the basic chain, 101-103 the dynamic ones (after quest 3). task_group.group_id =
 -- quest.task_group_id; task_id = TaskId; type_id_1/2 name the target (see TaskId).
 INSERT INTO quest VALUES
 (1, 0, 1, 0, 0, 0, 'Coin', 500, 0),
@@ -430,7 +434,8 @@ INSERT INTO task_group VALUES
 (12, 103, 2, 'Investor', 1, 0, 1),
 (13, 103, 20, 'PlayerCustom', 101, 102, 1);
 
--- Daily bonus, seven days: 501-504 give a buff, PlayerCustom gives an outfit (female id in reward_id_female).
+-- Daily bonus: group 1 (seven days), then group 2. Skill 501-504 gives a buff, PlayerCustom an
+-- outfit (female id in reward_id_female), the others reward_amount of that currency.
 INSERT INTO daily_bonus VALUES
 (1, 1, 1, 'Coin', 0, 0, 1000),
 (2, 1, 2, 'Gem', 0, 0, 10),
@@ -499,6 +504,7 @@ INSERT INTO bubble_text VALUES
 -- Texts. Only English is written; the other language columns are copied from it at the end.
 INSERT INTO translation_new ("key", eng) VALUES
 ('UI_Loading_Loading', 'Loading...'),
+('UI_Menu_TapMessage', 'Tap the office to earn coins!'),
 ('UI_Achievement_AndroidAchievement', 'Achievements'),
 ('UI_Btn_LevelUp', 'Level up'),
 ('UI_Btn_SmallBuy', 'Buy'),
@@ -510,6 +516,10 @@ INSERT INTO translation_new ("key", eng) VALUES
 ('UI_Currency_Learning', 'learning'),
 ('UI_Currency_Token', 'tokens'),
 ('UI_Currency_Key', 'keys'),
+('UI_Decoration_Earn_Coin', 'Earns [AMOUNT] coins every [TIME] seconds.'),
+('UI_Decoration_Earn_Learning', 'Earns [AMOUNT] learning every [TIME] seconds.'),
+('UI_Decoration_Earn_Gem', 'Finds [AMOUNT] gem every [TIME] seconds.'),
+('UI_Decoration_Earn_Token', 'Finds [AMOUNT] token every [TIME] seconds.'),
 ('UI_IndexChart_InvestedHigh', 'Bet: high'),
 ('UI_IndexChart_InvestedLow', 'Bet: low'),
 ('UI_Lend_Borrow', 'Borrows'),
@@ -636,9 +646,9 @@ WITH s(id, name, descr) AS (VALUES
   (303, 'Energy', 'Traders frenzy more often.'), (304, 'Focus', 'Shorter skill cooldowns.'),
   (305, 'Style', 'Traders earn more.'), (306, 'Wisdom', 'More learning from taps.'),
   (307, 'Good Lawyer', 'Shorter jail time.'), (308, 'Golden Touch', 'Taps pay more.'),
-  (401, 'Lively', 'Traders frenzy more often.'), (402, 'Comfy', 'Taps pay more.'),
-  (403, 'Calm', 'Shorter jail time.'), (405, 'Inspiring', 'Traders of a rank trade better.'),
-  (406, 'Welcoming', 'Investors come back sooner.'), (407, 'Lucky Charm', 'Better traders from the gems draw.'),
+  (401, 'Lively', 'Traders frenzy [AMOUNT]% more often.'), (402, 'Comfy', 'Taps pay [AMOUNT]% more.'),
+  (403, 'Calm', 'Jail time [AMOUNT]% shorter.'), (405, 'Inspiring', 'Traders of one rank trade [AMOUNT]% better.'),
+  (406, 'Welcoming', 'Investors come back sooner.'), (407, 'Lucky Charm', '[AMOUNT]% better traders from the gems draw.'),
   (501, 'Cheap Rescue', 'Recovering a trade costs fewer gems.'), (502, 'Bigger Loans', 'Margin traders borrow more.'),
   (503, 'Sharp Team', 'All traders trade better.'), (504, 'Fast Market', 'Player investments refresh sooner.'))
 INSERT INTO translation_new ("key", eng)
@@ -703,5 +713,18 @@ INSERT INTO translation_new ("key", eng)
 SELECT 'AchievementTitle' || a.achievement_type || a.rating, n.name || CASE WHEN a.rating > 1 THEN ' ' || a.rating ELSE '' END
 FROM achievement a JOIN n ON n.type = a.achievement_type;
 INSERT INTO translation_new ("key", eng) SELECT bubble_text_key, text FROM bubble_text;
+WITH n(type, text) AS (VALUES
+  ('StartGame', 'Markets open: a new office starts trading today!'), ('NoEffect', 'Analysts expect another busy day.'),
+  ('InactiveTrader', 'A trader on holiday is missing all the action.'), ('IndexTrading', 'Rumours move the index.'),
+  ('EarnNormalTrader', 'A new trader joins the office.'), ('EarnPremiumTrader', 'A star trader joins the office!'),
+  ('SendOnVacation', 'A trader goes on holiday.'), ('NewMaxProfit', 'Record profit for the office!'),
+  ('UnlockPlayerSkill', 'The boss learns a new skill.'), ('UnlockPlayerInvestment', 'A new investment is open to the boss.'),
+  ('TapEventSuccess', 'An investor leaves impressed.'), ('TapEventFail', 'An investor leaves unimpressed.'),
+  ('BuyTraderInvestment', 'The office makes a new deal.'), ('SellTraderInvestment', 'The office closes a deal.'))
+INSERT INTO translation_new ("key", eng)
+SELECT 'News' || news_id, CASE WHEN news.news_type <> 'OwnedPlayerInvestment' THEN n.text
+  WHEN price_change_factor > 0 THEN 'Good news for ' || (SELECT eng FROM translation_new WHERE "key" = 'PlayerInvestmentName' || investment_id) || '!'
+  ELSE 'Bad news for ' || (SELECT eng FROM translation_new WHERE "key" = 'PlayerInvestmentName' || investment_id) || '.' END
+FROM news LEFT JOIN n ON n.type = news.news_type ORDER BY news_id;
 
 UPDATE translation_new SET cn = eng, zh = eng, jp = eng, fr = eng, ptbr = eng, kr = eng;

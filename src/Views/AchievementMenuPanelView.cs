@@ -74,6 +74,7 @@ namespace IXNETEC.Views
             // SetParent keeps the world transform by default, which changes the local scale under
             // a scaled grid. The local scale is reset to one afterwards.
             var gameObject = GameObject.Instantiate(AchievementElementPrefab);
+            gameObject.name = "AchievementElementView" + userAchievement.AchievementType;
             gameObject.transform.SetParent(AchievementElementGrid.transform);
             gameObject.transform.localScale = Vector3.one;
 

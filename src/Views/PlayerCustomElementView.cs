@@ -22,6 +22,7 @@ namespace IXNETEC.Views
         {
             _userPlayerCustom = userPlayerCustom;
             _onClick = onClick;
+            name = "PlayerCustomElementView" + userPlayerCustom.PlayerCustomId;
             ItemIcon.sprite = ViewManager.MapAtlas.GetSprite(userPlayerCustom.PlayerCustom.GetDisplaySpriteName());
             Deselect();
             UpdateTranslateText();

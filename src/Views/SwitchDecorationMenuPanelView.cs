@@ -44,6 +44,7 @@ namespace IXNETEC.Views
             {
                 SoundManager.PlayButtonGeneral();
                 UserService.AssignUserDecoration(userDecoration, _userDecorationType);
+                ViewManager.DecorationMenuPanelView.UpdateDecorationList();
                 InvokeCommitDatabase();
                 Close();
             }

@@ -250,6 +250,7 @@ namespace IXNETEC.Views
 		{
 			for (int i = 0, length = idList.Count; i < length; ++i)
 			{
+				_elementList[i].name = "WorldMapElementView" + idList[i];
 				_elementList[i].Init(UserService.GetUserWorldMap(idList[i]), ElementViewCallback);
 			}
 		}
