@@ -19,7 +19,7 @@ public static class Host
         int at = Array.IndexOf(args, "--data");
         Start(at >= 0 && at + 1 < args.Length ? args[at + 1] : "./save");
         string line;
-        while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+        while (!Application.QuitRequested && (line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
             try
             {
@@ -43,7 +43,7 @@ public static class Host
             && !typeof(BaseElementView).IsAssignableFrom(t))
             .GetComponent<GameStarter>();
         // As the scene file has it: the panels sit on the UI canvas, the achievement list scrolls, the
-        // loading screen holds its animation.
+        // loading screen holds its animation, the world map has a flag per map.
         ViewManager views = start.ViewManager;
         foreach (BasePanelView panel in views.GetComponentsInChildren<BasePanelView>(true))
         {
@@ -51,6 +51,12 @@ public static class Host
         }
         views.AchievementMenuPanelView.AchievementElementGrid.gameObject.AddComponent<ScrollRect>();
         views.LoadingScreen.AddComponent<ImageAnimator>();
+        views.WorldMapView.FlagList = Enum.GetValues<WorldMapView.FlagIndex>().Select(f =>
+        {
+            var flag = new GameObject("Flag" + f);
+            flag.transform.SetParent(views.WorldMapView.transform);
+            return new WorldMapView.FlagObject { Name = f, Flag = flag.AddComponent<Image>() };
+        }).ToArray();
         Engine.Run(3f, 1f / 60);
     }
 

@@ -321,9 +321,9 @@ INSERT INTO lender VALUES
 (3, 'LenderName3', 2, 'Short', 1), (4, 'LenderName4', 2, 'Long', 1);
 INSERT INTO lender_config VALUES
 (1, 'Short', 'Coin', 20000,  1000, 2, 4, 0.1, 0.3, 20),
-(1, 'Long',  'Coin', 50000,  1000, 4, 7, 0.1, 0.3, 30),
+(1, 'Long',  'Coin', 50000,  1000, 4, 7, 0.1, 0.3, 40),
 (2, 'Short', 'Coin', 100000, 5000, 2, 4, 0.2, 0.4, 20),
-(2, 'Long',  'Coin', 200000, 5000, 4, 7, 0.2, 0.4, 30);
+(2, 'Long',  'Coin', 200000, 5000, 4, 7, 0.2, 0.4, 40);
 WITH RECURSIVE r(rate) AS (SELECT 2 UNION ALL SELECT rate + 1 FROM r WHERE rate < 12)
 INSERT INTO interest_default_config
 SELECT c.lender_class_type, c.lend_period, rate, 0.02 * rate - 0.02, 0.03 * rate FROM lender_config c, r ORDER BY 1, 2, 3;

@@ -88,6 +88,11 @@ namespace IXNETEC.Managers
                 _userService.ResumeUpdateGameTime(_userService.UserData.SignOutTime, DateTime.Now, false);
             }
             _statisticsService.Init();
+            var socialService = SC.Resolve<SocialService>();
+            if (socialService.CanInitAtBegin())
+            {
+                socialService.Init(_userService.GetSocialAchievementProgress());
+            }
             SC.Resolve<IAPService>().Init(_userService);
             this.TapjoyManager.Init(_userService);
             new AppsFlyerService().Init();
@@ -103,6 +108,7 @@ namespace IXNETEC.Managers
         {
             if (!_loaded) return;
             _userService.UpdateGameProgress();
+            //_userService.UpdateCoinHoldBuffRemainTime();
             if (_userService.ShouldCommitUnitOfWork) _userService.CommitUnitOfWork();
             if (_userService.ShouldCommitDatabase) _userService.CommitDatabase();
             if (_userService.ShouldSendStats)

@@ -295,6 +295,7 @@ namespace IXNETEC.Managers
             this.CharacterListView.Init();
             this.HUDView.Init();
             this.MenuButtonView.Init();
+            this.StorePanelView.Init();
             this.TutorialListView.Init();
             
             // Stops the loading animation's coroutines before destroying the screen so they do not

@@ -491,6 +491,7 @@ namespace IXNETEC.Services
 						userSkill.HoldingLastUpdateTime = this.CurrentGameTime;
 					}
 					float num = this.CurrentGameTime - userSkill.HoldingLastUpdateTime;
+					userSkill.HoldingLastUpdateTime = this.CurrentGameTime;
 					userSkill.HoldingCoolDownRemainTime -= num;
 					if (userSkill.HoldingCoolDownRemainTime < 0f)
 					{

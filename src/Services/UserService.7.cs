@@ -57,7 +57,7 @@ namespace IXNETEC.Services
 						{
 							TraderConfig config = GetTraderConfigByTraderCount(buffCount);	
 							float timeDelta = config.MarginalTradeCoolDownTime * (1f - GetMarginalTradingCooldownReduceAmount());
-                            UserData.MarginalTraderCoolDownRemainTime = config.MarginalTradeCoolDownTime;
+                            UserData.MarginalTraderCoolDownRemainTime = timeDelta;
 						}
 					}
 

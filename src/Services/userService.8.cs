@@ -207,7 +207,9 @@ namespace IXNETEC.Services
 							remainTime -= ulr.NextCollectTime;
 							ulr.UpdateNextCollectionTime(true);
 							maxCollectCount--;
-						} while (remainTime > ulr.NextCollectTime && maxCollectCount > 0);
+						} while (remainTime >= ulr.NextCollectTime && maxCollectCount > 0);
+						// The time left over counts toward the next payment.
+						ulr.NextCollectTime -= remainTime;
 					}
 					else
 					{

@@ -33,16 +33,21 @@ namespace IXNETEC.Views
         }
 
         /// <summary>
-        /// The purchase callback is registered once, on the first opening.
+        /// Registers the purchase callback once, at load, so a purchase made from a bundle panel
+        /// is granted before the store has been opened.
         /// </summary>
-        public override void Show(bool transition = true)
+        public void Init()
         {
-            base.Show(transition);
             if (!_inited)
             {
                 _inited = true;
                 IapService.AddPurchaseSuccessAction(OnPurchaseSuccess);
             }
+        }
+
+        public override void Show(bool transition = true)
+        {
+            base.Show(transition);
             UpdateProductList();
         }
 
@@ -61,6 +66,10 @@ namespace IXNETEC.Views
         public void OnProductButtonClick(int storeProductId)
         {
             var storeProduct = UserService.GetStoreProduct(storeProductId);
+            if (UserService.UserStoreProductDict.ContainsKey(storeProductId) && UserService.UserStoreProductDict[storeProductId].RemainCooldownTime > 0)
+            {
+                return;
+            }
             if (storeProduct.PurchaseType == "IAP")
             {
                 SoundManager.PlayButtonBuy();
@@ -114,6 +123,9 @@ namespace IXNETEC.Views
                 case "PackageBundle":
                     UserService.EarnUserStoreProductConsumableBundle(storeProduct.StoreProductId);
                     UserService.SetConsumableBundleCooldown(storeProduct.StoreProductId);
+                    break;
+                case "RefreshSkill":
+                    UserService.RefreshAllPlayerSkill();
                     break;
                 default:
                     UserService.EarnCurrency(storeProduct.ProductType, storeProduct.Amount);
