@@ -108,7 +108,7 @@ namespace IXNETEC.Managers
         {
             if (!_loaded) return;
             _userService.UpdateGameProgress();
-            //_userService.UpdateCoinHoldBuffRemainTime();
+            _userService.UpdateCoinHoldBuffRemainTime();
             if (_userService.ShouldCommitUnitOfWork) _userService.CommitUnitOfWork();
             if (_userService.ShouldCommitDatabase) _userService.CommitDatabase();
             if (_userService.ShouldSendStats)
