@@ -105,8 +105,8 @@ namespace IXNETEC.Views
 		{
 			// Shares are lots times the lot size. Example: 3 lots of 100 show 300.
 			ShareCountText.text = Converters.ShortenNumberText( UserPlayerInvestment.LotCount * UserPlayerInvestment.PlayerInvestment.Lot );
-			SellCostText.text = Converters.ShortenNumberText( UserPlayerInvestment.TotalSellPrice );
-			ViewManager.PlayerInvestmentMenuPanelView.RefreshTotalValue();
+			// A purchase also moves the buy price, so the change, sale value and total are redrawn.
+			OnCurrentPriceChanged();
 		}
 
 		public void OnInvestmentButtonClick()

@@ -5,8 +5,8 @@ using UnityEngine.UI;
 namespace IXNETEC.Views
 {
     /// <summary>
-    /// The player's portfolio in the current world: one row per held investment and the total
-    /// value. A row hides itself once all its lots are sold.
+    /// The player's portfolio in the current world: one row per investment, shown while it holds
+    /// lots, and the total value.
     /// </summary>
     public class PlayerInvestmentMenuPanelView : BaseBottomPanelView
     {
@@ -22,7 +22,7 @@ namespace IXNETEC.Views
             PlayerInvestmentElementPrefab.gameObject.SetActive(false);
             foreach (var userPlayerInvestment in UserService.UserPlayerInvestmentList)
             {
-                if (userPlayerInvestment.LotCount > 0 && userPlayerInvestment.PlayerInvestment.WorldMapId == UserService.GetCurrentWorldMapId())
+                if (userPlayerInvestment.PlayerInvestment.WorldMapId == UserService.GetCurrentWorldMapId())
                 {
                     var elem = GameObject.Instantiate(PlayerInvestmentElementPrefab);
                     elem.name = "PlayerInvestmentElementView" + userPlayerInvestment.InvestmentId;
