@@ -235,8 +235,28 @@ namespace IXNETEC.Tests
                 game.Click("EarnCurrencyPanelView", "OnBtnOfferwallClick");
                 Assert.Equal("LoadWallFail", Text("EarnCurrencyPanelView/ResultText"));
                 Assert.Equal(50L, game.User.UserData.UserGem);
-                // No view calls a cheat; the shipped details keep EnableCheat off.
-                Assert.False(IXNETECApplicationDetails.CurrentDetails.EnableCheat);
+            }
+        }
+
+        [Fact]
+        public void CheatsWorkOnlyWhereEnabled()
+        {
+            using (var game = new Game())
+            {
+                var details = IXNETECApplicationDetails.CurrentDetails;
+                Assert.False(details.EnableCheat);
+                game.Click("SettingPanelView", "OnCheatButtonClick", "AllTraders");
+                Assert.Equal(0, game.User.OwnedTraderCount);
+                details.EnableCheat = true;
+                try
+                {
+                    game.Click("SettingPanelView", "OnCheatButtonClick", "AllTraders");
+                    Assert.Equal(game.User.UserTraderList.Count, game.User.OwnedTraderCount);
+                }
+                finally
+                {
+                    details.EnableCheat = false;
+                }
             }
         }
 

@@ -75,5 +75,31 @@ namespace IXNETEC.Views
             SoundManager.PlayButtonGeneral();
             Close();
         }
+
+        /// <summary>
+        /// The debug buttons of a build with cheats on: FinishQuest, NextQuest, Police, AllTraders.
+        /// </summary>
+        public void OnCheatButtonClick(string cheat)
+        {
+            if (!IXNETECApplicationDetails.CurrentDetails.EnableCheat)
+            {
+                return;
+            }
+            switch (cheat)
+            {
+                case "FinishQuest":
+                    UserService.CheatFinishCurrentQuest();
+                    break;
+                case "NextQuest":
+                    UserService.CheatNextDynamicQuest();
+                    break;
+                case "Police":
+                    UserService.CheatRefreshPoliceCount();
+                    break;
+                case "AllTraders":
+                    UserService.UnlockAllTrader();
+                    break;
+            }
+        }
     }
 }
