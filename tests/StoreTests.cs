@@ -62,6 +62,12 @@ namespace IXNETEC.Tests
                 game.User.ActivePlayerSkill(skill);
                 game.Click("NewStorePanelView", "OnProductButtonClick", "16");
                 Assert.Equal(("Idle", 180L), (skill.ActionType, data.UserGem));
+                // Following the page pays once; the offerwall product opens the offerwall.
+                game.Click("NewStorePanelView", "OnProductButtonClick", "17");
+                game.Click("NewStorePanelView", "OnProductButtonClick", "17");
+                Assert.Equal(185L, data.UserGem);
+                game.Click("NewStorePanelView", "OnProductButtonClick", "18");
+                Assert.True(Shown("EarnCurrencyPanelView"));
             }
         }
 

@@ -82,6 +82,17 @@ namespace IXNETEC.Views
                 EarnStoreProduct(storeProduct);
                 InvokeCommitDatabase();
             }
+            else if (storeProduct.PurchaseType == PurchaseType.FacebookShare && !UserService.HasGainFBFollowGem())
+            {
+                // Following the game's page pays its gems once.
+                SoundManager.PlayButtonGem();
+                UserService.UpdateStatsAction(StatsAction.FBFollowGem, 1);
+                UserService.EarnGem(storeProduct.Amount);
+            }
+            else if (storeProduct.PurchaseType == PurchaseType.TapjoyOfferwall)
+            {
+                ViewManager.HUDView.OnEarnCurrencyButtonClick();
+            }
         }
 
         public void OnRestoreButtonClick()
