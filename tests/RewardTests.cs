@@ -86,6 +86,8 @@ namespace IXNETEC.Tests
                 game.Click("QuestPanelView", "OnRewardButtonClick");
                 Assert.Equal(coins + 500, game.User.GetCurrentCoin());
                 Assert.Contains("TaskElementView2/TextTaskTitle \"Hire 1 traders\"", game.Screen());
+                game.Click("TaskElementView2", "OnBtnGoClick");
+                Assert.True(Views.TraderMenuPanelView.gameObject.activeSelf);
             }
         }
 

@@ -54,10 +54,41 @@ namespace IXNETEC.Views
             }
         }
 
+        /// <summary>
+        /// Sends the player where the task's goal is done (the goals that show the go button).
+        /// </summary>
         public void OnTaskGoClick(UserTask userTask)
         {
             SoundManager.PlayButtonGeneral();
             Close();
+            switch ((TaskId)userTask.TaskId)
+            {
+                case TaskId.BuyPlayerInvestment:
+                case TaskId.SellPlayerInvestment:
+                case TaskId.UnlockPlayerInvestment:
+                    ViewManager.MenuButtonView.OnPlayerInvestmentMenuButtonClick();
+                    break;
+                case TaskId.HireNewTrader:
+                case TaskId.HirePremiumTrader:
+                    ViewManager.MenuButtonView.OnTraderMenuButtonClick();
+                    break;
+                case TaskId.UnlockPlayerSkill:
+                case TaskId.UpgradePlayerSkill:
+                    ViewManager.MenuButtonView.OnPlayerSkillMenuButtonClick();
+                    break;
+                case TaskId.HaveDecoration:
+                    ViewManager.MenuButtonView.OnDecorationMenuButtonClick();
+                    break;
+                case TaskId.UnlockIndexCompany:
+                    ViewManager.MenuButtonView.OnIndexChartMenuButtonClick();
+                    break;
+                case TaskId.HavePlayerCustom:
+                    ViewManager.HUDView.OnPlayerButtonClick();
+                    break;
+                case TaskId.UnlockWorld:
+                    ViewManager.HUDView.OnWorldMapButtonClick();
+                    break;
+            }
         }
 
         /// <summary>
