@@ -245,6 +245,20 @@ namespace IXNETEC.Tests
         }
 
         [Fact]
+        public void TrillionaireIsCongratulatedOnce()
+        {
+            using (var game = new Game())
+            {
+                game.User.EarnCoin(1000000000000L, false);
+                game.Wait(2);
+                Assert.True(Shown("TrillionairePanelView"));
+                game.Click("TrillionairePanelView", "OnBtnOKClick");
+                game.Restart();
+                Assert.Null(Engine.Find("TrillionairePanelView"));
+            }
+        }
+
+        [Fact]
         public void CheatsWorkOnlyWhereEnabled()
         {
             using (var game = new Game())

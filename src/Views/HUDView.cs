@@ -32,10 +32,22 @@ namespace IXNETEC.Views
             AddDisposable(PropertyWeakSubscription.Subscribe(userPlayer, () => userPlayer.TriggerPopLearning, OnTriggerPopLearning));
             AddDisposable(PropertyWeakSubscription.Subscribe(userPlayer, () => userPlayer.TriggerPopToken, OnTriggerPopToken));
             AddDisposable(PropertyWeakSubscription.Subscribe(UserService.UserData, () => UserService.UserData.WorldMapButtonActive, OnWorldMapButtonActiveChanged));
+            AddDisposable(PropertyWeakSubscription.Subscribe(UserService.UserData, () => UserService.UserData.BecomeTrillionaire, OnBecomeTrillionaire));
             OnWorldMapButtonActiveChanged();
             OnWorldMapChanged();
             UpdateTranslateText();
             StartCoroutine(UpdateInfo());
+        }
+
+        /// <summary>
+        /// The coins reached a trillion: the panel that LoadOthers drops for those already past it.
+        /// </summary>
+        public void OnBecomeTrillionaire()
+        {
+            if (UserService.UserData.BecomeTrillionaire)
+            {
+                ViewManager.TrillionairePanelView.Show();
+            }
         }
 
         public void OnWorldMapChanged()
