@@ -76,9 +76,7 @@ namespace IXNETEC.Tests
         {
             using (var game = new Game())
             {
-                var panel = View<StoreProductBundlePanelView>();
-                panel.Show();
-                panel.Init();
+                game.Click("HUDView", "OnBundleButtonClick");
                 Assert.Equal("Starter Pack", Text("StoreProductBundlePanelView/BundleNameText"));
                 game.Click("StoreProductBundlePanelView", "OnBtnBuyClick");
                 game.Wait(0.5f);

@@ -205,6 +205,16 @@ namespace IXNETEC.Views
             ViewManager.CurrencyStorePanelView.Init("Gem", 0);
         }
 
+        /// <summary>
+        /// The starter or event bundle on offer (UserData.CurrentBundleId).
+        /// </summary>
+        public void OnBundleButtonClick()
+        {
+            SoundManager.PlayButtonGeneral();
+            ViewManager.StoreProductBundlePanelView.Show();
+            ViewManager.StoreProductBundlePanelView.Init();
+        }
+
         public void OnEarnCurrencyButtonClick()
         {
             SoundManager.PlayButtonGeneral();
