@@ -176,7 +176,8 @@ namespace IXNETEC.Tests
                 game.Wait(1);
 
                 Assert.Equal(jailTime > 0 ? "Jail" : "PoliceSuccess", trader.ActionType);
-                if (jailTime > 0) Assert.Equal(jailTime, trader.ActionRemainTime);
+                // The jail clock may already have ticked once in the second waited.
+                if (jailTime > 0) Assert.InRange(trader.ActionRemainTime, jailTime - 1, jailTime);
                 Assert.Equal("Cooldown", police.ActionType);
             }
         }
