@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -10,6 +11,19 @@ namespace IXNETEC.Views
     public static class CommonUIFunction
     {
         public static readonly Color ColorGreen = new Color(0.18f, 0.62f, 0.13f);
+
+        /// <summary>
+        /// Destroys the rows a panel made, their subscriptions first, and empties the list.
+        /// </summary>
+        public static void ClearElements<T>(List<T> elements) where T : Component, IDisposable
+        {
+            foreach (var elem in elements)
+            {
+                elem.Dispose();
+                GameObject.Destroy(elem.gameObject);
+            }
+            elements.Clear();
+        }
 
         private const string FeedbackMail = "feedback@example.com";
 

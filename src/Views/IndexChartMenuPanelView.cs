@@ -35,12 +35,7 @@ namespace IXNETEC.Views
 
         public override void Close(bool transition = true)
         {
-            foreach (var elem in _list)
-            {
-                elem.ClearDisposables();
-                GameObject.Destroy(elem.gameObject);
-            }
-            _list.Clear();
+            CommonUIFunction.ClearElements(_list);
             base.Close(transition);
         }
 

@@ -46,18 +46,8 @@ namespace IXNETEC.Views
 
         public override void Close(bool transition = true)
         {
-            foreach (var elem in _lendRecordList)
-            {
-                elem.ClearDisposables();
-                GameObject.Destroy(elem.gameObject);
-            }
-            foreach (var elem in _loanList)
-            {
-                elem.ClearDisposables();
-                GameObject.Destroy(elem.gameObject);
-            }
-            _lendRecordList.Clear();
-            _loanList.Clear();
+            CommonUIFunction.ClearElements(_lendRecordList);
+            CommonUIFunction.ClearElements(_loanList);
             base.Close(transition);
         }
 

@@ -121,12 +121,7 @@ namespace IXNETEC.Views
 
         private void ClearElements()
         {
-            foreach (var elem in _list)
-            {
-                elem.ClearDisposables();
-                GameObject.Destroy(elem.gameObject);
-            }
-            _list.Clear();
+            CommonUIFunction.ClearElements(_list);
         }
     }
 }
