@@ -337,7 +337,7 @@ namespace IXNETEC.Tests
                 var panel = Engine.Find(Margin).GetComponent<TraderInvestmentMarginalPanelView>();
                 game.Click(Margin, "OnMarginalBuyClick");
                 Assert.Equal((true, "BuyRecommend"), (panel.PanelAlert.activeSelf, deal.ActionType));
-                panel.ToggleDontShowAgain.isOn = true;
+                game.Click("ToggleDontShowAgain", "set_isOn", "True");
                 long coins = u.GetCurrentCoin() - deal.TotalBuyPrice;
                 game.Click(Margin, "OnAlertOkClick");
                 Assert.Equal((coins, true), (u.GetCurrentCoin(), u.IsDontShowMarginalAlert()));

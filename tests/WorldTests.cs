@@ -222,7 +222,7 @@ namespace IXNETEC.Tests
             using (var game = new Game())
             {
                 game.Click("HUDView", "OnPlayerButtonClick");
-                SC.Resolve<ViewManager>().PlayerCustomPanelView.TextPlayerName.text = name;
+                game.Click("TextPlayerName", "set_text", name);
                 game.Click("PlayerCustomPanelView", "OnBtnCloseClick");
                 Assert.Equal(gainsTrader, game.User.GetUserTraderByTraderId(UserService.KingArthurRewardTraderId).IsOwned);
                 Assert.Equal(gainsTrader, Shown("EarnTraderOverlayView"));

@@ -23,7 +23,7 @@ namespace UnityEngine.UI
 
     public class Text : MaskableGraphic
     {
-        public string text = "";
+        public string text { get; set; } = "";
         public Font font;
         public int fontSize = 14;
         public bool resizeTextForBestFit;
@@ -45,12 +45,12 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable
     {
-        public bool isOn;
+        public bool isOn { get; set; }
     }
 
     public class InputField : Selectable
     {
-        public string text = "";
+        public string text { get; set; } = "";
     }
 
     public class ScrollRect : UIBehaviour
