@@ -105,14 +105,13 @@ namespace IXNETEC.Tests
         }
 
         [Fact]
-        public void HireTradersForCoinsGemsAndTokens()
+        public void HireTradersForCoinsAndGems()
         {
             using (var game = new Game())
             {
                 var u = game.User;
                 long gems = u.UserData.UserGem, coins = u.GetCurrentCoin() - u.GetCurrentTraderGetchaConfig().TraderGetchaCoin;
                 u.EarnGem(300);
-                u.EarnToken(100);
                 game.Click("MenuButtonView", "OnTraderMenuButtonClick");
                 game.Click("TraderMenuPanelView", "OnHireButtonClick");
                 game.Click("EarnTraderPanelView", "OnCoinButtonClick");
@@ -121,19 +120,12 @@ namespace IXNETEC.Tests
                 game.Click("EarnTraderOverlayView", "OnBtnOKClick");
                 game.Click("EarnTraderPanelView", "OnGemButtonClick");
                 Assert.Equal((gems, 2), (u.UserData.UserGem, u.OwnedTraderCount));
-                game.Click("EarnTraderOverlayView", "OnBtnOKClick");
-                game.Click("EarnTraderPanelView", "OnTokenButtonClick");
-                Assert.Equal(0, u.UserData.UserToken);
-                Assert.Contains("EarnTraderOverlayView", game.Screen());
                 Assert.Contains("TraderCountText \"" + u.OwnedTraderCount + "/", game.Screen());
             }
         }
 
-        [Theory]
-        [InlineData("OnCoinButtonClick")]
-        [InlineData("OnGemButtonClick")]
-        [InlineData("OnTokenButtonClick")]
-        public void HireWithoutEnoughCurrencyGrantsNothing(string button)
+        [Fact]
+        public void HireWithoutEnoughCurrencyGrantsNothing()
         {
             using (var game = new Game())
             {
@@ -142,8 +134,8 @@ namespace IXNETEC.Tests
                 long coins = u.GetCurrentCoin(), gems = u.UserData.UserGem;
                 game.Click("MenuButtonView", "OnTraderMenuButtonClick");
                 game.Click("TraderMenuPanelView", "OnHireButtonClick");
-                game.Click("EarnTraderPanelView", button);
-                Assert.Equal((coins, gems, 0L, 0), (u.GetCurrentCoin(), u.UserData.UserGem, u.UserData.UserToken, u.OwnedTraderCount));
+                game.Click("EarnTraderPanelView", "OnCoinButtonClick");
+                Assert.Equal((coins, gems, 0), (u.GetCurrentCoin(), u.UserData.UserGem, u.OwnedTraderCount));
                 Assert.DoesNotContain("EarnTraderOverlayView", game.Screen());
             }
         }

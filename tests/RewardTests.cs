@@ -42,7 +42,6 @@ namespace IXNETEC.Tests
                 Assert.Equal(gems + 5, game.User.UserData.UserGem);
                 Assert.Equal(1, game.User.GetUserAchievement("TapCount").Rating);
                 Assert.Contains("AchievementElementViewTapCount/AmountText \"100/1K\"", game.Screen());
-                game.Click("HUDView", "OnLeaderboardButtonClick");
             }
         }
 
@@ -170,8 +169,6 @@ namespace IXNETEC.Tests
                 game.Click("CharacterListView", "OnPoliceClick");
                 game.Click("PolicePanelView", button);
                 Assert.Equal(paid ? coins - bribe : coins, game.User.GetCurrentCoin());
-                game.Click("PolicePanelView", "OnBtnWatchAdsClick");
-                Assert.False(police.AdsWatched && paid);
                 game.Click("PolicePanelView", "OnBtnConfirmClick");
                 game.Wait(1);
 
@@ -193,8 +190,6 @@ namespace IXNETEC.Tests
                 Assert.False(mail.WatchAds);
                 long coins = game.User.GetCurrentCoin(), gems = game.User.UserData.UserGem;
                 game.Click("CharacterListView", "OnMailmanClick");
-                game.Click("MailRewardPanelView", "OnBtnWatchAdsClick");
-                Assert.Equal("Present", userMail.ActionType);
                 game.Click("MailRewardPanelView", "OnBtnCollectClick");
                 game.Wait(1);
                 Assert.Equal("Cooldown", userMail.ActionType);

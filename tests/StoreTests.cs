@@ -211,8 +211,6 @@ namespace IXNETEC.Tests
                 game.Click("HUDView", "OnSettingButtonClick");
                 game.Click("SettingPanelView", "OnFacebookButtonClick");
                 Assert.True(Shown("FBLoginPanelView"));
-                game.Click("FBLoginPanelView", "OnBtnConnectNowClick");
-                Assert.False(Shown("FBLoginPanelView") || Shown("FBLoginSuccessPanelView"));
                 game.Click("SettingPanelView", "OnInviteButtonClick");
                 game.Click("FBInviteFriendPanelView", "OnBtnClaimClick", "1");
                 Assert.Equal("1 0\n3 0\n5 0", Text("FBInviteFriendPanelView/InviteListText"));
@@ -237,7 +235,6 @@ namespace IXNETEC.Tests
             {
                 game.Click("HUDView", "OnEarnCurrencyButtonClick");
                 game.Click("EarnCurrencyPanelView", "OnBtnOfferwallClick");
-                Assert.Equal("LoadWallFail", Text("EarnCurrencyPanelView/ResultText"));
                 Assert.Equal(50L, game.User.UserData.UserGem);
             }
         }

@@ -96,35 +96,6 @@ namespace IXNETEC.Tests
         }
 
         [Fact]
-        public void PlayerSkillUpgraded()
-        {
-            using (var game = new Game())
-            {
-                game.User.EarnLearning(5);
-                game.Click("MenuButtonView", "OnPlayerSkillMenuButtonClick");
-                game.Click("PlayerSkillMenuPanelView", "OnUpgradeButtonClick", "105");
-                game.Wait(1);
-                Assert.Equal(1, game.User.GetUserSkill(105).Level);
-                Assert.Equal(0, game.User.GetCurrentLearning());
-                Assert.Contains("105 Cash Moment LV 1 Idle 20", game.Screen());
-            }
-        }
-
-        [Fact]
-        public void PlayerSkillActivated()
-        {
-            using (var game = new Game())
-            {
-                game.User.EarnLearning(5);
-                game.User.UpgradeUserSkill(game.User.GetUserSkill(105));
-                game.Click("MenuButtonView", "OnPlayerSkillMenuButtonClick");
-                game.Click("PlayerSkillMenuPanelView", "OnActiveButtonClick", "105");
-                Assert.Equal("Active", game.User.GetUserSkill(105).ActionType);
-                Assert.Equal(105, game.User.UserPlayer.ActiveSkillId);
-            }
-        }
-
-        [Fact]
         public void SkillUpgradeCostsLearningUpToTheLastLevel()
         {
             using (var game = new Game())

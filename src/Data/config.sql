@@ -139,8 +139,7 @@ INSERT INTO trader_config (active_trader_count, next_buy_recommend_time, next_se
 -- Draw chances per currency; each list sums a little over 1 so that a draw always lands.
 INSERT INTO trader_getcha (currency_type, trader_rank, chance) VALUES
 ('Coin', 1, 0.6), ('Coin', 2, 0.3), ('Coin', 3, 0.2),
-('Gem', 3, 0.5), ('Gem', 4, 0.4), ('Gem', 5, 0.2),
-('Token', 4, 0.7), ('Token', 5, 0.4);
+('Gem', 3, 0.5), ('Gem', 4, 0.4), ('Gem', 5, 0.2);
 
 -- The coin price of the next coin draw by the number of coin draws made; the last row covers the rest.
 INSERT INTO trader_getcha_config (coin_getcha_count, trader_getcha_coin, world_map_id) VALUES

@@ -10,6 +10,7 @@ using SQLite4Unity3d;
 using DG.Tweening;
 using Serializable = System.SerializableAttribute;
 #if UNITY_IOS
+using forceTouchHandlerNamespace;
 #endif
 
 namespace IXNETEC.Services

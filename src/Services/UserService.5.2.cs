@@ -8,6 +8,7 @@ using SQLite4Unity3d;
 using DG.Tweening;
 using Serializable = System.SerializableAttribute;
 #if UNITY_IOS
+using forceTouchHandlerNamespace;
 #endif
 
 namespace IXNETEC.Services

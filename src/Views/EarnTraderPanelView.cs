@@ -5,20 +5,18 @@ using UnityEngine.UI;
 namespace IXNETEC.Views
 {
     /// <summary>
-    /// Hiring: a random trader for coins, gems or tokens. The new trader is revealed on the
+    /// Hiring: a random trader for coins or gems. The new trader is revealed on the
     /// overlay; a duplicate pays learning or tokens instead.
     /// </summary>
     public class EarnTraderPanelView : BasePanelView
     {
         public Text CoinPriceText;
         public Text GemPriceText;
-        public Text TokenPriceText;
 
         /// <summary>
         /// Set in the inspector; the config has a coin price only.
         /// </summary>
         public long HireGemAmount = 300;
-        public long HireTokenAmount = 100;
 
         public void Init()
         {
@@ -30,7 +28,6 @@ namespace IXNETEC.Views
             base.UpdateTranslateText();
             CoinPriceText.text = Converters.ShortenNumberText(UserService.GetCurrentTraderGetchaConfig().TraderGetchaCoin);
             GemPriceText.text = Converters.ShortenNumberText(HireGemAmount);
-            TokenPriceText.text = Converters.ShortenNumberText(HireTokenAmount);
         }
 
         public void OnCoinButtonClick()
@@ -48,11 +45,6 @@ namespace IXNETEC.Views
                 ViewManager.CurrencyStorePanelView.Show();
                 ViewManager.CurrencyStorePanelView.Init("Gem", HireGemAmount);
             }
-        }
-
-        public void OnTokenButtonClick()
-        {
-            Hire("Token", HireTokenAmount);
         }
 
         /// <summary>

@@ -61,6 +61,5 @@ namespace UnityEngine.UI
     public class LayoutGroup : UIBehaviour { }
     public class HorizontalOrVerticalLayoutGroup : LayoutGroup { }
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
     public class GraphicRaycaster : UIBehaviour { }
 }

@@ -37,9 +37,6 @@ namespace UnityEngine
     {
         public static float time => (float)Engine.now;
         public static float deltaTime => (float)Engine.delta;
-        public static float unscaledTime => (float)Engine.now;
-        public static float realtimeSinceStartup => (float)Engine.now;
-        public static int frameCount => Engine.frame;
     }
 
     public static class Random
@@ -92,7 +89,6 @@ namespace UnityEngine
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
         public static void DeleteKey(string key) => Prefs.Remove(key);
         public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => Prefs.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => Prefs[key] = value;
         public static void SetFloat(string key, float value) => Prefs[key] = value;
@@ -144,7 +140,4 @@ namespace UnityEngine
         public readonly string header;
         public HeaderAttribute(string header) { this.header = header; }
     }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
 }

@@ -14,7 +14,7 @@ namespace UnityEngine
         private sealed class Invocation
         {
             public MonoBehaviour mb; public string name; public Action action;
-            public double due; public float repeat; public long seq;
+            public double due; public long seq;
         }
 
         internal const double Eps = 1e-6;
@@ -29,9 +29,6 @@ namespace UnityEngine
         private static readonly Assembly Stubs = typeof(Engine).Assembly;
         private static bool _inFrame;
         private static long _seq;
-
-        /// <summary>Exceptions thrown by messages, invokes and coroutines (logged and swallowed, as Unity does).</summary>
-        public static readonly List<Exception> Errors = new List<Exception>();
 
         /// <summary>All live scene objects, in creation order.</summary>
         public static IEnumerable<GameObject> Objects => _objects.Where(g => !g.dead).ToList();
@@ -150,7 +147,7 @@ namespace UnityEngine
 
         private static bool Serialized(FieldInfo f) =>
             !f.IsInitOnly && !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType)
-            && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
+            && f.IsPublic;
 
         /// <summary>One frame: time advances, Start, Update, due Invokes, then coroutines; destroys happen at its end.</summary>
         public static void Frame(float dt)
@@ -169,7 +166,7 @@ namespace UnityEngine
                 {
                     if (i.mb is null) { _invokes.Remove(i); Call(i.action); continue; }
                     if (i.mb.dead || !_invokes.Contains(i)) continue;
-                    if (i.repeat > 0) i.due += i.repeat; else _invokes.Remove(i);
+                    _invokes.Remove(i);
                     var m = Method(i.mb.GetType(), i.name);
                     if (m == null) Debug.LogError("Trying to Invoke method: " + i.mb.GetType().Name + "." + i.name + " couldn't be called.");
                     else Call(() => m.Invoke(i.mb, BindingFlags.DoNotWrapExceptions, null, null, null));
@@ -203,7 +200,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var g in Objects.Where(g => g.transform.parent is null)) DestroyNow(g);
-            _objects.Clear(); _behaviours.Clear(); _invokes.Clear(); routines.Clear(); _pendingDestroy.Clear(); Errors.Clear();
+            _objects.Clear(); _behaviours.Clear(); _invokes.Clear(); routines.Clear(); _pendingDestroy.Clear();
             now = delta = 0; frame = 0;
             Application.QuitRequested = false;
             PlayerPrefs.Unload();
@@ -335,8 +332,8 @@ namespace UnityEngine
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour mb, string name, float time, float repeat) =>
-            _invokes.Add(new Invocation { mb = mb, name = name, due = now + time, repeat = repeat, seq = _seq++ });
+        internal static void AddInvoke(MonoBehaviour mb, string name, float time) =>
+            _invokes.Add(new Invocation { mb = mb, name = name, due = now + time, seq = _seq++ });
 
         /// <summary>Runs the action in the next frame (used by SDK stand-ins whose answers come back later).</summary>
         internal static void Post(Action action) => _invokes.Add(new Invocation { action = action, due = now, seq = _seq++ });
@@ -371,7 +368,6 @@ namespace UnityEngine
 
         internal static void Fail(Exception ex)
         {
-            Errors.Add(ex);
             Debug.LogException(ex);
         }
     }

@@ -140,10 +140,7 @@ namespace UnityEngine
     {
         internal bool awoken, started, live;
 
-        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, 0);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
+        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -158,7 +155,6 @@ namespace UnityEngine
             return c;
         }
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }
