@@ -43,7 +43,7 @@ public static class Host
             && !typeof(BaseElementView).IsAssignableFrom(t))
             .GetComponent<GameStarter>();
         // As the scene file has it: the panels sit on the UI canvas, the achievement list scrolls, the
-        // loading screen holds its animation, the world map has a flag per map.
+        // loading screen holds its animation and message, the world map has a flag per map.
         ViewManager views = start.ViewManager;
         foreach (BasePanelView panel in views.GetComponentsInChildren<BasePanelView>(true))
         {
@@ -51,6 +51,7 @@ public static class Host
         }
         views.AchievementMenuPanelView.AchievementElementGrid.gameObject.AddComponent<ScrollRect>();
         views.LoadingScreen.AddComponent<ImageAnimator>();
+        views.LoadingMessage.transform.SetParent(views.LoadingScreen.transform);
         views.WorldMapView.FlagList = Enum.GetValues<WorldMapView.FlagIndex>().Select(f =>
         {
             var flag = new GameObject("Flag" + f);

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Melsatra;
 using Melsatra.Data;
+using IXNETEC.Business;
 using IXNETEC.Services;
 using UnityEngine;
 
@@ -18,7 +19,18 @@ namespace IXNETEC.Tests
         public Game(bool newGameNamed = true)
         {
             Start();
-            if (newGameNamed) User.InitGame("Tester", 1);
+            if (!newGameNamed) return;
+            User.InitGame("Tester", 1);
+            User.CheckFinishTutorial(Tutorial.AskForNameDialog);
+        }
+
+        /// <summary>A new game started as the player starts it, its tutorial tapped through (it holds back the visitors).</summary>
+        public static Game Played()
+        {
+            var game = new Game(newGameNamed: false);
+            game.Click("InitGamePanelView", "OnBtnStartClick", "Tester");
+            for (int i = 0; i < 200 && game.User.IsAnyTutorialActive(); i++) game.Click("TutorialListView", "OnNextButtonClick");
+            return game;
         }
 
         public UserService User => SC.Resolve<UserService>();

@@ -12,15 +12,6 @@ namespace IXNETEC.Tests
     {
         private static ViewManager Views => SC.Resolve<ViewManager>();
 
-        /// <summary>A new game started as the player starts it, its tutorial tapped through (it holds back the visitors).</summary>
-        private static Game Played()
-        {
-            var game = new Game(newGameNamed: false);
-            game.Click("InitGamePanelView", "OnBtnStartClick", "Tester");
-            for (int i = 0; i < 200 && game.User.IsAnyTutorialActive(); i++) game.Click("TutorialListView", "OnNextButtonClick");
-            return game;
-        }
-
         private static void WaitFor(Game game, Func<bool> done)
         {
             for (int i = 0; i < 200 && !done(); i++) game.Wait(5);
@@ -111,8 +102,9 @@ namespace IXNETEC.Tests
         [Fact]
         public void DailyBonusIsClaimedOncePerServerDay()
         {
-            using (var game = Played())
+            using (var game = Game.Played())
             {
+                game.Restart();
                 long coins = game.User.GetCurrentCoin();
                 game.Click("WhatsNewPanelView", "OnBtnCloseClick");
                 Assert.Contains("DailyBonusPanelView/RewardText \"1K coins\"", game.Screen());
@@ -152,7 +144,7 @@ namespace IXNETEC.Tests
         [InlineData("OnBtnRefuseClick", 0f, false, 60)]
         public void PoliceAreBribedOrRefused(string button, float accuracy, bool paid, int jailTime)
         {
-            using (var game = Played())
+            using (var game = Game.Played())
             {
                 int learning = 0, token = 0;
                 game.User.HireTrader("Coin", 0, ref learning, ref token);
@@ -182,7 +174,7 @@ namespace IXNETEC.Tests
         [Fact]
         public void MailmanDeliversAndReturnsAfterItsCooldown()
         {
-            using (var game = Played())
+            using (var game = Game.Played())
             {
                 var userMail = game.User.GetUserMail();
                 WaitFor(game, () => userMail.ActionType == "Present");
@@ -227,7 +219,7 @@ namespace IXNETEC.Tests
         [InlineData(true)]
         public void InvestorPaysLearningForTheShareTapped(bool giveUp)
         {
-            using (var game = Played())
+            using (var game = Game.Played())
             {
                 WaitFor(game, () => game.User.CurrentUserInvestor.UserInvestor?.ActionType == "Active");
                 var investor = game.User.CurrentUserInvestor.UserInvestor;
@@ -246,7 +238,7 @@ namespace IXNETEC.Tests
 
         private static Game RecommendedTraderCame()
         {
-            var game = Played();
+            var game = Game.Played();
             int learning = 0, token = 0;
             game.User.HireTrader("Coin", 0, ref learning, ref token);
             WaitFor(game, () => game.User.GetUserRecommendTrader().ActionType == "Active");

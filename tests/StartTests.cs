@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 namespace IXNETEC.Tests
@@ -17,6 +18,18 @@ namespace IXNETEC.Tests
                 Assert.Equal("Tester", game.User.UserData.PlayerName);
                 Assert.Equal(2, game.User.UserPlayer.PlayerCharacterId);
                 Assert.Equal(coins, game.User.UserData.UserCoin);
+            }
+        }
+
+        [Fact]
+        public void NewGameAsksTheNameBeforeWhatsNew()
+        {
+            using (var game = new Game(newGameNamed: false))
+            {
+                Assert.True(Engine.Find("InitGamePanelView").activeInHierarchy);
+                Assert.False(Engine.Find("WhatsNewPanelView").activeInHierarchy);
+                game.Click("InitGamePanelView", "OnBtnStartClick", "Ada");
+                Assert.False(Engine.Find("WhatsNewPanelView").activeInHierarchy || Engine.Find("DailyBonusPanelView").activeInHierarchy);
             }
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Assets.External.InAppPurchase;
 using IXNETEC.Business;
 using IXNETEC.Views;
@@ -151,6 +152,19 @@ namespace IXNETEC.Tests
         }
 
         [Fact]
+        public void HeadlineChangesEachNewsPeriod()
+        {
+            using (var game = Game.Played())
+            {
+                float start = game.User.CurrentGameTime;
+                game.Wait(game.User.GeneralConfig.NewsCooldownTime * 3 + 2);
+                var published = game.User.UserNewsRecordList.Where(x => x.PublishGameTime > start).OrderBy(x => x.PublishGameTime).ToList();
+                Assert.True(published.Count >= 3, published.Count + " headlines");
+                Assert.Equal(game.User.GetTranslatedNewMessage("News" + published.Last().NewsId), Text("HUDView/NewsText"));
+            }
+        }
+
+        [Fact]
         public void BottomMenuButtonsToggleTheirPanels()
         {
             using (var game = new Game())
@@ -173,7 +187,7 @@ namespace IXNETEC.Tests
         [Fact]
         public void BackKeyClosesPanelsThenAsksToQuit()
         {
-            using (var game = new Game())
+            using (var game = Game.Played())
             {
                 game.Restart(); // a continued game: no name panel
                 // What's New, then the daily bonus it leads to.

@@ -502,7 +502,7 @@ INSERT INTO bubble_text VALUES
 
 -- Texts. Only English is written; the other language columns are copied from it at the end.
 INSERT INTO translation_new ("key", eng) VALUES
-('UI_Loading_Loading', 'Loading...'),
+('UI_Loading_Loading', 'Loading'),
 ('UI_Menu_TapMessage', 'Tap the office to earn coins!'),
 ('UI_Achievement_AndroidAchievement', 'Achievements'),
 ('UI_Btn_LevelUp', 'Level up'),

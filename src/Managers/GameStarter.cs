@@ -3,6 +3,7 @@ using System.Collections;
 using Melsatra;
 using Melsatra.AdsService;
 using Melsatra.Data;
+using IXNETEC.Business;
 using IXNETEC.Services;
 using UnityEngine;
 
@@ -52,8 +53,9 @@ namespace IXNETEC.Managers
 
         private IEnumerator Load()
         {
-            yield return StartCoroutine(_userService.PreloadAsync());
             _userService.InitLanguage();
+            this.ViewManager.LoadingMessage.text = _userService.GetInitLoadingMessage();
+            yield return StartCoroutine(_userService.PreloadAsync());
             _userService.InitUserPlayer();
             _userService.InitAddUserWorldMap();
             _userService.InitAddAllUserAchievement();
@@ -96,6 +98,12 @@ namespace IXNETEC.Managers
             SC.Resolve<IAPService>().Init(_userService);
             this.TapjoyManager.Init(_userService);
             new AppsFlyerService().Init();
+            _userService.AssignGameStartNews();
+            if (firstLaunch)
+            {
+                // The tutorial's first step runs while the name is asked; InitGamePanelView finishes it.
+                _userService.CheckStartTutorial(Tutorial.AskForNameDialog);
+            }
             this.ViewManager.Init();
             if (firstLaunch)
             {

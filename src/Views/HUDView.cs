@@ -21,6 +21,7 @@ namespace IXNETEC.Views
         public Text KeyText;
         public Text OfflineVaultText;
         public Text InvestorText;
+        public Text NewsText;
         public GameObject WorldMapButton;
         public GameObject BgOverlay;
 
@@ -68,13 +69,20 @@ namespace IXNETEC.Views
 
         /// <summary>
         /// Coins and learning of a world raise no change event, so the bar is refreshed every
-        /// 0.2 s.
+        /// 0.2 s. The current news record is shown as the headline and then cleared, so the next
+        /// one can come.
         /// </summary>
         IEnumerator UpdateInfo()
         {
             while (true)
             {
                 UpdateCurrency();
+                var news = UserService.UserData.CurrentNewsRecord;
+                if (news != null)
+                {
+                    NewsText.text = UserService.GetTranslatedNewMessage(string.Format("News{0}", news.NewsId));
+                    UserService.ClearCurrentNewsRecord();
+                }
                 yield return new WaitForSeconds(0.2f);
             }
         }
