@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Assets.External.InAppPurchase;
 using IXNETEC.Business;
 using IXNETEC.Views;
 using Melsatra;
 using Melsatra.Data;
-using Melsatra.EventService;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -97,9 +97,9 @@ namespace IXNETEC.Tests
         {
             using (var game = new Game())
             {
+                File.WriteAllText(Path.Combine(game.DataDir, "events.txt"), "1\n");
                 game.User.EarnToken(5);
                 game.Click("MenuButtonView", "OnEventMenuButtonClick");
-                View<EventMenuPanelView>().OnActiveEventInfo(new List<ServerEventInfo> { new ServerEventInfo { EventId = 1 } });
                 game.Click("EventMenuPanelView", "OnEventStoreButtonClick");
                 game.Click("EventStorePanelView", "OnBtnGachaClick");
                 Assert.Equal(5L, game.User.UserData.UserToken);
@@ -109,10 +109,29 @@ namespace IXNETEC.Tests
                 {
                     game.Click("EventStorePanelView", "OnBtnGachaClick");
                 }
-                Assert.Equal(200 - 10 * draws, game.User.UserData.UserToken);
+                // Each draw after the three new items is a duplicate, paid in gems.
+                Assert.Equal((200L - 10 * draws, 50L + 5 * (draws - 3)), (game.User.UserData.UserToken, game.User.UserData.UserGem));
                 Assert.Equal("3/3", Text("EventStorePanelView/ProgressText"));
                 game.Click("EventStorePanelView", "OnBtnBonusClick");
                 Assert.True(game.User.GetUserTraderByTraderId(602).IsOwned);
+            }
+        }
+
+        [Fact]
+        public void ServerMailPaysEachRewardOnce()
+        {
+            using (var game = new Game())
+            {
+                File.WriteAllText(Path.Combine(game.DataDir, "mails.json"), """[[{"RewardType": "coin", "RewardValue": 1000}, {"RewardType": "gem", "RewardValue": 5}, {"RewardType": "trader", "RewardValue": 601}], [{"RewardType": "trader", "RewardValue": 601}]]""");
+                long coins = game.User.GetCurrentCoin();
+                game.Click("HUDView", "OnServerMailButtonClick");
+                game.Click("ServerMailPanelView", "OnBtnClaimClick");
+                game.Click("ServerMailPanelView", "OnBtnClaimClick");
+                // The second mail's trader is a duplicate, paid in gems.
+                Assert.Equal((coins + 1000, 60L, true), (game.User.GetCurrentCoin(), game.User.UserData.UserGem, game.User.GetUserTraderByTraderId(601).IsOwned));
+                game.Click("ServerMailPanelView", "OnBtnCloseClick");
+                game.Click("HUDView", "OnServerMailButtonClick");
+                Assert.Equal("", Text("ServerMailPanelView/RewardListText"));
             }
         }
 

@@ -233,7 +233,7 @@ namespace IXNETEC.Views
         {
             SoundManager.PlayButtonGeneral();
             ViewManager.ServerMailPanelView.Show();
-            ViewManager.ServerMailPanelView.Init();
+            ViewManager.ServerMailPanelView.Init(Melsatra.MailService.MailService.Instance.TakeMailRewards());
         }
     }
 }

@@ -17,7 +17,7 @@ namespace IXNETEC.Views
         private MailService.MailRewardInfo[] _rewards;
 
         /// <summary>
-        /// The rewards of the mail opened; none without a mail server.
+        /// The rewards of the mails opened; none once claimed.
         /// </summary>
         public void Init(MailService.MailRewardInfo[] rewards = null)
         {
