@@ -241,7 +241,7 @@ namespace IXNETEC.Views
         {
             SoundManager.PlayButtonGeneral();
             ViewManager.ServerMailPanelView.Show();
-            ViewManager.ServerMailPanelView.Init();
+            ViewManager.ServerMailPanelView.Init(Melsatra.MailService.MailService.Instance.TakeMailRewards());
         }
     }
 }
