@@ -212,34 +212,40 @@ namespace IXNETEC.Tests
             }
         }
 
+        /// <summary>
+        /// Bets on company 1 on the side the index must move for (to lose) or must not move
+        /// against (to win), claiming and cooling down, until a bet ends so; opens that result.
+        /// </summary>
+        private static void BetUntil(Game game, UserIndexCompany company, bool win)
+        {
+            game.User.CheckFinishTutorial("SpookyIndexResultReadyButton");
+            for (int round = 0; ; round++)
+            {
+                Assert.True(round < 15, "no bet ended so");
+                var offer = company.CurrentIndexRecommendation;
+                bool high = offer.TargetIndexPrice > offer.IndexTradingPrice != win;
+                Bet(game, company, high, 1);
+                bool won = high ? company.ResultIndexPrice >= offer.TargetIndexPrice : company.ResultIndexPrice < offer.TargetIndexPrice;
+                Assert.Equal(won, company.IsWin);
+                game.Click("IndexChartElementView1", "OnResultButtonClick");
+                if (won == win) return;
+                game.Click("IndexForcastPanelView", "OnClaimButtonClick");
+                game.Wait(61);
+                Assert.Equal("Idle", company.State);
+            }
+        }
+
         [Fact]
         public void LostIndexBetPaysNothingAndCooldownSkipCostsLearning()
         {
             using (var game = InWorld(3, "OnIndexChartMenuButtonClick"))
             {
                 game.User.EarnCoin(1000000);
-                game.User.CheckFinishTutorial("SpookyIndexResultReadyButton");
                 var company = game.User.GetUserIndexCompany(1);
-                // Take the side that needs the index to move past the target, until one bet loses.
-                for (int round = 0; ; round++)
-                {
-                    Assert.True(round < 15, "no bet lost");
-                    var offer = company.CurrentIndexRecommendation;
-                    bool high = offer.TargetIndexPrice > offer.IndexTradingPrice;
-                    Bet(game, company, high, 1);
-                    bool won = high ? company.ResultIndexPrice >= offer.TargetIndexPrice : company.ResultIndexPrice < offer.TargetIndexPrice;
-                    Assert.Equal(won, company.IsWin);
-                    long coins = game.User.GetCurrentCoin();
-                    game.Click("IndexChartElementView1", "OnResultButtonClick");
-                    game.Click("IndexForcastPanelView", "OnClaimButtonClick");
-                    if (!won)
-                    {
-                        Assert.Equal(coins, game.User.GetCurrentCoin());
-                        break;
-                    }
-                    game.Wait(61);
-                    Assert.Equal("Idle", company.State);
-                }
+                BetUntil(game, company, false);
+                long coins = game.User.GetCurrentCoin();
+                game.Click("IndexForcastPanelView", "OnClaimButtonClick");
+                Assert.Equal(coins, game.User.GetCurrentCoin());
 
                 // 60 s of cooldown cost one minute of learning (5); without it nothing changes.
                 Assert.Equal("Cooldown", company.State);
@@ -253,6 +259,51 @@ namespace IXNETEC.Tests
                 Assert.Equal("Idle", company.State);
                 Assert.Equal(2, game.User.GetCurrentLearning());
                 Assert.NotNull(company.CurrentIndexRecommendation);
+            }
+        }
+
+        [Fact]
+        public void LostIndexBetIsRecoveredForGems()
+        {
+            using (var game = InWorld(3, "OnIndexChartMenuButtonClick"))
+            {
+                game.User.EarnCoin(1000000);
+                var company = game.User.GetUserIndexCompany(1);
+                BetUntil(game, company, false);
+                long coins = game.User.GetCurrentCoin() + game.User.GetInvestedAmount(company);
+                // Short of the 10 gems, the currency store opens and the bet stays lost.
+                game.User.SpendGem(game.User.UserData.UserGem - 9);
+                game.Click("IndexForcastPanelView", "OnRecoverButtonClick");
+                Assert.True(Engine.Find("CurrencyStorePanelView").activeSelf);
+                Assert.Equal("CanClaim", company.State);
+                game.User.EarnGem(1);
+                game.Click("IndexForcastPanelView", "OnRecoverButtonClick");
+                Assert.Equal((coins, 0L), (game.User.GetCurrentCoin(), game.User.UserData.UserGem));
+                Assert.Equal("Cooldown", company.State);
+            }
+        }
+
+        [Fact]
+        public void ThreeIndexWinsPayTheTokenRewardOnce()
+        {
+            using (var game = InWorld(3, "OnIndexChartMenuButtonClick"))
+            {
+                game.User.EarnCoin(1000000);
+                var company = game.User.GetUserIndexCompany(1);
+                var menu = View<IndexChartMenuPanelView>("IndexChartMenuPanelView");
+                for (int win = 0; win < 3; win++)
+                {
+                    Assert.False(menu.TokenRewardButton.gameObject.activeSelf);
+                    BetUntil(game, company, true);
+                    game.Click("IndexForcastPanelView", "OnClaimButtonClick");
+                    game.Wait(61);
+                }
+                Assert.Equal("3/3", menu.TokenRewardCountText.text);
+                long tokens = game.User.UserData.UserToken;
+                game.Click("IndexChartMenuPanelView", "OnTokenRewardButtonClick");
+                game.Click("IndexChartMenuPanelView", "OnTokenRewardButtonClick");
+                Assert.Equal(tokens + 5, game.User.UserData.UserToken);
+                Assert.Equal("0/3", menu.TokenRewardCountText.text);
             }
         }
 
@@ -295,6 +346,38 @@ namespace IXNETEC.Tests
                 Assert.Equal("You earned " + interest + "!", View<LendResultPanelView>("LendResultPanelView").TextTitle.text);
                 Assert.Equal(LendRecordState.WaitForNextLender, record.State);
                 Assert.Equal(1, game.User.GetUserLender(record.LenderId).SuccessReturnCount);
+            }
+        }
+
+        [Fact]
+        public void ThreeRepaidLoansPayTheTokenRewardOnce()
+        {
+            using (var game = InWorld(5, "OnLoanMenuButtonClick"))
+            {
+                game.User.EarnCoin(1000000);
+                var record = game.User.GetUserLendRecord(1);
+                var menu = View<LoanMenuPanelView>("LoanMenuPanelView");
+                for (int second = 0; !menu.TokenRewardButton.gameObject.activeSelf; second++)
+                {
+                    Assert.True(second < 1500, "three loans not repaid");
+                    game.Wait(1);
+                    if (record.State == LendRecordState.WaitForAccept)
+                    {
+                        game.Click("LendRecordElementView1", "OnBtnAcceptClick");
+                        game.Click("ConfirmLendPanelView", "OnBtnConfirmClick");
+                    }
+                    else if (record.State == LendRecordState.Result)
+                    {
+                        game.Click("LoanElementView1", "OnBtnResultClick");
+                        if (Engine.Find("ConfirmDebtPanelView").activeSelf) game.Click("ConfirmDebtPanelView", "OnBtnConfirmClick");
+                    }
+                }
+                Assert.Equal("3/3", menu.TokenRewardCountText.text);
+                long tokens = game.User.UserData.UserToken;
+                game.Click("LoanMenuPanelView", "OnTokenRewardButtonClick");
+                game.Click("LoanMenuPanelView", "OnTokenRewardButtonClick");
+                Assert.Equal(tokens + 5, game.User.UserData.UserToken);
+                Assert.Equal("0/3", menu.TokenRewardCountText.text);
             }
         }
 

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using IXNETEC.Business;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace IXNETEC.Views
 {
@@ -13,6 +14,8 @@ namespace IXNETEC.Views
     {
         public Transform IndexChartContent;
         public IndexChartElementView IndexChartElementPrefab;
+        public Text TokenRewardCountText;
+        public Button TokenRewardButton;
 
         private List<IndexChartElementView> _list = new List<IndexChartElementView>();
 
@@ -30,6 +33,7 @@ namespace IXNETEC.Views
                 elem.OnElementSelected = OnIndexCompanySelected;
                 _list.Add(elem);
             }
+            UpdateTokenReward();
             StartCoroutine(UpdateInfo());
         }
 
@@ -57,7 +61,24 @@ namespace IXNETEC.Views
                 {
                     elem.UpdateElement();
                 }
+                UpdateTokenReward();
             }
+        }
+
+        /// <summary>
+        /// The index wins counted toward the token reward, and its claim once they reach the count.
+        /// </summary>
+        private void UpdateTokenReward()
+        {
+            TokenRewardCountText.text = UserService.UserData.IndexTradingSuccessCount + "/" + UserService.GeneralConfig.IndexTradingSuccessCount;
+            TokenRewardButton.gameObject.SetActive(UserService.CanClaimIndexTradeTokenReward());
+        }
+
+        public void OnTokenRewardButtonClick()
+        {
+            SoundManager.PlayButtonGeneral();
+            UserService.ClaimIndexTradeTokenReward();
+            UpdateTokenReward();
         }
 
         public void OnIndexCompanySelected(UserIndexCompany userIndexCompany)

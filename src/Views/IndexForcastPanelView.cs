@@ -16,6 +16,13 @@ namespace IXNETEC.Views
         public Text ClaimCoinText;
         public GameObject WinContainer;
         public GameObject LoseContainer;
+        public Button RecoverButton;
+        public Text RecoverGemText;
+
+        /// <summary>
+        /// Set in the inspector; no config gives the gem price of recovering a lost bet.
+        /// </summary>
+        public int RecoverGemAmount = 10;
 
         private UserIndexCompany _userIndexCompany;
 
@@ -25,6 +32,8 @@ namespace IXNETEC.Views
             bool isWin = userIndexCompany.IsWin;
             WinContainer.SetActive(isWin);
             LoseContainer.SetActive(!isWin);
+            RecoverButton.gameObject.SetActive(!isWin);
+            RecoverGemText.text = RecoverGemAmount.ToString();
             TargetPriceText.text = Converters.ShortenNumberText(userIndexCompany.CurrentIndexRecommendation.TargetIndexPrice);
             ResultPriceText.text = Converters.ShortenNumberText(userIndexCompany.ResultIndexPrice);
             ClaimCoinText.text = Converters.ShortenNumberText(isWin ? UserService.GetTotalClaimCoin(userIndexCompany) : 0);
@@ -54,6 +63,26 @@ namespace IXNETEC.Views
             UserService.ClaimIndexCompanyOfferResult(_userIndexCompany);
             InvokeCommitDatabase();
             Close();
+        }
+
+        /// <summary>
+        /// A lost bet: gems buy back the stake, then the result is claimed as a loss.
+        /// </summary>
+        public void OnRecoverButtonClick()
+        {
+            if (UserService.CanSpendCurrency("Gem", RecoverGemAmount))
+            {
+                SoundManager.PlayButtonGem();
+                UserService.RecoverIndexTrade(UserService.GetInvestedAmount(_userIndexCompany), RecoverGemAmount);
+                UserService.ClaimIndexCompanyOfferResult(_userIndexCompany);
+                InvokeCommitDatabase();
+                Close();
+            }
+            else
+            {
+                ViewManager.CurrencyStorePanelView.Show();
+                ViewManager.CurrencyStorePanelView.Init("Gem", RecoverGemAmount);
+            }
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace IXNETEC.Views
 {
@@ -14,6 +15,8 @@ namespace IXNETEC.Views
         public LendRecordElementView LendRecordElementPrefab;
         public Transform LoanContent;
         public LoanElementView LoanElementPrefab;
+        public Text TokenRewardCountText;
+        public Button TokenRewardButton;
 
         private List<LendRecordElementView> _lendRecordList = new List<LendRecordElementView>();
         private List<LoanElementView> _loanList = new List<LoanElementView>();
@@ -41,6 +44,7 @@ namespace IXNETEC.Views
                 loan.Init(userLendRecord);
                 _loanList.Add(loan);
             }
+            UpdateTokenReward();
             StartCoroutine(UpdateInfo());
         }
 
@@ -77,7 +81,24 @@ namespace IXNETEC.Views
                 {
                     elem.Refresh();
                 }
+                UpdateTokenReward();
             }
+        }
+
+        /// <summary>
+        /// The repaid loans counted toward the token reward, and its claim once they reach the count.
+        /// </summary>
+        private void UpdateTokenReward()
+        {
+            TokenRewardCountText.text = UserService.UserData.LendSuccessCount + "/" + UserService.GeneralConfig.LendSuccessCount;
+            TokenRewardButton.gameObject.SetActive(UserService.CanClaimLendTokenReward());
+        }
+
+        public void OnTokenRewardButtonClick()
+        {
+            SoundManager.PlayButtonGeneral();
+            UserService.ClaimLoanTokenReward();
+            UpdateTokenReward();
         }
     }
 }
