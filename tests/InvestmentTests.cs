@@ -117,6 +117,24 @@ namespace IXNETEC.Tests
         }
 
         [Fact]
+        public void RowChartsHoldTheLastFivePrices()
+        {
+            using (var game = Market())
+            {
+                var investment = game.User.GetUserPlayerInvestment(201);
+                game.Click("BuyPlayerInvestmentElementView201", "OnBuyButtonClick");
+                float price = investment.CurrentPrice;
+                while (investment.CurrentPrice == price) game.User.RefreshPlayerInvestmentPrice(investment);
+                var prices = (investment.ChartPrice1, investment.ChartPrice2, investment.ChartPrice3, investment.ChartPrice4, investment.CurrentPrice);
+                foreach (var row in new[] { "BuyPlayerInvestmentElementView201", "PlayerInvestmentElementView201" })
+                {
+                    var data = Engine.Find(row + "/Chart").GetComponent<Chart>().Data;
+                    Assert.Equal(prices, (data.point1, data.point2, data.point3, data.point4, data.point5));
+                }
+            }
+        }
+
+        [Fact]
         public void PricesMoveOnTheirGridWithinBounds()
         {
             using (var game = new Game())

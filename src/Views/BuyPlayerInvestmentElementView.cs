@@ -41,6 +41,7 @@ namespace IXNETEC.Views
 
         public Image ImageBuyCoinIcon;
         public Image ImageCurrentBuyCoinIcon;
+        public Chart Chart;
 
         public void Init(UserPlayerInvestment userPlayerInvestment)
         {

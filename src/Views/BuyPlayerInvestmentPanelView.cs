@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Melsatra;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -29,9 +30,22 @@ namespace IXNETEC.Views
                     elem.gameObject.SetActive(true);
                     elem.Init(userPlayerInvestment);
                     _list.Add(elem);
+                    AddDisposable(PropertyWeakSubscription.Subscribe(userPlayerInvestment, () => userPlayerInvestment.CurrentPrice, UpdateCharts));
                 }
             }
+            UpdateCharts();
             UpdateEnableScrollRect();
+        }
+
+        /// <summary>
+        /// Each row's chart takes the row's prices; runs when shown and when a price changes.
+        /// </summary>
+        private void UpdateCharts()
+        {
+            foreach (var elem in _list)
+            {
+                elem.Chart.SetChartData(elem.GetChartData());
+            }
         }
 
         public void OnWorldMapChanged()
@@ -70,6 +84,7 @@ namespace IXNETEC.Views
 
         private void ClearElements()
         {
+            ClearDisposables();
             CommonUIFunction.ClearElements(_list);
         }
     }

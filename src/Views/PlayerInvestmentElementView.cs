@@ -28,6 +28,7 @@ namespace IXNETEC.Views
 		public Text SharesText;
 		public Image ImageCurrentCoinIcon;
 		public Image ImageSellCoinIcon;
+		public Chart Chart;
 
 
 

@@ -56,6 +56,7 @@ namespace IXNETEC.Views
             foreach (var elem in _list)
             {
                 elem.gameObject.SetActive(elem.UserPlayerInvestment.LotCount > 0);
+                elem.Chart.SetChartData(elem.GetChartData());
             }
         }
 

@@ -113,6 +113,9 @@ namespace UnityEngine
                         if (ft == typeof(GameObject)) v = g;
                         else queue.Enqueue((Component)(v = g.AddComponent(ft)));
                     }
+                    // A prefab cannot point into a scene: a view it names is a part of its own.
+                    else if (c.gameObject.prefab && typeof(MonoBehaviour).IsAssignableFrom(ft) && ft.Assembly != Stubs)
+                        queue.Enqueue((Component)(v = Child(f.Name, c).AddComponent(ft)));
                     else if (typeof(MonoBehaviour).IsAssignableFrom(ft) && ft.Assembly != Stubs)
                     {
                         if (!shared.TryGetValue(ft, out var s))
