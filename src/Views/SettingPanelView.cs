@@ -1,11 +1,14 @@
 using IXNETEC.Business;
+using IXNETEC.Services;
+using Melsatra;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace IXNETEC.Views
 {
     /// <summary>
-    /// Settings: language, cloud backup, Facebook save and invite, and rating.
+    /// Settings: language, cloud backup, Facebook save and invite, Game Center / Google Play
+    /// sign-in, and rating.
     /// </summary>
     public class SettingPanelView : BasePanelView
     {
@@ -54,6 +57,31 @@ namespace IXNETEC.Views
             else
             {
                 ViewManager.ShowFBLogin();
+            }
+        }
+
+        /// <summary>
+        /// Signs out of Game Center / Google Play when signed in; otherwise signs in and, once
+        /// signed in, starts the service as the start does.
+        /// </summary>
+        public void OnSocialButtonClick()
+        {
+            SoundManager.PlayButtonGeneral();
+            var socialService = SC.Resolve<SocialService>();
+            if (socialService.Inited)
+            {
+                socialService.SignOut();
+            }
+            else
+            {
+                socialService.SignIn(delegate(bool success)
+                {
+                    Debug.Log("social sign in success:" + success);
+                    if (success)
+                    {
+                        socialService.Init(UserService.GetSocialAchievementProgress());
+                    }
+                });
             }
         }
 
