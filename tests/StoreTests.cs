@@ -85,8 +85,15 @@ namespace IXNETEC.Tests
                 Assert.Equal((150L, 11000L), (game.User.UserData.UserGem, game.User.GetCurrentCoin()));
                 game.Restart();
                 Assert.Equal(32, game.User.UserData.CurrentBundleId);
-                // The second pack runs out unbought: the event bundle of its type is offered.
+                // The second pack runs out unbought: it is neither sold nor opened any more, and
+                // the event bundle of its type is offered.
+                game.Click("HUDView", "OnBundleButtonClick");
                 game.User.ResumeUpdateGameTime(DateTime.Now.AddDays(-2), DateTime.Now, false);
+                Paid(game, () => game.Click("StoreProductBundlePanelView", "OnBtnBuyClick"));
+                Assert.False(game.User.GetUserStoreProductBundle(32).Purchased);
+                game.Click("StoreProductBundlePanelView", "OnBtnCloseClick");
+                game.Click("HUDView", "OnBundleButtonClick");
+                Assert.False(Shown("StoreProductBundlePanelView"));
                 game.User.InitStartBundleOrEventBundle(0);
                 Assert.Equal(41, game.User.UserData.CurrentBundleId);
             }

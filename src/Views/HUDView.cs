@@ -206,10 +206,15 @@ namespace IXNETEC.Views
         }
 
         /// <summary>
-        /// The starter or event bundle on offer (UserData.CurrentBundleId).
+        /// The starter or event bundle on offer (UserData.CurrentBundleId), while its time runs.
         /// </summary>
         public void OnBundleButtonClick()
         {
+            var userStoreProductBundle = UserService.GetUserStoreProductBundle(UserService.UserData.CurrentBundleId);
+            if (userStoreProductBundle == null || userStoreProductBundle.RemainTime <= 0)
+            {
+                return;
+            }
             SoundManager.PlayButtonGeneral();
             ViewManager.StoreProductBundlePanelView.Show();
             ViewManager.StoreProductBundlePanelView.Init();

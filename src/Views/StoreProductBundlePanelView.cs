@@ -53,7 +53,7 @@ namespace IXNETEC.Views
 
         public void OnBtnBuyClick()
         {
-            if (_userStoreProductBundle != null && !_userStoreProductBundle.Purchased)
+            if (_userStoreProductBundle != null && !_userStoreProductBundle.Purchased && _userStoreProductBundle.RemainTime > 0)
             {
                 SoundManager.PlayButtonBuy();
                 SC.Resolve<IAPService>().Purchase(_userStoreProductBundle.StoreProduct.Sku);
