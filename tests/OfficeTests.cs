@@ -201,6 +201,26 @@ namespace IXNETEC.Tests
         }
 
         [Fact]
+        public void ContinuedGameKeepsTheSeatedTraderAtWorkAndTheStartedQuest()
+        {
+            using (var game = new Game())
+            {
+                HireFirst(game);
+                int quest = game.User.GetCurrentQuest().QuestId;
+                game.Wait(30);
+                game.Restart();
+                var u = game.User;
+                long coins = u.GetCurrentCoin();
+                game.Wait(10);
+                Assert.True(u.GetCurrentCoin() > coins);
+                game.Click("MenuButtonView", "OnTraderMenuButtonClick");
+                game.Click("TraderElementView1", "OnUpgradeButtonClick");
+                Assert.Equal(2, u.GetUserTraderBySpot(1).Level);
+                Assert.Equal(quest, u.GetCurrentQuest(false)?.QuestId);
+            }
+        }
+
+        [Fact]
         public void SleepingTraderEarnsNothingUntilWokenByItsButtonOrATap()
         {
             using (var game = new Game())

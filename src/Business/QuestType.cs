@@ -7,6 +7,7 @@ namespace IXNETEC.Business
     {
         Basic = 0,
         Dynamic = 1,
-        Challenge = 2
+        // What the load calls a started Basic quest to restore when no dynamic cooldown runs.
+        Challenge = 0
     }
 }

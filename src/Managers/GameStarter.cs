@@ -53,6 +53,7 @@ namespace IXNETEC.Managers
         private IEnumerator Load()
         {
             yield return StartCoroutine(_userService.PreloadAsync());
+            GameTime.StartTime = _userService.UserData.GameTime;
             _userService.InitLanguage();
             _userService.InitUserPlayer();
             _userService.InitAddUserWorldMap();
@@ -64,7 +65,7 @@ namespace IXNETEC.Managers
             _userService.InitAddAllNewsRecord();
             // The current world map, as TravelToNewMap sets up a new one.
             _userService.InitAddAllUserTrader();
-            _userService.InitUserTraderSpot(false);
+            _userService.InitUserTraderSpot(true);
             _userService.InitUserDecorationType();
             _userService.InitAddAllTraderInvestment();
             _userService.InitUserData();

@@ -15,8 +15,8 @@ namespace IXNETEC.Models
                 ActionType = r.ActionType,
                 ActionRemainTime = r.ActionRemainTime,
                 Discount = r.Discount,
-                LastUpdateTime = r.LastUpdateTime,
-                Paused = r.Paused
+                LastUpdateTime = r.LastUpdateTime
+                // Paused is not read back: it holds only while its panel is open, and none is at load.
             };
         }
 

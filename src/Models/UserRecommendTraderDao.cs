@@ -14,8 +14,8 @@ namespace IXNETEC.Models
                 TraderId = r.TraderId,
                 ActionType = r.ActionType,
                 ActionRemainTime = r.ActionRemainTime,
-                LastUpdateTime = r.LastUpdateTime,
-                Paused = r.Paused
+                LastUpdateTime = r.LastUpdateTime
+                // Paused is not read back: it holds only while its panel is open, and none is at load.
             };
         }
 

@@ -25,8 +25,8 @@ namespace IXNETEC.Models
                 Debit = r.Debit,
                 LastUpdateTime = r.LastUpdateTime,
                 SellPrice = r.SellPrice,
-                SellPercentage = r.SellPercentage,
-                Paused = r.Paused
+                SellPercentage = r.SellPercentage
+                // Paused is not read back: it holds only while its panel is open, and none is at load.
             };
         }
 

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -31,6 +32,23 @@ namespace IXNETEC.Views
                 _list.Add(elem);
             }
             UpdateTraderCount();
+            StartCoroutine(UpdateInfo());
+        }
+
+        /// <summary>
+        /// Refreshes the rows' earnings, cost and level-up affordability every 0.2 s while open.
+        /// </summary>
+        IEnumerator UpdateInfo()
+        {
+            while (true)
+            {
+                foreach (var elem in _list)
+                {
+                    elem.UpdateTraderInfo();
+                    elem.UpdateButtonBackground();
+                }
+                yield return new WaitForSeconds(0.2f);
+            }
         }
 
         public override void Close(bool transition = true)
