@@ -56,6 +56,7 @@ namespace IXNETEC.Managers
             _userService.InitLanguage();
             this.ViewManager.LoadingMessage.text = _userService.GetInitLoadingMessage();
             yield return StartCoroutine(_userService.PreloadAsync());
+            GameTime.StartTime = _userService.UserData.GameTime;
             _userService.InitUserPlayer();
             _userService.InitAddUserWorldMap();
             _userService.InitAddAllUserAchievement();
@@ -66,7 +67,7 @@ namespace IXNETEC.Managers
             _userService.InitAddAllNewsRecord();
             // The current world map, as TravelToNewMap sets up a new one.
             _userService.InitAddAllUserTrader();
-            _userService.InitUserTraderSpot(false);
+            _userService.InitUserTraderSpot(true);
             _userService.InitUserDecorationType();
             _userService.InitAddAllTraderInvestment();
             _userService.InitUserData();
