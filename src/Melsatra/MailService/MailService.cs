@@ -18,7 +18,7 @@ namespace Melsatra.MailService
 		public static readonly MailService Instance = new MailService();
 
 		/// <summary>
-		/// One reward of a server mail: a MailRewardType kind and its amount or id.
+		/// One reward of a server mail: its kind ("coin", "trader", ...) and its amount or id.
 		/// </summary>
 		public class MailRewardInfo
 		{
