@@ -158,6 +158,8 @@ namespace IXNETEC.Tests
                 Assert.Equal((2, coins - cost(2)), (trader.Level, u.GetCurrentCoin()));
                 Assert.Contains("TraderElementView1/TraderLevelText \"<color=white>LV</color> 2\"", game.Screen());
                 for (int i = 2; i < trader.Trader.MaxLevel; i++) game.Click("TraderElementView1", "OnUpgradeButtonClick");
+                // At the top level there is no next upgrade to pay for.
+                u.UpgradeUserTrader(trader, 1);
                 Assert.Equal(trader.Trader.MaxLevel, trader.Level);
                 Assert.Equal(coins - Enumerable.Range(2, trader.Level - 1).Sum(cost), u.GetCurrentCoin());
                 Assert.Contains("TraderElementView1/MaxContainer", game.Screen());

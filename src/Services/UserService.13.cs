@@ -506,7 +506,7 @@ namespace IXNETEC.Services
 			// does nothing.
 			if (upgradeStepCount == 1) //upgrade trader
 			{
-				if (!CanSpendCurrency(userTrader.NextTraderUpgrade.UpgradeCurrencyType, upgradeCost))
+				if (!CanSpendCurrency(userTrader.NextTraderUpgrade?.UpgradeCurrencyType, upgradeCost))
 				{
 					return;
 				}
