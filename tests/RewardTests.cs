@@ -142,7 +142,8 @@ namespace IXNETEC.Tests
         [InlineData("OnBtnBribeClick", 1f, true, 0)]
         [InlineData("OnBtnBribeClick", 0f, true, 120)]
         [InlineData("OnBtnRefuseClick", 0f, false, 60)]
-        public void PoliceAreBribedOrRefused(string button, float accuracy, bool paid, int jailTime)
+        [InlineData("OnBtnRefuseClick", 0f, false, 40, 20)]
+        public void PoliceAreBribedOrRefused(string button, float accuracy, bool paid, int jailTime, int away = 0)
         {
             using (var game = Game.Played())
             {
@@ -154,7 +155,8 @@ namespace IXNETEC.Tests
                 game.Wait(1);
                 var trader = game.User.UserTraderList.First(x => x.IsOwned);
                 game.User.UpdatePoliceEarnCount(trader, 1);
-                WaitFor(game, () => police.ActionType == "Active");
+                // Once no deal waits at a seat: none comes while the police are here.
+                WaitFor(game, () => police.ActionType == "Active" && game.User.UserData.BuyRecommendInvestment == null);
                 police.Accuracy = accuracy;
                 long coins = game.User.GetCurrentCoin(), bribe = police.BribeCoin;
 
@@ -162,6 +164,9 @@ namespace IXNETEC.Tests
                 game.Click("PolicePanelView", button);
                 Assert.Equal(paid ? coins - bribe : coins, game.User.GetCurrentCoin());
                 game.Click("PolicePanelView", "OnBtnConfirmClick");
+                // The game closed as the police lead the trader away, and started again later.
+                var now = DateTime.Now;
+                if (away > 0) game.User.ResumeUpdateGameTime(now.AddSeconds(-away), now, false);
                 game.Wait(1);
 
                 Assert.Equal(jailTime > 0 ? "Jail" : "PoliceSuccess", trader.ActionType);

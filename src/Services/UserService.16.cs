@@ -232,7 +232,9 @@ namespace IXNETEC.Services
 			}
 
 			//User Trader Jail
-			var jailUserTrader = from x in UserTraderList where x.ActionType == "Jail" select x;
+			// Seated traders, a JailTransition one jailed just now among them, had the elapsed
+			// time taken off in the pass above.
+			var jailUserTrader = from x in UserTraderList where x.ActionType == "Jail" && !AllActiveUserTraderList.Contains(x) select x;
 			foreach (var userTrader in jailUserTrader)
 			{
 				if (userTrader.ActionRemainTime > 0)
