@@ -389,7 +389,8 @@ namespace IXNETEC.Services
                 return;
             }
 
-            if (!Connection.IsInTransaction && needCommit)
+            bool beginTransaction = !Connection.IsInTransaction && needCommit;
+            if (beginTransaction)
             {
                 Connection.BeginTransaction();
             }
@@ -441,7 +442,7 @@ namespace IXNETEC.Services
             // Taken after the switch, so the leaderboard baseline comes from the new map's state.
             LastLeaderboardCoin = GetPlayerMaxCoin(0);
 
-            if (needCommit)
+            if (beginTransaction)
             {
                 Connection.Commit();
             }
