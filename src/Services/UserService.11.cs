@@ -523,7 +523,7 @@ namespace IXNETEC.Services
 					else
 					{
 						AddToAvailQuestList(uq);
-						ResetCurrentQuest();
+						this._currentQuest = null;
 					}
 				}
 
@@ -787,7 +787,7 @@ namespace IXNETEC.Services
 			UserQuestDictionary.Clear();
 
 			// 重置目前任務
-			ResetCurrentQuest();
+			this._currentQuest = null;
 
 			// 重置動態任務冷卻時間
 			UserData.DynamicQuestCooldown = 0f;
