@@ -187,6 +187,11 @@ namespace IXNETEC.Tests
                 var published = game.User.UserNewsRecordList.Where(x => x.PublishGameTime > start).OrderBy(x => x.PublishGameTime).ToList();
                 Assert.True(published.Count >= 3, published.Count + " headlines");
                 Assert.Equal(game.User.GetTranslatedNewMessage("News" + published.Last().NewsId), Text("HUDView/NewsText"));
+
+                // The news menu keeps the last ten.
+                game.Wait(game.User.GeneralConfig.NewsCooldownTime * 12);
+                game.Click("MenuButtonView", "OnNewsMenuButtonClick");
+                Assert.Equal(10, Text("NewsMenuPanelView/NewsListText").Split('\n').Length);
             }
         }
 

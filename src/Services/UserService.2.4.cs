@@ -122,7 +122,7 @@ namespace IXNETEC.Services
 						{
 							long maxCoin = (long)(GetPlayerMaxCoin() * GeneralConfig.DecorationTraderMaxCoinMultiplier);
 							IEnumerable<UserDecoration> udList = UserDecorationList.Where(x => (x.Owned == false && 
-								x.Decoration != null && x.Decoration.NewPlayerOnly && x.Decoration.DecorationTraderChance > 0 && 
+								x.Decoration != null && x.Decoration.TraderOnly && x.Decoration.DecorationTraderChance > 0 && 
 								IsMatchWorldMap(x.Decoration.WorldMapId, 0) && !IsDecorationOnDecorationTrader(x.DecorationId) &&
                                 ("Gem" == x.Decoration.CurrencyType || maxCoin >= x.Decoration.CurrencyAmount)));
 							

@@ -169,7 +169,7 @@ namespace IXNETEC.Services
                     {
                         // Lot-weighted average cost, computed before LotCount is increased. For
                         // example, 4 lots held at 10 plus 2 bought at 16 gives (40 + 32) / 6 = 12.
-                        userPlayerInvestment.BuyPrice = ((userPlayerInvestment.BuyPrice * userPlayerInvestment.LotCount) + (userPlayerInvestment.CurrentPrice * lotCount)) / (userPlayerInvestment.LotCount + lotCount);
+                        userPlayerInvestment.BuyPrice = ((userPlayerInvestment.BuyPrice * userPlayerInvestment.LotCount) + (userPlayerInvestment.CurrentPrice * finalLotCount)) / (userPlayerInvestment.LotCount + finalLotCount);
                     }
                 }
                 userPlayerInvestment.LotCount += finalLotCount;
@@ -610,6 +610,11 @@ namespace IXNETEC.Services
             // Picks a random config among those matching map, type, currency and trader rank whose
             // BuyAccuracy the trader meets.
             userTraderInvestment.TraderInvestmentConfig = TraderInvestmentConfigList.Where(x => x.WorldMapId == traderInvestment.WorldMapId && x.InvestmentType == traderInvestment.InvestmentType && x.CurrencyType == traderInvestment.CurrencyType && x.TraderRank == userTrader.Trader.TraderRank && x.BuyAccuracy <= GetTraderAccuracy(userTrader)).OrderBy(x => UnityEngine.Random.value).FirstOrDefault();
+            // Returns null when no config matches, as RecommendBuyTraderInvestmentNew does.
+            if (userTraderInvestment.TraderInvestmentConfig == null)
+            {
+                return null;
+            }
             userTraderInvestment.TraderInvestmentConfigId = userTraderInvestment.TraderInvestmentConfig.TraderInvestmentConfigId;
             userTraderInvestment.BuyPrice = GetTraderInvestmentPrice(traderInvestment.MinPrice, traderInvestment.MaxPrice, traderInvestment.ChangePriceUnit);
             // Before the "FinishDialog" tutorial step, the price and amount are fixed (MinPrice,

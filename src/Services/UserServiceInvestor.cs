@@ -322,7 +322,10 @@ namespace IXNETEC.Services
             if (AvailUserInvestorIdList.Count > 0)
             {
                 UserInvestor ui = GetUserInvestor(AvailUserInvestorIdList[0]);
-                this.AssignNextLocation(ui, DefaultPlayerCustomIdBelow);
+                // The wait is an investor cooldown drawn as after a tap event, from its map's
+                // current sequence (0 counts as 1).
+                TapEventNew tapEvent = GetTapEventNew(Math.Max(GetUserWorldMap(ui.TargetWorldMapId).TapSeqId, 1));
+                this.AssignNextLocation(ui, (int)UnityEngine.Random.Range(tapEvent.MinRandCooldownTime, tapEvent.MaxRandCoolDownTime) - TapEventCooldownReduceAmount);
             }
         }
 

@@ -690,7 +690,7 @@ namespace IXNETEC.Services
 		{
 			lock (_mailLock)
 			{
-				UpdateMailAction("Cooldown");
+				UpdateMailAction("Cooldown", worldMapId);
 			}
 		}
 
@@ -844,7 +844,7 @@ namespace IXNETEC.Services
 		}
 		public void InitAddAllNewsRecord()
 		{
-			for (var i = 1; i <= NEWS_RECORD_COUNT - UserNewsRecordList.Count(); i++)
+			for (var i = UserNewsRecordList.Count(); i < NEWS_RECORD_COUNT; i++)
 			{
 				// New records start as empty slots with NewsId 0.
 				var data = new UserNewsRecord() { NewsId = 0 };
