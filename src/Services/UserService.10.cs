@@ -267,7 +267,7 @@ namespace IXNETEC.Services
         public int GetOwnedPlayerCustom()
         {
             // Default items are excluded because every player owns them from init.
-            return UserPlayerCustomDictionary.Values.Where(x => x.IsOwned() && x.PlayerCustomId > DefaultPlayerCustomIdBelow).Count();
+            return UserPlayerCustomDictionary.Values.Where(x => x.IsOwned() && x.PlayerCustomId >= DefaultPlayerCustomIdBelow).Count();
         }
 
         #region Unlock

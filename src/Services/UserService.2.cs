@@ -205,8 +205,8 @@ namespace IXNETEC.Services
                         if (userAchievement.Amount < myCount)
                         {
                             // Clamped to the target, so the stored amount never exceeds
-                            // Achievement.Amount. Only the clamping case reports.
-                            if (userAchievement.Achievement.Amount < myCount)
+                            // Achievement.Amount. Only reaching the target reports.
+                            if (userAchievement.Achievement.Amount <= myCount)
                             {
                                 userAchievement.Amount = userAchievement.Achievement.Amount;
                                 isReport = true;

@@ -586,6 +586,7 @@ namespace IXNETEC.Services
                             tutorialFakeFence.SetRecordedIndexPrice(i - 1, valueWithoutCorrection);
                         }
                         userIndexChart.SetIndexPointValue(NEWS_RECORD_COUNT - 1 + i, valueWithoutCorrection);
+                        lastChartValue = valueWithoutCorrection;
                     }
 
                     // The shift below drops refreshCount old points and fills the tail by
