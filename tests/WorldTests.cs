@@ -4,6 +4,7 @@ using IXNETEC.Services;
 using IXNETEC.Views;
 using Melsatra;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace IXNETEC.Tests
@@ -182,6 +183,30 @@ namespace IXNETEC.Tests
                 game.Click("PlayerCustomPanelView", "OnBtnCloseClick");
                 Assert.Equal(3, game.User.GetWearedPlayerCustomIdByType("Head"));
                 Assert.False(game.User.GetUserPlayerCustom(102).Wear);
+            }
+        }
+
+        [Fact]
+        public void OutfitPreviewTakenOffWhenNothingOfItsTypeIsWorn()
+        {
+            using (var game = new Game())
+            {
+                game.Click("HUDView", "OnPlayerButtonClick");
+                Image aura = Engine.Find("PlayerCustomPanelView").GetComponent<PlayerCustomPanelView>().Animator.BgSprite;
+                game.Click("PlayerCustomPanelView", "OnBtnTapClick", "3");
+                game.Click("PlayerCustomElementView112", "OnElementClick");
+                game.Wait(1);
+                Assert.NotNull(aura.sprite);
+                game.Click("PlayerCustomPanelView", "OnBtnTapClick", "1");
+                game.Click("PlayerCustomPanelView", "OnBtnTapClick", "3");
+                game.Wait(1);
+                Assert.Null(aura.sprite);
+                // Tapped again, the preview goes back to no aura as well.
+                game.Click("PlayerCustomElementView112", "OnElementClick");
+                game.Click("PlayerCustomElementView112", "OnElementClick");
+                game.Wait(1);
+                Assert.Null(aura.sprite);
+                Assert.Equal(0, game.User.GetWearedPlayerCustomIdByType("Fire"));
             }
         }
 

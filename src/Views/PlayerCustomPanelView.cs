@@ -176,7 +176,8 @@ namespace IXNETEC.Views
 		{
 			AnimationInfo animationInfo = Animator.GetAnimationInfo( IdleAnimationName );
 
-			// Sprites are hidden for a null array only for Accessory; other types keep their last
+			// A null array (an accessory without an image, or nothing worn) clears the sprites only
+			// for Accessory and Fire; Head and Body always have an item worn and keep their last
 			// sprites. This path returns before UpdateSprite and Play.
 			if( spriteStrArr == null )
 			{
@@ -184,6 +185,10 @@ namespace IXNETEC.Views
 				{
 					Animator.AccessorySprite.gameObject.SetActive( false );
 					animationInfo.AssignSprite( "body", "accessory", null );
+				}
+				else if( type == "Fire" )
+				{
+					animationInfo.AssignSprite( "bg", "bg", null );
 				}
 				return;
 			}
@@ -506,14 +511,20 @@ namespace IXNETEC.Views
 					_selectedPCEV.Deselect();
 					
 					// We don't unequip it. We restore it 
-					int wearPlayerCustomId = UserService.GetWearedPlayerCustomIdByType( _selectedPCEV.GetUserPlayerCustom().PlayerCustom.Type );
+					string type = _selectedPCEV.GetUserPlayerCustom().PlayerCustom.Type;
+					int wearPlayerCustomId = UserService.GetWearedPlayerCustomIdByType( type );
 					WearPlayerCustom( wearPlayerCustomId );
+					if( wearPlayerCustomId == 0 )
+					{
+						AssignCharacterAnimation( type, null );
+					}
+					_selectedPCEV = null;
 
 					// Find the weared one
 					for( int i=0; i<PlayerCustomElementList.Count; i++ )
 					{
 						// Only elements visible in the current tab are searched. If none matches,
-						// _selectedPCEV still points to the deselected element.
+						// nothing stays selected, so the next tap selects the item again.
 						if( PlayerCustomElementList[i].isActiveAndEnabled && PlayerCustomElementList[i].GetUserPlayerCustom().PlayerCustomId == wearPlayerCustomId )
 						{
 							_selectedPCEV = PlayerCustomElementList[i];
@@ -748,9 +759,13 @@ namespace IXNETEC.Views
 					else
 					{
 						// Clothes you are customed is not owned
-						// Back to last one
+						// Back to last one, or to none when nothing of this type is worn
 						CurrentWearDictionary[type] = newWearPlayerCustomId;
 						WearPlayerCustom( newWearPlayerCustomId );
+						if( newWearPlayerCustomId == 0 )
+						{
+							AssignCharacterAnimation( type, null );
+						}
 					}
 				}
 				else
