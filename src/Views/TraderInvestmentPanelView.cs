@@ -140,9 +140,9 @@ namespace IXNETEC.Views
             {
                 this.SellButton.gameObject.SetActive(true);
                 float debit = UserTraderInvestment.InvestmentType == 1 ? UserTraderInvestment.Debit : 0.0f;
-                // Recovery is offered only for coin investments where the unit sell price is below
-                // the unit buy price plus debit.
-                this.RecoverButton.gameObject.SetActive(UserTraderInvestment.SellPrice < (UserTraderInvestment.BuyPrice + debit) && UserTraderInvestment.TraderInvestment.CurrencyType == "Coin");
+                // Recovery is offered only for coin investments where the total sell price is below
+                // the total buy price plus debit.
+                this.RecoverButton.gameObject.SetActive(UserTraderInvestment.TotalSellPrice < (UserTraderInvestment.TotalBuyPrice + debit) && UserTraderInvestment.TraderInvestment.CurrencyType == "Coin");
 
                 this._recoverGemAmount = userTraderInvestment.TraderInvestmentConfig.RecoverGem;
                 if (UserService.IsUserBuffExist("GemRecoverReduce"))
@@ -377,8 +377,8 @@ namespace IXNETEC.Views
             string traderName = this.UserService.GetTranslatedNewMessage(UserTrader.Trader.Name);
             string numberText = Converters.ShortenNumberText(amount);
 
-            // Breaking even on unit price plus debit counts as a success.
-            if(UserTraderInvestment.SellPrice >= UserTraderInvestment.BuyPrice + debit)
+            // Breaking even on the total buy price plus debit counts as a success.
+            if(UserTraderInvestment.TotalSellPrice >= buyPricePlusDebit)
             {
                 shareTitle = "Bravo [TRADER_NAME] just made me $[AMOUNT] PROFIT!!!";
                 shareTitle = shareTitle.Replace("[TRADER_NAME]", traderName);
