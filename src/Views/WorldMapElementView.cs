@@ -44,13 +44,16 @@ namespace IXNETEC.Views
 
 		public void Init(UserWorldMap uwm, System.Action<WorldMapElementView, int> cb)
 		{
-			// Hidden maps deactivate the row and leave _userWorldMap and _cb unset, so
+			// Hidden maps deactivate the row and clear _userWorldMap and _cb, so
 			// GetUserWorldMap returns null and button clicks do nothing.
 			if (uwm.WorldMap.IsHidden)
 			{
+				_userWorldMap = null;
+				_cb = null;
 				gameObject.SetActive(false);
 				return;
 			}
+			gameObject.SetActive(true);
 
 			_userWorldMap = uwm;
 			ImageRegion.sprite = ViewManager.UIAtlas.GetSprite(_userWorldMap.WorldMap.IconName);

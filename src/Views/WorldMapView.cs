@@ -107,8 +107,8 @@ namespace IXNETEC.Views
 
 			List<int> idList = UserService.AvailUserInvestorIdList;
 			// Markers are only added, never removed, so investors that leave the list keep their
-			// markers.
-			if (idList.Count > _imgPlaneDictionary.Count)
+			// markers; any investor without one gets one.
+			if (idList.Exists(id => !_imgPlaneDictionary.ContainsKey(id)))
 			{
 				for (int i = 0; i < idList.Count; ++i)
 				{
