@@ -33,6 +33,8 @@ public class AnimatedLoadingScreen : IXNETEC.Views.BaseView
 		else
 		{
 			_isShowing = false;
+			// Deactivation stops the running loop, so the next Show(true) starts a new one.
+			_isRunningCoroutine = false;
 			gameObject.SetActive(false);
 		}
 	}

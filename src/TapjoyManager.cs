@@ -59,9 +59,9 @@ public class TapjoyManager : MonoBehaviour
 
     /// <summary>
     /// Handlers are attached here and detached in OnDisable, so a disabled and re-enabled object
-    /// does not get them back until Start runs again, which Unity does only once.
+    /// gets them back.
     /// </summary>
-    void Start()
+    void OnEnable()
     {
         // Set event delegation
         Tapjoy.OnConnectSuccess += HandleConnectSuccess;
@@ -200,14 +200,17 @@ public class TapjoyManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs on any dismiss and on resume, regardless of current state, so it always starts a
-    /// balance fetch.
+    /// Runs on a dismiss and on resume; only a shown wall starts a balance fetch, so a dismiss
+    /// outside the flow or after the forced one is ignored.
     /// </summary>
     public void HandlePlacementContentDismiss(TJPlacement placement)
     {
-        _state = TapjoyOfferwallState.GetCurrencyBalance;
-        contentIsReadyForPlacement = false;
-        Tapjoy.GetCurrencyBalance();
+        if (_state == TapjoyOfferwallState.ShowWall)
+        {
+            _state = TapjoyOfferwallState.GetCurrencyBalance;
+            contentIsReadyForPlacement = false;
+            Tapjoy.GetCurrencyBalance();
+        }
     }
 
     public void OnGetCurrencyBalanceResponseFailureHandler(string errorMessage)

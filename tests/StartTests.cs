@@ -32,5 +32,18 @@ namespace IXNETEC.Tests
                 Assert.False(Engine.Find("WhatsNewPanelView").activeInHierarchy || Engine.Find("DailyBonusPanelView").activeInHierarchy);
             }
         }
+
+        [Fact]
+        public void LoadingDotsRunAgainAfterTheScreenWasHidden()
+        {
+            using (var game = new Game())
+            {
+                game.Click("AnimatedLoadingScreen", "Show", "True");
+                game.Click("AnimatedLoadingScreen", "Show", "False");
+                game.Click("AnimatedLoadingScreen", "Show", "True");
+                game.Wait(0.5f);
+                Assert.EndsWith(".", Engine.Find("AnimatedLoadingScreen").GetComponent<AnimatedLoadingScreen>().LoadText.text);
+            }
+        }
     }
 }

@@ -273,9 +273,12 @@ namespace IXNETEC.Tests
         {
             using (var game = new Game())
             {
+                // A placement dismissed while no wall is shown starts nothing.
+                SC.Resolve<TapjoyManager>().HandlePlacementContentDismiss(null);
                 game.Click("HUDView", "OnEarnCurrencyButtonClick");
                 game.Click("EarnCurrencyPanelView", "OnBtnOfferwallClick");
                 Assert.Equal(50L, game.User.UserData.UserGem);
+                Assert.Equal("LoadWallFail", View<EarnCurrencyPanelView>().ResultText.text);
             }
         }
 

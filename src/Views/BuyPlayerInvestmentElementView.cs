@@ -49,8 +49,9 @@ namespace IXNETEC.Views
             InvestmentIcon.sprite = ViewManager.IconAtlas.GetSprite(UserPlayerInvestment.PlayerInvestment.Icon);
             InvestmentTypeBg.sprite = ViewManager.UIAtlas.GetSprite("button_frame_bg_" + UserPlayerInvestment.PlayerInvestment.InvestmentType.ToLower());
             InvestmentTypeBar.sprite = ViewManager.UIAtlas.GetSprite("panel_menu_box_banner_" + UserPlayerInvestment.PlayerInvestment.InvestmentType.ToLower());
-            // All three icons use the unlock currency, although buying is always paid in coins.
-            ImageBuyCoinIcon.sprite = ImageCurrentBuyCoinIcon.sprite = UnlockCostIcon.sprite = ViewManager.UIAtlas.GetSprite(UserService.GetCurrencyIconName(UserPlayerInvestment.PlayerInvestment.UnlockCurrencyType));
+            // Buying is always paid in coins; only the unlock cost uses the unlock currency.
+            ImageBuyCoinIcon.sprite = ImageCurrentBuyCoinIcon.sprite = ViewManager.UIAtlas.GetSprite(UserService.GetCurrencyIconName("Coin"));
+            UnlockCostIcon.sprite = ViewManager.UIAtlas.GetSprite(UserService.GetCurrencyIconName(UserPlayerInvestment.PlayerInvestment.UnlockCurrencyType));
             UnlockCostText.text = Converters.ShortenNumberText(UserPlayerInvestment.PlayerInvestment.UnlockCurrencyAmount);
             // Subscriptions are added on every call; calling Init twice on one row adds duplicate
             // handlers.
@@ -123,7 +124,7 @@ namespace IXNETEC.Views
                 // Lots bought by Buy Max: the smaller of remaining lots to the cap and whole lots
                 // the coins cover. Example: cap 10, held 4, 2500 coins, lot 10 at price 30 costs
                 // 300, so min(6, 8) = 6 lots.
-                _allowLotCount = (int)Math.Min((long)(UserService.GetMaxLot(UserPlayerInvestment.PlayerInvestment) - UserPlayerInvestment.LotCount), UserService.GetCurrentCoin() / (long)(UserPlayerInvestment.PlayerInvestment.Lot * UserPlayerInvestment.CurrentPrice));
+                _allowLotCount = (int)Math.Min((long)(UserService.GetMaxLot(UserPlayerInvestment.PlayerInvestment) - UserPlayerInvestment.LotCount), (long)(UserService.GetCurrentCoin() / (UserPlayerInvestment.PlayerInvestment.Lot * UserPlayerInvestment.CurrentPrice)));
                 // With no lots left to the cap this shows 0, even though the button stays enabled.
                 BuyCostText.text = Converters.ShortenNumberText((long)(_allowLotCount * UserPlayerInvestment.PlayerInvestment.Lot * UserPlayerInvestment.CurrentPrice));
             }
@@ -173,7 +174,7 @@ namespace IXNETEC.Views
                 SoundManager.PlayButtonBuy();
                 // Same lot formula as UpdateButtonBackground, so the purchase matches the shown
                 // cost.
-                int lotCount = (int)Math.Min((long)(UserService.GetMaxLot(UserPlayerInvestment.PlayerInvestment) - UserPlayerInvestment.LotCount), UserService.GetCurrentCoin() / (long)(UserPlayerInvestment.PlayerInvestment.Lot * UserPlayerInvestment.CurrentPrice));
+                int lotCount = (int)Math.Min((long)(UserService.GetMaxLot(UserPlayerInvestment.PlayerInvestment) - UserPlayerInvestment.LotCount), (long)(UserService.GetCurrentCoin() / (UserPlayerInvestment.PlayerInvestment.Lot * UserPlayerInvestment.CurrentPrice)));
                 UserService.BuyPlayerInvestment(UserPlayerInvestment, lotCount);
             }
         }
