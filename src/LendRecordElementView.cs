@@ -415,11 +415,12 @@ public class LendRecordElementView : BaseElementView
         TextTitleUpper.gameObject.SetActive(false);
         // Result reuses the collecting layout without the timer and upper title; OnLeaveResult
         // turns those back on for later states.
-        TextTitleLower.text = UserService.GetTranslatedNewMessage("UI_Lend_Collected");
 
         // Draws the final collected/total figures via the collecting refresh; _lastCollect is not
         // reset here, so the texts update only if CollectAmount differs from the last value drawn.
         OnRefreshCanCollect();
+        // Set after that refresh, which writes the collecting title.
+        TextTitleLower.text = UserService.GetTranslatedNewMessage("UI_Lend_Collected");
     }
 
     private void OnRefreshResult()

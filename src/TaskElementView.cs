@@ -289,7 +289,7 @@ public class TaskElementView : BaseElementView
 			{
 				// Tasks 6 and 26 store a fraction, so it is shown as a whole percent. For example,
 				// 0.25 becomes 25.
-				num = (long)(_userTask.FinalReachAmount * 100.0);
+				num = (long)Math.Round(_userTask.FinalReachAmount * 100.0);
 			}
 			else
 			{

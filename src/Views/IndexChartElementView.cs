@@ -164,9 +164,9 @@ namespace IXNETEC.Views
 
         public void OnRefreshCooldownButtonClick()
         {
-            // The cost is computed from CooldownRemainTime as it is now. If it can't be paid,
-            // nothing changes and no selection is raised.
-            int refreshCost = UserService.GetIndexChartRefreshLearningCost(UserIndexCompany.CooldownRemainTime);
+            // The cost is computed from the shown time, one second less than CooldownRemainTime,
+            // as UpdateCooldown does. If it can't be paid, nothing changes and no selection is raised.
+            int refreshCost = UserService.GetIndexChartRefreshLearningCost(UserIndexCompany.CooldownRemainTime - 1);
             if (UserService.CanSpendLearning(refreshCost))
             {
                 UserService.SpendLearning(refreshCost);
