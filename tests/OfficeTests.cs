@@ -33,12 +33,14 @@ namespace IXNETEC.Tests
             return game.User.GetUserTraderBySpot(1);
         }
 
-        /// <summary>Runs the office until a trader waits with a coin deal in that state; gem deals are turned down.</summary>
+        /// <summary>Runs the office until a trader waits with a coin deal in that state; gem deals are turned down,
+        /// and the first trader is woken when a minute without a buy puts it to sleep.</summary>
         static UserTraderInvestment WaitForDeal(Game game, string action)
         {
             var u = game.User;
             for (int i = 0; i < 300; i++, game.Wait(1))
             {
+                if (u.GetUserTraderBySpot(1)?.ActionType == "IdleSleep") game.Click("TraderButtonView1", "OnTraderButtonClick");
                 var deal = action == "BuyRecommend" ? u.UserData.BuyRecommendInvestment : u.UserData.SellRecommendInvestment;
                 if (deal == null || deal.ActionType != action) continue;
                 if (deal.TraderInvestment.CurrencyType == "Coin") return deal;
