@@ -10,6 +10,7 @@ using IXNETEC.Views;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
+using UnityEngine.U2D;
 
 namespace IXNETEC.Managers
 {

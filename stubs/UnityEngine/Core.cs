@@ -1,6 +1,6 @@
 // Stand-in for Unity's runtime services: Application, Screen, Time, Random, Debug (to stderr),
-// PlayerPrefs (a JSON file in persistentDataPath), Camera, Canvas, Font, Sprite, SpriteAtlas,
-// inspector attributes and SystemLanguage. Nothing is drawn.
+// PlayerPrefs (a JSON file in persistentDataPath), Camera, Canvas, Font, Sprite, SpriteAtlas
+// (UnityEngine.U2D), inspector attributes and SystemLanguage. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -127,17 +127,20 @@ namespace UnityEngine
         public Vector2 pivot { get; set; }
     }
 
-    /// <summary>Stands in for UnityEngine.U2D.SpriteAtlas (ViewManager names it with only UnityEngine imported).</summary>
-    public class SpriteAtlas : Object
-    {
-        private readonly Dictionary<string, Sprite> _sprites = new Dictionary<string, Sprite>();
-        public Sprite GetSprite(string name) => _sprites.TryGetValue(name, out var s) ? s : _sprites[name] = new Sprite { name = name };
-    }
-
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class HeaderAttribute : Attribute
     {
         public readonly string header;
         public HeaderAttribute(string header) { this.header = header; }
+    }
+}
+
+namespace UnityEngine.U2D
+{
+    /// <summary>Hands out a blank placeholder sprite per name.</summary>
+    public class SpriteAtlas : Object
+    {
+        private readonly Dictionary<string, Sprite> _sprites = new Dictionary<string, Sprite>();
+        public Sprite GetSprite(string name) => _sprites.TryGetValue(name, out var s) ? s : _sprites[name] = new Sprite { name = name };
     }
 }
