@@ -520,21 +520,21 @@ namespace IXNETEC.Managers
         /// <summary>
         /// 取得貸款人的頭頂sprite
         /// </summary>
-        /// <param name="l"></param>
+        /// <param name="lender"></param>
         /// <returns></returns>
-        public Sprite GetLenderHeadSprite(Lender l)
+        public Sprite GetLenderHeadSprite(Lender lender)
         {
-            return this.MapAtlas.GetSprite(string.Concat("lend_character_", l.LenderId.ToString(), "_head_front_3"));
+            return this.MapAtlas.GetSprite(string.Concat("lend_character_", lender.LenderId.ToString(), "_head_front_3"));
         }
         
         /// <summary>
         /// 取得貸款人的身體sprite
         /// </summary>
-        /// <param name="l"></param>
+        /// <param name="lender"></param>
         /// <returns></returns>
-        public Sprite GetLenderBodySprite(Lender l)
+        public Sprite GetLenderBodySprite(Lender lender)
         {
-            return this.MapAtlas.GetSprite(string.Concat("lend_character_", l.LenderId.ToString(), "_stand_body_front_3"));
+            return this.MapAtlas.GetSprite(string.Concat("lend_character_", lender.LenderId.ToString(), "_stand_body_front_3"));
         }
 
         /// <summary>
@@ -558,15 +558,15 @@ namespace IXNETEC.Managers
             return this.MapAtlas.GetSprite(string.Concat("police_0", worldMapId, "_stand_body_front_3"));
         }
 
-        public Sprite GetInvestorHeadSprite(Investor i)
+        public Sprite GetInvestorHeadSprite(Investor investor)
         {
             // Same single-zero padding: investor 5 gives "investor_05_head_front_3".
-            return this.MapAtlas.GetSprite(String.Format("investor_0{0}_head_front_3", i.InvestorId));
+            return this.MapAtlas.GetSprite(String.Format("investor_0{0}_head_front_3", investor.InvestorId));
         }
 
-        public Sprite GetInvestorBodySprite(Investor i)
+        public Sprite GetInvestorBodySprite(Investor investor)
         {
-            return this.MapAtlas.GetSprite(String.Format("investor_0{0}_stand_body_front_3", i.InvestorId));
+            return this.MapAtlas.GetSprite(String.Format("investor_0{0}_stand_body_front_3", investor.InvestorId));
         }
         
         public void EnableGraphicRaycaster(bool flag)
