@@ -322,7 +322,7 @@ namespace IXNETEC.Managers
                 // the save prompt appears before What's New and the daily bonus.
                 if (this.FacebookService.IsLoggedIn && this.FacebookService.IsFoundSave)
                 {
-                    FBLoginShotCut(() =>
+                    FBLoginShortcut(() =>
                     {
                         this.WhatsNewPanelView.Show();
                         this.WhatsNewPanelView.Init(this.TryShowDailyBonus);
@@ -788,7 +788,7 @@ namespace IXNETEC.Managers
         /// Opens the login panel with the success panel skipped and starts the connect flow at
         /// once, without waiting for a tap.
         /// </summary>
-        public void FBLoginShotCut(Action cb = null)
+        public void FBLoginShortcut(Action cb = null)
         {
             this.ShowFBLogin(true, cb);
             FBLoginPanelView.OnBtnConnectNowClick();
