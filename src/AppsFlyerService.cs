@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Melsatra.MailService.MiniJSON;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using IXNETEC;
 
 public class AppsFlyerService
 {

@@ -1,5 +1,3 @@
-using IXNETEC.Business;
-using Melsatra;
 using Melsatra.MailService;
 
 namespace IXNETEC

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using IXNETEC.Business;
 using TapjoyUnity;
-using IXNETEC.Services;
 
 /// <summary>
 /// Bridges the offer wall and the analytics calls to the Tapjoy SDK; one offer wall flow at a time

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DG.Tweening;
 using Melsatra;
 using Melsatra.EventService;
 using IXNETEC.Business;
@@ -9,7 +8,6 @@ using IXNETEC.Services;
 using IXNETEC.Views;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Purchasing;
 using UnityEngine.U2D;
 
 namespace IXNETEC.Managers
