@@ -110,14 +110,14 @@ namespace IXNETEC.Business
 		/// Scans worlds 1 to 10 and never returns less than 1, even when every stored level is 0.
 		/// </summary>
 		public int GetMaxLevel(){
-			int returnVal = 1;
-			for (int a = 1; a <= 10; a++) {
-				int tmp_level = GetLevelByWorld (a);
-				if (returnVal < tmp_level) {
-					returnVal = tmp_level;
+			int maxLevel = 1;
+			for (int worldMapId = 1; worldMapId <= 10; worldMapId++) {
+				int level = GetLevelByWorld (worldMapId);
+				if (maxLevel < level) {
+					maxLevel = level;
 				}
 			}
-			return returnVal;
+			return maxLevel;
 		}
 
 		public UserTraderLevel UserTraderLevel { get; set; }
