@@ -99,19 +99,19 @@ namespace IXNETEC.Business
             Dictionary<string, object> dict = Json.Deserialize(LocationPath) as Dictionary<string, object>;
             if (!dict.ContainsKey("world_map_arr") || !dict.ContainsKey("ratio_arr")) return;
 
-            List<object> wordMapObjs = dict["world_map_arr"] as List<object>;
+            List<object> worldMapObjs = dict["world_map_arr"] as List<object>;
             List<object> ratioObjs = dict["ratio_arr"] as List<object>;
 
             // Arrays of different length are rejected and the existing list is kept.
-            if (wordMapObjs.Count != ratioObjs.Count) return;
+            if (worldMapObjs.Count != ratioObjs.Count) return;
             // Replaces the whole list rather than appending.
             InvestorLocationDataList.Clear();
 
-            for (int i = 0; i < wordMapObjs.Count; i++)
+            for (int i = 0; i < worldMapObjs.Count; i++)
             {
                 InvestorLocationDataList.Add(new InvestorLocationData()
                 {
-                    WorldMapId = System.Convert.ToInt32( wordMapObjs[i]),
+                    WorldMapId = System.Convert.ToInt32( worldMapObjs[i]),
                     Ratio = System.Convert.ToInt32( ratioObjs[i]) * 0.01f
                 });
             }
