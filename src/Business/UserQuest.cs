@@ -90,10 +90,10 @@ namespace IXNETEC.Business {
         /// Takes a task group id. It drops both the group link and the task it points to, but
         /// cached task-id lists and TaskIdExist keep the old id.
         /// </summary>
-        public void RemoveTaskRef(int key) {
-            if (TaskGroupIdToUserTaskIdDictionary.ContainsKey(key)) {
-                var userTaskId = TaskGroupIdToUserTaskIdDictionary[key];
-                TaskGroupIdToUserTaskIdDictionary.Remove(key);
+        public void RemoveTaskRef(int taskGroupId) {
+            if (TaskGroupIdToUserTaskIdDictionary.ContainsKey(taskGroupId)) {
+                var userTaskId = TaskGroupIdToUserTaskIdDictionary[taskGroupId];
+                TaskGroupIdToUserTaskIdDictionary.Remove(taskGroupId);
                 if (UserTaskDictionary.ContainsKey(userTaskId)) {
                     UserTaskDictionary.Remove(userTaskId);
                 }
