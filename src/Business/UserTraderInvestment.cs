@@ -28,7 +28,7 @@ namespace IXNETEC.Business
         public long TotalBuyPrice {
 			get
 			{
-				if (WorldMapId == 1)
+				if (WorldMapId == WorldMap.US)
 					return (long) (BuyPrice * LotCount * TraderInvestment.Lot);
 
 				
@@ -38,7 +38,7 @@ namespace IXNETEC.Business
         public long TotalTargetPrice {
 			get
 			{
-				if (WorldMapId == 1)
+				if (WorldMapId == WorldMap.US)
 					return (long) (TargetPrice * LotCount * TraderInvestment.Lot);
 
 				return (long) TargetPrice;
@@ -50,7 +50,7 @@ namespace IXNETEC.Business
 		/// </summary>
 		public long TotalSellPrice {
 			get{
-				if (WorldMapId == 1)
+				if (WorldMapId == WorldMap.US)
 					return (long)(SellPrice * LotCount * TraderInvestment.Lot);
 				return (long)SellPrice;
 			}
