@@ -35,7 +35,7 @@ namespace IXNETEC.Business
         public long ChartIndex7 { get { return _chartIndexPoints[6]; } set { _chartIndexPoints[6] = value; } }
         public long ChartIndex8 { get { return _chartIndexPoints[7]; } set { _chartIndexPoints[7] = value; } }
         public long ChartIndex9 { get { return _chartIndexPoints[8]; } set { _chartIndexPoints[8] = value; } }
-        public long ChartIndexCurrent { get { return _chartIndexPoints[9]; } set { _chartIndexPoints[9] = value; } }
+        public long ChartIndexCurrent { get { return _chartIndexPoints[CurrentPointIndex]; } set { _chartIndexPoints[CurrentPointIndex] = value; } }
 
         private long[] _nextChartIndexPoints = new long[10];
         public long NextChartIndex1 { get { return _nextChartIndexPoints[0]; } set { _nextChartIndexPoints[0] = value; } }

@@ -52,7 +52,7 @@ namespace IXNETEC.Business
         public int ChartIndex7 { get { return _chartIndexPoints[6]; } set { _chartIndexPoints[6] = value; } }
         public int ChartIndex8 { get { return _chartIndexPoints[7]; } set { _chartIndexPoints[7] = value; } }
         public int ChartIndex9 { get { return _chartIndexPoints[8]; } set { _chartIndexPoints[8] = value; } }
-        public int ChartIndexCurrent { get { return _chartIndexPoints[9]; } set { _chartIndexPoints[9] = value; } }
+        public int ChartIndexCurrent { get { return _chartIndexPoints[CurrentPointIndex]; } set { _chartIndexPoints[CurrentPointIndex] = value; } }
 
         private int[] _nextChartIndexPoints = new int[ChartSetCount];
         public int NextChartIndex1 { get { return _nextChartIndexPoints[0]; } set { _nextChartIndexPoints[0] = value; } }
