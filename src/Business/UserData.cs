@@ -424,8 +424,8 @@ namespace IXNETEC.Business
             {
                 // This compares with the stored value, so PlayerPrefs is written and the event
                 // raised only on a real change.
-                var v = PlayerPrefs.GetInt(NewQuestKey, 0) > 0;
-                if (v == value) { return; }
+                var stored = PlayerPrefs.GetInt(NewQuestKey, 0) > 0;
+                if (stored == value) { return; }
                 PlayerPrefs.SetInt(NewQuestKey, value ? 1 : 0);
                 this.RaisePropertyChanged("NewQuestTrigger", PropertyChanged);
             }
@@ -443,8 +443,8 @@ namespace IXNETEC.Business
             }
             set
             {
-                var v = PlayerPrefs.GetInt(CompleteQuestKey, 0) > 0;
-                if (v == value) { return; }
+                var stored = PlayerPrefs.GetInt(CompleteQuestKey, 0) > 0;
+                if (stored == value) { return; }
                 PlayerPrefs.SetInt(CompleteQuestKey, value ? 1 : 0);
                 this.RaisePropertyChanged("CompleteQuestTrigger", PropertyChanged);
             }
