@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 using Melsatra.MailService.MiniJSON;
 
 namespace IXNETEC.Business

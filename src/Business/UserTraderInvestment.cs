@@ -1,4 +1,3 @@
-using UnityEngine;
 using System.ComponentModel;
 
 namespace IXNETEC.Business

@@ -1,7 +1,4 @@
 using System.ComponentModel;
-using IXNETEC.Models;
-using UnityEngine;
-using UnityEngine.UI;
 
 namespace IXNETEC.Business
 {

@@ -1,6 +1,4 @@
 using System.ComponentModel;
-using IXNETEC.Models;
-using UnityEngine;
 
 namespace IXNETEC.Business
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using IXNETEC.Business;
-using Melsatra.Data;
 
 namespace IXNETEC.Models
 {
