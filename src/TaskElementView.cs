@@ -63,10 +63,10 @@ public class TaskElementView : BaseElementView
 		ImageIcon2.gameObject.SetActive(false);
 		ImageTraderHead.gameObject.SetActive(false);
 		ImageTraderBody.gameObject.SetActive(false);
-		// text names the main icon in IconAtlas and text2 names the overlay. Either one may stay
+		// iconName names the main icon in IconAtlas and overlayIconName the overlay. Either one may stay
 		// null, and then that image stays hidden.
-		string text = null;
-		string text2 = null;
+		string iconName = null;
+		string overlayIconName = null;
 		switch ((TaskId)_userTask.TaskId)
 		{
 		case TaskId.GetBossTap:
@@ -87,17 +87,17 @@ public class TaskElementView : BaseElementView
 		case TaskId.HaveLevelTraders30:
 		case TaskId.HaveLevelTraders40:
 		case TaskId.HaveLevelTraders50:
-			text = $"quest_icon_{_userTask.TaskId}";
+			iconName = $"quest_icon_{_userTask.TaskId}";
 			break;
 		case TaskId.GetInvestor:
 		{
-			Investor investor2 = UserService.GetInvestor(_userTask.TypeId1);
-			if (investor2 != null)
+			Investor investor = UserService.GetInvestor(_userTask.TypeId1);
+			if (investor != null)
 			{
 				ImageTraderHead.gameObject.SetActive(value: true);
 				ImageTraderBody.gameObject.SetActive(value: true);
-				ImageTraderHead.sprite = ViewManager.GetInvestorHeadSprite(investor2);
-				ImageTraderBody.sprite = ViewManager.GetInvestorBodySprite(investor2);
+				ImageTraderHead.sprite = ViewManager.GetInvestorHeadSprite(investor);
+				ImageTraderBody.sprite = ViewManager.GetInvestorBodySprite(investor);
 				CommonUIFunction.AdjustTraderHeadImage(ImageTraderHead, -2f);
 				CommonUIFunction.AdjustTraderBodyImage(ImageTraderBody, -2f);
 			}
@@ -110,7 +110,7 @@ public class TaskElementView : BaseElementView
 		case TaskId.ProfitTraderInvestmentByRank:
 			// These goals use a separate icon per target id. For example, a TaskId of 24 with a
 			// TypeId1 of 3 looks up "quest_icon_24_3".
-			text = $"quest_icon_{_userTask.TaskId}_{_userTask.TypeId1}";
+			iconName = $"quest_icon_{_userTask.TaskId}_{_userTask.TypeId1}";
 			break;
 		case TaskId.BuyPlayerInvestment:
 		case TaskId.SellPlayerInvestment:
@@ -119,29 +119,29 @@ public class TaskElementView : BaseElementView
 			PlayerInvestment playerInvestment = UserService.GetPlayerInvestment(_userTask.TypeId1);
 			if (playerInvestment != null)
 			{
-				text = playerInvestment.Icon;
+				iconName = playerInvestment.Icon;
 			}
 			// Only task 7 uses the investment's own icon with no overlay. Tasks 4 and 5 add their
 			// own overlay on top.
 			if (_userTask.TaskId != 7)
 			{
-				text2 = $"quest_icon_{_userTask.TaskId}";
+				overlayIconName = $"quest_icon_{_userTask.TaskId}";
 			}
 			break;
 		}
 		case TaskId.UpgradeTrader:
 		{
-			Trader trader2 = UserService.GetTrader(_userTask.TypeId1);
-			if (trader2 != null)
+			Trader trader = UserService.GetTrader(_userTask.TypeId1);
+			if (trader != null)
 			{
 				ImageTraderHead.gameObject.SetActive(value: true);
 				ImageTraderBody.gameObject.SetActive(value: true);
-				ImageTraderHead.sprite = ViewManager.GetHeadSprite(trader2);
-				ImageTraderBody.sprite = ViewManager.GetBodySprite(trader2);
+				ImageTraderHead.sprite = ViewManager.GetHeadSprite(trader);
+				ImageTraderBody.sprite = ViewManager.GetBodySprite(trader);
 				CommonUIFunction.AdjustTraderHeadImage(ImageTraderHead, -2f);
 				CommonUIFunction.AdjustTraderBodyImage(ImageTraderBody, -2f);
 			}
-			text2 = $"quest_icon_{_userTask.TaskId}";
+			overlayIconName = $"quest_icon_{_userTask.TaskId}";
 			break;
 		}
 		case TaskId.UsePlayerSkill:
@@ -163,13 +163,13 @@ public class TaskElementView : BaseElementView
 				}
 				else
 				{
-					text = skill.Icon;
+					iconName = skill.Icon;
 				}
 			}
 			// Of the three skill tasks, only task 18 gets an overlay.
 			if (_userTask.TaskId == 18)
 			{
-				text2 = $"quest_icon_{_userTask.TaskId}";
+				overlayIconName = $"quest_icon_{_userTask.TaskId}";
 			}
 			break;
 		}
@@ -189,8 +189,8 @@ public class TaskElementView : BaseElementView
 		case TaskId.HavePlayerCustom:
 		{
 			// Male players use TypeId1 and everyone else uses TypeId2.
-			int typeId3 = (UserService.UserPlayer.IsMale() ? _userTask.TypeId1 : _userTask.TypeId2);
-			PlayerCustom playerCustom = UserService.GetPlayerCustom(typeId3);
+			int playerCustomId = (UserService.UserPlayer.IsMale() ? _userTask.TypeId1 : _userTask.TypeId2);
+			PlayerCustom playerCustom = UserService.GetPlayerCustom(playerCustomId);
 			if (playerCustom != null)
 			{
 				ImageIcon.gameObject.SetActive(value: true);
@@ -201,16 +201,16 @@ public class TaskElementView : BaseElementView
 		}
 		case TaskId.ProfitTraderInvestment:
 		{
-			Trader trader3 = UserService.GetTrader(_userTask.TypeId1);
-			if (trader3 != null)
+			Trader trader = UserService.GetTrader(_userTask.TypeId1);
+			if (trader != null)
 			{
 				ImageTraderHead.gameObject.SetActive(value: true);
 				ImageTraderBody.gameObject.SetActive(value: true);
-				ImageTraderHead.sprite = ViewManager.GetHeadSprite(trader3);
-				ImageTraderBody.sprite = ViewManager.GetBodySprite(trader3);
+				ImageTraderHead.sprite = ViewManager.GetHeadSprite(trader);
+				ImageTraderBody.sprite = ViewManager.GetBodySprite(trader);
 				CommonUIFunction.AdjustTraderHeadImage(ImageTraderHead, -6f);
 				CommonUIFunction.AdjustTraderBodyImage(ImageTraderBody, -6f);
-				text2 = $"quest_icon_{_userTask.TaskId}";
+				overlayIconName = $"quest_icon_{_userTask.TaskId}";
 			}
 			break;
 		}
@@ -225,13 +225,13 @@ public class TaskElementView : BaseElementView
 				ImageTraderBody.sprite = ViewManager.GetBodySprite(trader);
 				CommonUIFunction.AdjustTraderHeadImage(ImageTraderHead, -6f);
 				CommonUIFunction.AdjustTraderBodyImage(ImageTraderBody, -6f);
-				text2 = $"quest_icon_{_userTask.TaskId}";
+				overlayIconName = $"quest_icon_{_userTask.TaskId}";
 			}
 			else
 			{
 				// Without a specific trader, this falls back to the generic icon with the "_0"
 				// suffix.
-				text = $"quest_icon_{_userTask.TaskId}_0";
+				iconName = $"quest_icon_{_userTask.TaskId}_0";
 			}
 			break;
 		}
@@ -240,23 +240,23 @@ public class TaskElementView : BaseElementView
 			IndexCompany indexCompany = UserService.GetIndexCompany(_userTask.TypeId1);
 			if (indexCompany != null)
 			{
-				text = indexCompany.Icon;
+				iconName = indexCompany.Icon;
 			}
 			break;
 		}
 		}
 		// The IsActive check keeps a sprite already set above from being replaced with an
 		// IconAtlas lookup.
-		if (!string.IsNullOrEmpty(text) && !ImageIcon.IsActive())
+		if (!string.IsNullOrEmpty(iconName) && !ImageIcon.IsActive())
 		{
-			ImageIcon.sprite = ViewManager.IconAtlas.GetSprite(text);
+			ImageIcon.sprite = ViewManager.IconAtlas.GetSprite(iconName);
 			// The icon is fitted into a 20x20 box, while the overlay below keeps its native size.
 			ImageIcon.GetComponent<RectTransform>().SetSize(Converters.GetSpriteResize(ImageIcon.sprite, 20f, 20f));
 			ImageIcon.gameObject.SetActive(value: true);
 		}
-		if (!string.IsNullOrEmpty(text2))
+		if (!string.IsNullOrEmpty(overlayIconName))
 		{
-			ImageIcon2.sprite = ViewManager.IconAtlas.GetSprite(text2);
+			ImageIcon2.sprite = ViewManager.IconAtlas.GetSprite(overlayIconName);
 			ImageIcon2.SetNativeSize();
 			ImageIcon2.gameObject.SetActive(value: true);
 		}
@@ -272,16 +272,16 @@ public class TaskElementView : BaseElementView
 		{
 			return;
 		}
-		string text = UserService.GetTranslatedNewMessage(_userTask.TaskDescKey);
-		long num = 0L;
+		string title = UserService.GetTranslatedNewMessage(_userTask.TaskDescKey);
+		long amount = 0L;
 		// Tasks 4 and 5 print the raw target value, which keeps any fractional part.
 		if (_userTask.TaskId == 4 || _userTask.TaskId == 5)
 		{
-			text = text.Replace("[AMOUNT]", _userTask.FinalReachAmount.ToString());
+			title = title.Replace("[AMOUNT]", _userTask.FinalReachAmount.ToString());
 		}
 		else if (_userTask.TaskId == 29)
 		{
-			text = text.Replace("[AMOUNT]", Converters.ShortenNumberText((long)_userTask.FinalReachAmount).ToString());
+			title = title.Replace("[AMOUNT]", Converters.ShortenNumberText((long)_userTask.FinalReachAmount).ToString());
 		}
 		else
 		{
@@ -289,17 +289,17 @@ public class TaskElementView : BaseElementView
 			{
 				// Tasks 6 and 26 store a fraction, so it is shown as a whole percent. For example,
 				// 0.25 becomes 25.
-				num = (long)Math.Round(_userTask.FinalReachAmount * 100.0);
+				amount = (long)Math.Round(_userTask.FinalReachAmount * 100.0);
 			}
 			else
 			{
-				num = (long)_userTask.FinalReachAmount;
+				amount = (long)_userTask.FinalReachAmount;
 			}
-			text = text.Replace("[AMOUNT]", num.ToString());
+			title = title.Replace("[AMOUNT]", amount.ToString());
 		}
 		// This stays empty for tasks without a named target, so [TYPEID] is removed instead of
 		// being left in the text.
-		string text2 = string.Empty;
+		string targetName = string.Empty;
 		switch (_userTask.TaskId)
 		{
 		case 2:
@@ -308,7 +308,7 @@ public class TaskElementView : BaseElementView
 			Investor investor = UserService.GetInvestor(_userTask.TypeId1);
 			if (investor != null)
 			{
-				text2 = UserService.GetTranslatedNewMessage(investor.InvestorNameKey);
+				targetName = UserService.GetTranslatedNewMessage(investor.InvestorNameKey);
 			}
 			break;
 		}
@@ -319,7 +319,7 @@ public class TaskElementView : BaseElementView
 			PlayerInvestment playerInvestment = UserService.GetPlayerInvestment(_userTask.TypeId1);
 			if (playerInvestment != null)
 			{
-				text2 = UserService.GetTranslatedNewMessage(playerInvestment.InvestmentName);
+				targetName = UserService.GetTranslatedNewMessage(playerInvestment.InvestmentName);
 			}
 			break;
 		}
@@ -330,12 +330,12 @@ public class TaskElementView : BaseElementView
 			Trader trader = UserService.GetTrader(_userTask.TypeId1);
 			if (trader != null)
 			{
-				text2 = UserService.GetTranslatedNewMessage(trader.Name);
+				targetName = UserService.GetTranslatedNewMessage(trader.Name);
 			}
 			else
 			{
 				// A trader task with no specific trader reads as any trader.
-				text2 = UserService.GetTranslatedNewMessage("UI_Quest_AnyTrader");
+				targetName = UserService.GetTranslatedNewMessage("UI_Quest_AnyTrader");
 			}
 			break;
 		}
@@ -346,7 +346,7 @@ public class TaskElementView : BaseElementView
 			Skill skill = UserService.GetSkill(_userTask.TypeId1);
 			if (skill != null)
 			{
-				text2 = UserService.GetTranslatedNewMessage(skill.Name);
+				targetName = UserService.GetTranslatedNewMessage(skill.Name);
 			}
 			break;
 		}
@@ -355,17 +355,17 @@ public class TaskElementView : BaseElementView
 			Decoration decoration = UserService.GetDecoration(_userTask.TypeId1);
 			if (decoration != null)
 			{
-				text2 = UserService.GetTranslatedNewMessage(decoration.Name);
+				targetName = UserService.GetTranslatedNewMessage(decoration.Name);
 			}
 			break;
 		}
 		case 20:
 		{
-			int num2 = ((!UserService.UserPlayer.IsMale()) ? _userTask.TypeId2 : _userTask.TypeId1);
-			PlayerCustom playerCustom = UserService.GetPlayerCustom(num2);
+			int playerCustomId = ((!UserService.UserPlayer.IsMale()) ? _userTask.TypeId2 : _userTask.TypeId1);
+			PlayerCustom playerCustom = UserService.GetPlayerCustom(playerCustomId);
 			if (playerCustom != null)
 			{
-				text2 = UserService.GetTranslatedNewMessage(playerCustom.ItemName);
+				targetName = UserService.GetTranslatedNewMessage(playerCustom.ItemName);
 			}
 			break;
 		}
@@ -376,7 +376,7 @@ public class TaskElementView : BaseElementView
 			WorldMap worldMap = UserService.GetWorldMap(_userTask.TypeId1);
 			if (worldMap != null)
 			{
-				text2 = UserService.GetTranslatedNewMessage(worldMap.LocationName);
+				targetName = UserService.GetTranslatedNewMessage(worldMap.LocationName);
 			}
 			break;
 		}
@@ -385,16 +385,16 @@ public class TaskElementView : BaseElementView
 			IndexCompany indexCompany = UserService.GetIndexCompany(_userTask.TypeId1);
 			if (indexCompany != null)
 			{
-				text2 = UserService.GetTranslatedNewMessage(indexCompany.CompanyName);
+				targetName = UserService.GetTranslatedNewMessage(indexCompany.CompanyName);
 			}
 			break;
 		}
 		case 36:
-			text2 = _userTask.TypeId1.ToString();
+			targetName = _userTask.TypeId1.ToString();
 			break;
 		}
-		TextTaskTitle.text = text.Replace("[TYPEID]", text2);
-		string text3 = string.Empty;
+		TextTaskTitle.text = title.Replace("[TYPEID]", targetName);
+		string progressText = string.Empty;
 		switch (_userTask.TaskId)
 		{
 		case 1:
@@ -423,15 +423,15 @@ public class TaskElementView : BaseElementView
 		case 36:
 			// The counts are cast to int, so fractional progress is truncated. Tasks not listed
 			// here show no progress text.
-			text3 = $"{(int)_userTask.TotalAmount}/{(int)_userTask.FinalReachAmount}";
+			progressText = $"{(int)_userTask.TotalAmount}/{(int)_userTask.FinalReachAmount}";
 			break;
 		case 24:
 		case 29:
 			// World tasks can reach large numbers, so both sides are shortened.
-			text3 = $"{Converters.ShortenNumberText((long)_userTask.TotalAmount)}/{Converters.ShortenNumberText((long)_userTask.FinalReachAmount)}";
+			progressText = $"{Converters.ShortenNumberText((long)_userTask.TotalAmount)}/{Converters.ShortenNumberText((long)_userTask.FinalReachAmount)}";
 			break;
 		}
-		TextTaskDetail.text = text3;
+		TextTaskDetail.text = progressText;
 		// A finished task shows the finished marks and hides go, then returns before the go-button
 		// logic runs.
 		if (_userTask.TaskState == TaskState.Finished)
@@ -443,11 +443,11 @@ public class TaskElementView : BaseElementView
 		}
 		// The go button appears only for goals that have a place the player can be sent to. Every
 		// other goal shows the background without a button.
-		bool flag = true;
+		bool hasGoTarget = true;
 		switch ((TaskId)_userTask.TaskId)
 		{
 		default:
-			flag = false;
+			hasGoTarget = false;
 			break;
 		case TaskId.BuyPlayerInvestment:
 		case TaskId.SellPlayerInvestment:
@@ -462,8 +462,8 @@ public class TaskElementView : BaseElementView
 		case TaskId.UnlockIndexCompany:
 			break;
 		}
-		BtnGo.gameObject.SetActive(flag);
-		ImageFinishBg.gameObject.SetActive(!flag);
+		BtnGo.gameObject.SetActive(hasGoTarget);
+		ImageFinishBg.gameObject.SetActive(!hasGoTarget);
 		ImageFinish.gameObject.SetActive(value: false);
 	}
 
