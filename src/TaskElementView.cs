@@ -123,7 +123,7 @@ public class TaskElementView : BaseElementView
 			}
 			// Only task 7 uses the investment's own icon with no overlay. Tasks 4 and 5 add their
 			// own overlay on top.
-			if (_userTask.TaskId != 7)
+			if (_userTask.TaskId != (int)TaskId.UnlockPlayerInvestment)
 			{
 				overlayIconName = $"quest_icon_{_userTask.TaskId}";
 			}
@@ -167,7 +167,7 @@ public class TaskElementView : BaseElementView
 				}
 			}
 			// Of the three skill tasks, only task 18 gets an overlay.
-			if (_userTask.TaskId == 18)
+			if (_userTask.TaskId == (int)TaskId.UpgradePlayerSkill)
 			{
 				overlayIconName = $"quest_icon_{_userTask.TaskId}";
 			}
@@ -182,7 +182,7 @@ public class TaskElementView : BaseElementView
 				ImageIcon.sprite = ViewManager.GetDecorationSprite(decoration);
 				// Decorations and player customs are shown and sized right here, so the later icon
 				// step skips them because ImageIcon is already active.
-				ImageIcon.GetComponent<RectTransform>().SetSize(Converters.GetSpriteResize(ImageIcon.sprite, 20f, 20f));
+				ImageIcon.GetComponent<RectTransform>().SetSize(Converters.GetSpriteResize(ImageIcon.sprite, ImageSize, ImageSize));
 			}
 			break;
 		}
@@ -195,7 +195,7 @@ public class TaskElementView : BaseElementView
 			{
 				ImageIcon.gameObject.SetActive(value: true);
 				ImageIcon.sprite = ViewManager.MapAtlas.GetSprite(playerCustom.GetDisplaySpriteName());
-				ImageIcon.GetComponent<RectTransform>().SetSize(Converters.GetSpriteResize(ImageIcon.sprite, 20f, 20f));
+				ImageIcon.GetComponent<RectTransform>().SetSize(Converters.GetSpriteResize(ImageIcon.sprite, ImageSize, ImageSize));
 			}
 			break;
 		}
@@ -251,7 +251,7 @@ public class TaskElementView : BaseElementView
 		{
 			ImageIcon.sprite = ViewManager.IconAtlas.GetSprite(iconName);
 			// The icon is fitted into a 20x20 box, while the overlay below keeps its native size.
-			ImageIcon.GetComponent<RectTransform>().SetSize(Converters.GetSpriteResize(ImageIcon.sprite, 20f, 20f));
+			ImageIcon.GetComponent<RectTransform>().SetSize(Converters.GetSpriteResize(ImageIcon.sprite, ImageSize, ImageSize));
 			ImageIcon.gameObject.SetActive(value: true);
 		}
 		if (!string.IsNullOrEmpty(overlayIconName))
@@ -275,17 +275,17 @@ public class TaskElementView : BaseElementView
 		string title = UserService.GetTranslatedNewMessage(_userTask.TaskDescKey);
 		long amount = 0L;
 		// Tasks 4 and 5 print the raw target value, which keeps any fractional part.
-		if (_userTask.TaskId == 4 || _userTask.TaskId == 5)
+		if (_userTask.TaskId == (int)TaskId.BuyPlayerInvestment || _userTask.TaskId == (int)TaskId.SellPlayerInvestment)
 		{
 			title = title.Replace("[AMOUNT]", _userTask.FinalReachAmount.ToString());
 		}
-		else if (_userTask.TaskId == 29)
+		else if (_userTask.TaskId == (int)TaskId.MakeCoinsPercentage)
 		{
-			title = title.Replace("[AMOUNT]", Converters.ShortenNumberText((long)_userTask.FinalReachAmount).ToString());
+			title = title.Replace("[AMOUNT]", Converters.ShortenNumberText((long)_userTask.FinalReachAmount));
 		}
 		else
 		{
-			if (_userTask.TaskId == 6 || _userTask.TaskId == 26)
+			if (_userTask.TaskId == (int)TaskId.ProfitPlayerInvestment || _userTask.TaskId == (int)TaskId.ProfitMarginalTrading)
 			{
 				// Tasks 6 and 26 store a fraction, so it is shown as a whole percent. For example,
 				// 0.25 becomes 25.
@@ -300,10 +300,10 @@ public class TaskElementView : BaseElementView
 		// This stays empty for tasks without a named target, so [TYPEID] is removed instead of
 		// being left in the text.
 		string targetName = string.Empty;
-		switch (_userTask.TaskId)
+		switch ((TaskId)_userTask.TaskId)
 		{
-		case 2:
-		case 3:
+		case TaskId.GetInvestor:
+		case TaskId.GetInvestorPlayerSkill:
 		{
 			Investor investor = UserService.GetInvestor(_userTask.TypeId1);
 			if (investor != null)
@@ -312,9 +312,9 @@ public class TaskElementView : BaseElementView
 			}
 			break;
 		}
-		case 4:
-		case 5:
-		case 7:
+		case TaskId.BuyPlayerInvestment:
+		case TaskId.SellPlayerInvestment:
+		case TaskId.UnlockPlayerInvestment:
 		{
 			PlayerInvestment playerInvestment = UserService.GetPlayerInvestment(_userTask.TypeId1);
 			if (playerInvestment != null)
@@ -323,9 +323,9 @@ public class TaskElementView : BaseElementView
 			}
 			break;
 		}
-		case 13:
-		case 22:
-		case 30:
+		case TaskId.UpgradeTrader:
+		case TaskId.ProfitTraderInvestment:
+		case TaskId.InvestTraderInvestment:
 		{
 			Trader trader = UserService.GetTrader(_userTask.TypeId1);
 			if (trader != null)
@@ -339,9 +339,9 @@ public class TaskElementView : BaseElementView
 			}
 			break;
 		}
-		case 16:
-		case 17:
-		case 18:
+		case TaskId.UsePlayerSkill:
+		case TaskId.UnlockPlayerSkill:
+		case TaskId.UpgradePlayerSkill:
 		{
 			Skill skill = UserService.GetSkill(_userTask.TypeId1);
 			if (skill != null)
@@ -350,7 +350,7 @@ public class TaskElementView : BaseElementView
 			}
 			break;
 		}
-		case 19:
+		case TaskId.HaveDecoration:
 		{
 			Decoration decoration = UserService.GetDecoration(_userTask.TypeId1);
 			if (decoration != null)
@@ -359,7 +359,7 @@ public class TaskElementView : BaseElementView
 			}
 			break;
 		}
-		case 20:
+		case TaskId.HavePlayerCustom:
 		{
 			int playerCustomId = ((!UserService.UserPlayer.IsMale()) ? _userTask.TypeId2 : _userTask.TypeId1);
 			PlayerCustom playerCustom = UserService.GetPlayerCustom(playerCustomId);
@@ -369,9 +369,9 @@ public class TaskElementView : BaseElementView
 			}
 			break;
 		}
-		case 24:
-		case 25:
-		case 29:
+		case TaskId.HaveCoins:
+		case TaskId.UnlockWorld:
+		case TaskId.MakeCoinsPercentage:
 		{
 			WorldMap worldMap = UserService.GetWorldMap(_userTask.TypeId1);
 			if (worldMap != null)
@@ -380,7 +380,7 @@ public class TaskElementView : BaseElementView
 			}
 			break;
 		}
-		case 28:
+		case TaskId.UnlockIndexCompany:
 		{
 			IndexCompany indexCompany = UserService.GetIndexCompany(_userTask.TypeId1);
 			if (indexCompany != null)
@@ -389,44 +389,44 @@ public class TaskElementView : BaseElementView
 			}
 			break;
 		}
-		case 36:
+		case TaskId.ProfitTraderInvestmentByRank:
 			targetName = _userTask.TypeId1.ToString();
 			break;
 		}
 		TextTaskTitle.text = title.Replace("[TYPEID]", targetName);
 		string progressText = string.Empty;
-		switch (_userTask.TaskId)
+		switch ((TaskId)_userTask.TaskId)
 		{
-		case 1:
-		case 2:
-		case 3:
-		case 8:
-		case 9:
-		case 10:
-		case 11:
-		case 12:
-		case 13:
-		case 14:
-		case 15:
-		case 16:
-		case 18:
-		case 21:
-		case 22:
-		case 23:
-		case 27:
-		case 30:
-		case 31:
-		case 32:
-		case 33:
-		case 34:
-		case 35:
-		case 36:
+		case TaskId.GetBossTap:
+		case TaskId.GetInvestor:
+		case TaskId.GetInvestorPlayerSkill:
+		case TaskId.UpgradeStockLicense:
+		case TaskId.UpgradeBondLicense:
+		case TaskId.UpgradeArtifactLicense:
+		case TaskId.HireNewTrader:
+		case TaskId.HirePremiumTrader:
+		case TaskId.UpgradeTrader:
+		case TaskId.UpgradeAnyTrader:
+		case TaskId.UpgradeMaxTrader:
+		case TaskId.UsePlayerSkill:
+		case TaskId.UpgradePlayerSkill:
+		case TaskId.ProfitAllTraderInvestment:
+		case TaskId.ProfitTraderInvestment:
+		case TaskId.RecoverTraderInvestment:
+		case TaskId.ProfitIndexTrading:
+		case TaskId.InvestTraderInvestment:
+		case TaskId.HaveLevelTraders10:
+		case TaskId.HaveLevelTraders20:
+		case TaskId.HaveLevelTraders30:
+		case TaskId.HaveLevelTraders40:
+		case TaskId.HaveLevelTraders50:
+		case TaskId.ProfitTraderInvestmentByRank:
 			// The counts are cast to int, so fractional progress is truncated. Tasks not listed
 			// here show no progress text.
 			progressText = $"{(int)_userTask.TotalAmount}/{(int)_userTask.FinalReachAmount}";
 			break;
-		case 24:
-		case 29:
+		case TaskId.HaveCoins:
+		case TaskId.MakeCoinsPercentage:
 			// World tasks can reach large numbers, so both sides are shortened.
 			progressText = $"{Converters.ShortenNumberText((long)_userTask.TotalAmount)}/{Converters.ShortenNumberText((long)_userTask.FinalReachAmount)}";
 			break;
