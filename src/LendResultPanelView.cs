@@ -85,15 +85,15 @@ public class LendResultPanelView : BasePanelView
                 string raw = UserService.GetTranslatedNewMessage(DirectSuccessTitle);
                 // Shows profit only: lending 1000 with a total return of 1200 shows 200.
                 TextTitle.text = raw.Replace("[AMOUNT]", Converters.ShortenNumberText(collected - lendAmount));
-                string glr = UserService.GetTranslatedNewMessage(LenderDirectReturnString);
-                TextLenderName.text = glr.Replace("[LENDER_NAME]", UserService.GetTranslatedNewMessage(userLender.Lender.LenderName));
+                string lenderText = UserService.GetTranslatedNewMessage(LenderDirectReturnString);
+                TextLenderName.text = lenderText.Replace("[LENDER_NAME]", UserService.GetTranslatedNewMessage(userLender.Lender.LenderName));
                 TextDialog.text = UserService.GetLenderDialogText(userLender.LenderId, "PaymentSuccess");
             }
             else
             {
                 TextTitle.text = UserService.GetTranslatedNewMessage(DebtSuccessTitle);
-                string glr = UserService.GetTranslatedNewMessage(LenderDebtReturnString);
-                TextLenderName.text = glr.Replace("[LENDER_NAME]", UserService.GetTranslatedNewMessage(userLender.Lender.LenderName));
+                string lenderText = UserService.GetTranslatedNewMessage(LenderDebtReturnString);
+                TextLenderName.text = lenderText.Replace("[LENDER_NAME]", UserService.GetTranslatedNewMessage(userLender.Lender.LenderName));
                 TextDialog.text = UserService.GetTranslatedNewMessage(UserService.GetBubbleText("DebtCollectorSuccess", "DebtCollector").BubbleTextKey);
             }
         }
@@ -113,8 +113,8 @@ public class LendResultPanelView : BasePanelView
                 TextTitle.text = UserService.GetTranslatedNewMessage(DebtFailTitle);
                 TextDialog.text = UserService.GetTranslatedNewMessage(UserService.GetBubbleText("DebtCollectorFail", "DebtCollector").BubbleTextKey);
             }
-            string raw2 = UserService.GetTranslatedNewMessage(LenderFailString);
-            TextLenderName.text = raw2.Replace("[LENDER_NAME]", UserService.GetTranslatedNewMessage(userLender.Lender.LenderName));
+            string lenderText = UserService.GetTranslatedNewMessage(LenderFailString);
+            TextLenderName.text = lenderText.Replace("[LENDER_NAME]", UserService.GetTranslatedNewMessage(userLender.Lender.LenderName));
         }
 
         // Both amounts use one currency icon, since the panel always reports in the loan's

@@ -39,24 +39,24 @@ public class WorldInfoPanelView : IXNETEC.Views.BasePanelView
 		int investorId = UserService.GetWorldInfoInvestorId(_userWorldMap.WorldMapId);
 		string[] headIdleSprites = UserService.GetInvestorAnimationSpriteName(investorId, true);
 		string[] bodyIdleSprites = UserService.GetInvestorAnimationSpriteName(investorId, false);
-		Sprite[] headIdleSpirte = new Sprite[headIdleSprites.Length];
+		Sprite[] headIdleFrames = new Sprite[headIdleSprites.Length];
 		for (int i = 0; i < headIdleSprites.Length; ++i)
 		{
-			headIdleSpirte[i] = ViewManager.MapAtlas.GetSprite(headIdleSprites[i]);
+			headIdleFrames[i] = ViewManager.MapAtlas.GetSprite(headIdleSprites[i]);
 		}
 
-		Sprite[] bodyIdleSpirte = new Sprite[bodyIdleSprites.Length];
+		Sprite[] bodyIdleFrames = new Sprite[bodyIdleSprites.Length];
 		for (int i = 0; i < bodyIdleSprites.Length; ++i)
 		{
-			bodyIdleSpirte[i] = ViewManager.MapAtlas.GetSprite(bodyIdleSprites[i]);
+			bodyIdleFrames[i] = ViewManager.MapAtlas.GetSprite(bodyIdleSprites[i]);
 		}
 
 		string animationName = "idle";
 		AnimationInfo info = InvestorAnimation.GetAnimationInfo(animationName);
 		// Frames are swapped into the existing "idle" clip, so UpdateSprite must follow before
 		// Play or the old frames stay on screen.
-		info.AssignSprite("body", "head", headIdleSpirte);
-		info.AssignSprite("body", "body", bodyIdleSpirte);
+		info.AssignSprite("body", "head", headIdleFrames);
+		info.AssignSprite("body", "body", bodyIdleFrames);
 		InvestorAnimation.UpdateSprite();
 		InvestorAnimation.Play(animationName, true, 0);
 
