@@ -134,13 +134,13 @@ namespace IXNETEC.Views
 				if (_userWorldMap.WorldMap.UnlockRequirement == "Locked")
 				{
 					BtnLocked.gameObject.SetActive (true);
-					TextLockedCurrency.text = Converters.ShortenNumberText(1);
+					TextLockedCurrency.text = Converters.ShortenNumberText(WorldMap.UnlockWorldKeyAmount);
 				}
 				else
 				{
 					// Unlock always costs one key; without one the row shows the locked button,
 					// which leads to the not-enough-key alert.
-					if (UserService.CanSpendKey(1))
+					if (UserService.CanSpendKey(WorldMap.UnlockWorldKeyAmount))
 					{
 						BtnUnlock.gameObject.SetActive(true);
 					}
@@ -149,8 +149,8 @@ namespace IXNETEC.Views
 						BtnLocked.gameObject.SetActive(true);
 					}
 
-					TextLockedCurrency.text = Converters.ShortenNumberText(1);
-					TextUnlockCurrency.text = Converters.ShortenNumberText(1);
+					TextLockedCurrency.text = Converters.ShortenNumberText(WorldMap.UnlockWorldKeyAmount);
+					TextUnlockCurrency.text = Converters.ShortenNumberText(WorldMap.UnlockWorldKeyAmount);
 				}
 
 				DifficultyContainer.gameObject.SetActive (true);

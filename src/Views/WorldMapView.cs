@@ -38,14 +38,14 @@ namespace IXNETEC.Views
 
 		public void Init()
 		{
-			List<int> idlList = UserService.GetOrderedUserWorldMapId();
+			List<int> idList = UserService.GetOrderedUserWorldMapId();
 
 			// Row count is fixed on first Init; UpdateElementList indexes rows by position, so a
 			// longer id list later would run past the list.
 			if (!_init)
 			{
 				_elementList = new List<WorldMapElementView>();
-				for (int i = 0, length = idlList.Count; i < length; ++i)
+				for (int i = 0, length = idList.Count; i < length; ++i)
 				{
 					GameObject go = GameObject.Instantiate(WorldElementPrefab);
 					go.transform.SetParent(Grid.transform);
@@ -60,9 +60,9 @@ namespace IXNETEC.Views
 				{
 					// Flag enum values double as world map ids, so each flag's Name must match its
 					// map id for markers to land on it.
-					int offset = (int)FlagList[i].Name;
-					_worldMapIdToFlagDictionary[offset] = FlagList[i].Flag;
-					WorldMap wm = UserService.GetWorldMap(offset);
+					int worldMapId = (int)FlagList[i].Name;
+					_worldMapIdToFlagDictionary[worldMapId] = FlagList[i].Flag;
+					WorldMap wm = UserService.GetWorldMap(worldMapId);
 					if (wm == null || wm.IsHidden)
 					{
 						FlagList[i].Flag.gameObject.SetActive(false);
@@ -72,7 +72,7 @@ namespace IXNETEC.Views
 				_init = true;
 			}
 			
-			UpdateElementList(idlList);
+			UpdateElementList(idList);
 			InitPlane();
 
 			OfficePreparingPanel.gameObject.SetActive (false);
@@ -129,8 +129,8 @@ namespace IXNETEC.Views
 
 		private void UpdatePlaneLocation()
 		{
-			UserInvestor verifyInvestor = null;
-			float verifyInvestorMinTime = float.MaxValue;
+			UserInvestor comingInvestor = null;
+			float comingInvestorMinTime = float.MaxValue;
 
 			List<int> idList = UserService.AvailUserInvestorIdList;
 
@@ -149,10 +149,10 @@ namespace IXNETEC.Views
 				if (theInvestor.ActionType == "Cooldown")
 				{
 					// The investor closest to arrival is tracked for the header.
-					if (theInvestor.ActionRemainTime < verifyInvestorMinTime)
+					if (theInvestor.ActionRemainTime < comingInvestorMinTime)
 					{
-						verifyInvestor = theInvestor;
-						verifyInvestorMinTime = theInvestor.ActionRemainTime;
+						comingInvestor = theInvestor;
+						comingInvestorMinTime = theInvestor.ActionRemainTime;
 					}
 
 					// Progress runs from 0 at departure to 1 on arrival, e.g. 30 left of 120 gives
@@ -202,7 +202,6 @@ namespace IXNETEC.Views
 							float factor = (ratio - prevLocation.Ratio) / (nextLocation.Ratio - prevLocation.Ratio);
 							dir = dir * factor;
 							Vector2 offset = prevImage.rectTransform.anchoredPosition + dir;
-							offset = new Vector2(offset.x, offset.y);
 							wmpv.RectTransform.anchoredPosition = offset;
 							Vector2 dotDir = nextImage.rectTransform.anchoredPosition - offset;
 							wmpv.ImageDot.rectTransform.SetWidth(dotDir.magnitude);
@@ -218,7 +217,7 @@ namespace IXNETEC.Views
 				}
 			}
 
-			UpdateComingInvestor(verifyInvestor);
+			UpdateComingInvestor(comingInvestor);
 		}
 
 		private void UpdateComingInvestor(UserInvestor ui)
