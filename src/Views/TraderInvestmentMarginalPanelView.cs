@@ -36,14 +36,14 @@ namespace IXNETEC.Views
 
             if (UserTraderInvestment.ActionType == "BuyRecommend")
             {
-                if (UserTraderInvestment.InvestmentType == 1 && this.BorrowDebitCurrencyText != null)
+                if (UserTraderInvestment.InvestmentType == TraderInvestmentType.Marginal && this.BorrowDebitCurrencyText != null)
                 {
                     this.BorrowDebitCurrencyText.text = Converters.ShortenNumberText((long)UserTraderInvestment.Debit);
                 }
             }
             else
             {
-                if (this.UserTraderInvestment.InvestmentType == 1)
+                if (this.UserTraderInvestment.InvestmentType == TraderInvestmentType.Marginal)
                 {
                     // On sell, the debit shows as a red negative amount because it is repaid out
                     // of the sale.

@@ -110,7 +110,7 @@ namespace IXNETEC.Views
                 SellContainer.SetActive(true);
                 // Only investment type 1 (margin) carries debit that is subtracted from the
                 // outcome.
-                float debit = UserTraderInvestment.InvestmentType == 1 ? UserTraderInvestment.Debit : 0.0f;
+                float debit = UserTraderInvestment.InvestmentType == TraderInvestmentType.Marginal ? UserTraderInvestment.Debit : 0.0f;
                 // Example: sell 1500, buy 1000, debit 600 gives a loss of 100. The debit is
                 // truncated to long.
                 long profit = UserTraderInvestment.TotalSellPrice - (UserTraderInvestment.TotalBuyPrice + (long)debit);
@@ -139,7 +139,7 @@ namespace IXNETEC.Views
             if (UserTraderInvestment.ActionType == "SellRecommend")
             {
                 this.SellButton.gameObject.SetActive(true);
-                float debit = UserTraderInvestment.InvestmentType == 1 ? UserTraderInvestment.Debit : 0.0f;
+                float debit = UserTraderInvestment.InvestmentType == TraderInvestmentType.Marginal ? UserTraderInvestment.Debit : 0.0f;
                 // Recovery is offered only for coin investments where the total sell price is below
                 // the total buy price plus debit.
                 this.RecoverButton.gameObject.SetActive(UserTraderInvestment.TotalSellPrice < (UserTraderInvestment.TotalBuyPrice + debit) && UserTraderInvestment.TraderInvestment.CurrencyType == "Coin");
@@ -371,7 +371,7 @@ namespace IXNETEC.Views
             string shareLink = AppsFlyerService.IXNETECTrackingLinkURL;
             string image = "http://cdn.example/facebook_img/";
             // The debit is truncated to long here, matching the title amount in Init.
-            long debit = UserTraderInvestment.InvestmentType == 1 ? (long)UserTraderInvestment.Debit : 0;
+            long debit = UserTraderInvestment.InvestmentType == TraderInvestmentType.Marginal ? (long)UserTraderInvestment.Debit : 0;
             long buyPricePlusDebit = UserTraderInvestment.TotalBuyPrice + debit;
             long amount = Math.Abs(UserTraderInvestment.TotalSellPrice - buyPricePlusDebit);
             string traderName = this.UserService.GetTranslatedNewMessage(UserTrader.Trader.Name);
