@@ -481,7 +481,7 @@ namespace IXNETEC.Views
 					// element hidden, so gaps stay inactive.
 					if( !UserService.IsEventItem( "PlayerCustom", upc.PlayerCustomId ) || upc.IsOwned() )
 					{
-						PlayerCustomElementList[i].Init( upc, PlayerCustomElemenetCallback );
+						PlayerCustomElementList[i].Init( upc, PlayerCustomElementCallback );
 						PlayerCustomElementList[i].gameObject.SetActive( true );
 
 						// If wear, select it
@@ -498,7 +498,7 @@ namespace IXNETEC.Views
 		}
 
 		private PlayerCustomElementView _selectedPCEV;
-		private void PlayerCustomElemenetCallback( PlayerCustomElementView ev )
+		private void PlayerCustomElementCallback( PlayerCustomElementView ev )
 		{
 			// Tapping the selected item again only reacts when it is not owned: the preview goes
 			// back to the saved item. Tapping an owned item again does nothing.
@@ -651,14 +651,14 @@ namespace IXNETEC.Views
 						// UnlockValue has the form name_suffix. Only the part before the
 						// underscore looks up the achievement, and any other shape leaves the text
 						// empty.
-						string[] temp = upc.PlayerCustom.UnlockValue.Split( new char[]{ '_' } );
-						if( temp.Length == 2 )
+						string[] unlockValueParts = upc.PlayerCustom.UnlockValue.Split( new char[]{ '_' } );
+						if( unlockValueParts.Length == 2 )
 						{
 							desc = UserService.GetTranslatedNewMessage( AchievementMsgStr );
-							var ach = UserService.GetAchievementByName( temp[0] );
-							if( ach != null )
+							var achievement = UserService.GetAchievementByName( unlockValueParts[0] );
+							if( achievement != null )
 							{
-								desc = string.Format( desc, UserService.GetTranslatedNewMessage( ach.AchievementTitleId ) );
+								desc = string.Format( desc, UserService.GetTranslatedNewMessage( achievement.AchievementTitleId ) );
 							}
 						}
 					}
@@ -741,18 +741,18 @@ namespace IXNETEC.Views
 		/// </summary>
 		private void CheckWearWhenLeave( string type )
 		{
-			int oldWearPlayerCustomId = CurrentWearDictionary[type];
-			int newWearPlayerCustomId = UserService.GetWearedPlayerCustomIdByType( type );
-			if( oldWearPlayerCustomId != newWearPlayerCustomId )
+			int previewPlayerCustomId = CurrentWearDictionary[type];
+			int savedPlayerCustomId = UserService.GetWearedPlayerCustomIdByType( type );
+			if( previewPlayerCustomId != savedPlayerCustomId )
 			{
 				// Has customized the player custom
-				var upc = UserService.GetUserPlayerCustom( oldWearPlayerCustomId );
+				var upc = UserService.GetUserPlayerCustom( previewPlayerCustomId );
 				if( upc != null )
 				{
 					if( upc.IsOwned() )
 					{
 						// Clothes you are customed is owned
-						UserService.EquipPlayerCustom( oldWearPlayerCustomId );
+						UserService.EquipPlayerCustom( previewPlayerCustomId );
 						// Flags the player so the equip change is applied.
 						UserService.UserPlayer.TriggerEquip = true;
 					}
@@ -760,9 +760,9 @@ namespace IXNETEC.Views
 					{
 						// Clothes you are customed is not owned
 						// Back to last one, or to none when nothing of this type is worn
-						CurrentWearDictionary[type] = newWearPlayerCustomId;
-						WearPlayerCustom( newWearPlayerCustomId );
-						if( newWearPlayerCustomId == 0 )
+						CurrentWearDictionary[type] = savedPlayerCustomId;
+						WearPlayerCustom( savedPlayerCustomId );
+						if( savedPlayerCustomId == 0 )
 						{
 							AssignCharacterAnimation( type, null );
 						}
