@@ -73,12 +73,12 @@ namespace IXNETEC.Views
         {
             // SetParent keeps the world transform by default, which changes the local scale under
             // a scaled grid. The local scale is reset to one afterwards.
-            var gameObject = GameObject.Instantiate(AchievementElementPrefab);
-            gameObject.name = "AchievementElementView" + userAchievement.AchievementType;
-            gameObject.transform.SetParent(AchievementElementGrid.transform);
-            gameObject.transform.localScale = Vector3.one;
+            var elementObject = GameObject.Instantiate(AchievementElementPrefab);
+            elementObject.name = "AchievementElementView" + userAchievement.AchievementType;
+            elementObject.transform.SetParent(AchievementElementGrid.transform);
+            elementObject.transform.localScale = Vector3.one;
 
-            var elem = gameObject.GetComponent<AchievementElementView>();
+            var elem = elementObject.GetComponent<AchievementElementView>();
             elem.Init(userAchievement);
             return elem;
         }

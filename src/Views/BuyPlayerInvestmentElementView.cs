@@ -144,8 +144,8 @@ namespace IXNETEC.Views
             if (!UserPlayerInvestment.Unlocked)
             {
                 _canSpendUnlock = UserService.CanSpendCurrency(UserPlayerInvestment.PlayerInvestment.UnlockCurrencyType, UserPlayerInvestment.PlayerInvestment.UnlockCurrencyAmount);
-                string message2 = UserService.GetTranslatedNewMessage("UI_Common_Unlock");
-                UnlockText.text = _canSpendUnlock ? message2 : "<color=#666666>" + message2 + "</color>";
+                string unlockMessage = UserService.GetTranslatedNewMessage("UI_Common_Unlock");
+                UnlockText.text = _canSpendUnlock ? unlockMessage : "<color=#666666>" + unlockMessage + "</color>";
                 UnlockBackground.sprite = _canSpendUnlock ? ViewManager.UIAtlas.GetSprite("button_menu_blue") : ViewManager.UIAtlas.GetSprite("button_menu_grey");
                 UnlockButton.enabled = _canSpendUnlock;
             }

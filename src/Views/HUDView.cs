@@ -62,9 +62,9 @@ namespace IXNETEC.Views
             UpdateTranslateFontSize();
         }
 
-        public void ToggleBgOverlay(bool flag)
+        public void ToggleBgOverlay(bool show)
         {
-            BgOverlay.SetActive(flag);
+            BgOverlay.SetActive(show);
         }
 
         /// <summary>

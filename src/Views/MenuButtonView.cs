@@ -33,9 +33,9 @@ namespace IXNETEC.Views
             HighlightPanel = panel;
         }
 
-        public void ToggleBgOverlay(bool flag)
+        public void ToggleBgOverlay(bool show)
         {
-            BgOverlay.SetActive(flag);
+            BgOverlay.SetActive(show);
         }
 
         public void OnTraderMenuButtonClick()

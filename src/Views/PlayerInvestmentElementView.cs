@@ -84,16 +84,16 @@ namespace IXNETEC.Views
 		{
 			// Percentage change from the buy price. Example: bought at 200 and now 250 gives 25. A
 			// buy price of 0 makes the result infinite or NaN.
-			var tempChange = ( UserPlayerInvestment.CurrentPrice - UserPlayerInvestment.BuyPrice ) / UserPlayerInvestment.BuyPrice * 100f;
+			var changePercent = ( UserPlayerInvestment.CurrentPrice - UserPlayerInvestment.BuyPrice ) / UserPlayerInvestment.BuyPrice * 100f;
 			// Cast to int, so the value is cut toward zero: 12.9 shows 12 and -3.7 shows -3. The
 			// {0:0.0} format has no effect on this string.
-			string temp = ( ( int )tempChange ).ToString();
+			string percentText = ( ( int )changePercent ).ToString();
 			// Prices of 1000 and above are shortened after dropping the fraction; lower prices
 			// keep it.
 			string currentPrice = ( UserPlayerInvestment.CurrentPrice >= 1000f ) ? Converters.ShortenNumberText( ( int )UserPlayerInvestment.CurrentPrice ) : Converters.FloatText( UserPlayerInvestment.CurrentPrice );
 
-			CurrentPriceText.text = ( tempChange >= 0 ) ? String.Format( "<color=green>{0}</color>", currentPrice ) : String.Format( "<color=red>{0}</color>", currentPrice );
-			PercentageText.text = ( tempChange >= 0 ) ? String.Format( "<color=green>(+{0}%)</color>", temp ) : String.Format( "<color=red>({0:0.0}%)</color>", temp );
+			CurrentPriceText.text = ( changePercent >= 0 ) ? String.Format( "<color=green>{0}</color>", currentPrice ) : String.Format( "<color=red>{0}</color>", currentPrice );
+			PercentageText.text = ( changePercent >= 0 ) ? String.Format( "<color=green>(+{0}%)</color>", percentText ) : String.Format( "<color=red>({0:0.0}%)</color>", percentText );
 
 			SellCostText.text = Converters.ShortenNumberText( UserPlayerInvestment.TotalSellPrice );
 

@@ -66,12 +66,12 @@ namespace IXNETEC.Views
 				// Layout has to be current before positions are read, or the scroll offset is
 				// computed from stale values.
 				Canvas.ForceUpdateCanvases();
-				RectTransform component = GetComponentInParent<VerticalLayoutGroup>().GetComponent<RectTransform>();
-				ScrollRect componentInParent = GetComponentInParent<ScrollRect>();
-				componentInParent.StopMovement();
+				RectTransform contentPanel = GetComponentInParent<VerticalLayoutGroup>().GetComponent<RectTransform>();
+				ScrollRect scrollRect = GetComponentInParent<ScrollRect>();
+				scrollRect.StopMovement();
 				// Moves the list so this tile sits 4 units from the top of the scroll view.
-				float y = componentInParent.transform.InverseTransformPoint(component.position).y - componentInParent.transform.InverseTransformPoint(base.transform.position).y - 4f;
-				component.anchoredPosition = new Vector2(component.anchoredPosition.x, y);
+				float y = scrollRect.transform.InverseTransformPoint(contentPanel.position).y - scrollRect.transform.InverseTransformPoint(base.transform.position).y - 4f;
+				contentPanel.anchoredPosition = new Vector2(contentPanel.anchoredPosition.x, y);
 			}
 		}
 

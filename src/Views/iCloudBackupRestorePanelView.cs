@@ -19,7 +19,7 @@ namespace IXNETEC.Views
         /// Keys across these four dictionaries must stay in step. Each one is indexed by the same
         /// language in Init.
         /// </summary>
-        private readonly Dictionary<Language, string> CloudActionPanelText1 = new Dictionary<Language, string>
+        private readonly Dictionary<Language, string> CloudTitleText = new Dictionary<Language, string>
         {
             { Language.en, "Cloud Restore" },
             { Language.zhtw, "復原遊戲記錄" },
@@ -30,7 +30,7 @@ namespace IXNETEC.Views
             { Language.kr, "클라우드 복원" },
         };
 
-        private readonly Dictionary<Language, string> CloudActionPanelText2 = new Dictionary<Language, string>
+        private readonly Dictionary<Language, string> CloudDescText = new Dictionary<Language, string>
         {
             { Language.en, "We have detected a uploaded cloud version of the game, use that saved file?" },
             { Language.zhtw, "我們找到你有上傳了的遊戲記錄, 是否使用?" },
@@ -110,8 +110,8 @@ namespace IXNETEC.Views
 
             // Every Language that can reach here must have a key in all four dictionaries, or the
             // indexer throws KeyNotFoundException.
-            TextTitle.text = CloudActionPanelText1[lang];
-            TextDesc.text = CloudActionPanelText2[lang];
+            TextTitle.text = CloudTitleText[lang];
+            TextDesc.text = CloudDescText[lang];
             TextNoThanks.text = CloudRejectText[lang];
             TextRestore.text = CloudRestoreText[lang];
         }
