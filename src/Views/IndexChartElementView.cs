@@ -68,7 +68,7 @@ namespace IXNETEC.Views
             UnlockCurrenctAmountText.text = Converters.ShortenNumberText(userIndexCompany.IndexCompany.UnlockAmount);
 
             // Chained assignment gives all three icons the same coin-0 sprite.
-            InvestedAmountCurrencyTypeIcon.sprite = ((ImageBuyHighCoinIcon.sprite = ((ImageBuyLowCoinIcon.sprite = ViewManager.UIAtlas.GetSprite(UserService.GetCoinIconName(0))))));
+            InvestedAmountCurrencyTypeIcon.sprite = ImageBuyHighCoinIcon.sprite = ImageBuyLowCoinIcon.sprite = ViewManager.UIAtlas.GetSprite(UserService.GetCoinIconName(0));
             UpdateElement();
             Resubscribe();
         }

@@ -18,10 +18,10 @@ namespace IXNETEC.Views
 		{
 			UserTraderSpot = userTraderSpot;
 			IsoSpot isoSpot = ViewManager.CharacterListView.SeatSpotDictionary[UserTraderSpot.Spot];
-			Vector3 vector = Camera.main.WorldToScreenPoint(isoSpot.transform.position);
+			Vector3 screenPoint = Camera.main.WorldToScreenPoint(isoSpot.transform.position);
 			// This maps screen pixels into a 240x426 canvas centred at the origin. For example,
 			// the middle of the screen maps to (0, 0).
-			GetComponent<RectTransform>().localPosition = new Vector3(vector.x * 240f / (float)Screen.width - 120f, vector.y * 426f / (float)Screen.height - 213f);
+			GetComponent<RectTransform>().localPosition = new Vector3(screenPoint.x * 240f / Screen.width - 120f, screenPoint.y * 426f / Screen.height - 213f);
 			Resubscribe();
 		}
 

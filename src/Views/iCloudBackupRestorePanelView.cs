@@ -104,8 +104,7 @@ namespace IXNETEC.Views
             else
             {
                 // The stored int is cast straight to Language with no range check.
-                var langStr = PlayerPrefs.GetInt("language_setting");
-                lang = (Language)langStr;
+                lang = (Language)PlayerPrefs.GetInt("language_setting");
             }
 
             // Every Language that can reach here must have a key in all four dictionaries, or the
