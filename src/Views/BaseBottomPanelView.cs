@@ -68,13 +68,13 @@ namespace IXNETEC.Views
         {
             UpdateTranslateFontSize();
 
-            foreach (var obj in TranslateTextList)
+            foreach (var entry in TranslateTextList)
             {
                 // Entries without a Text assigned are skipped. TranslateTextList itself must not
                 // be null.
-                if (obj.TranslateText != null)
+                if (entry.TranslateText != null)
                 {
-                    obj.TranslateText.text = UserService.GetTranslatedNewMessage(obj.TextValue);
+                    entry.TranslateText.text = UserService.GetTranslatedNewMessage(entry.TextValue);
                 }
             }
         }

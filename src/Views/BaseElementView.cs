@@ -204,37 +204,37 @@ namespace IXNETEC.Views
         public virtual void UpdateTranslateText()
         {
             UpdateTranslateFontSize();
-            foreach (TranslateTextObject obj in TranslateTextList)
+            foreach (TranslateTextObject entry in TranslateTextList)
             {
-                if (obj.TranslateText != null)
+                if (entry.TranslateText != null)
                 {
-                    obj.TranslateText.text = UserService.GetTranslatedNewMessage(obj.TextValue);
+                    entry.TranslateText.text = UserService.GetTranslatedNewMessage(entry.TextValue);
                 }
             }
         }
 
         public virtual void UpdateTranslateFontSize()
         {
-            foreach (TranslationFontSize tpl in TranslationFontSizeList)
+            foreach (TranslationFontSize entry in TranslationFontSizeList)
             {
-                if (tpl.TranslateText != null)
+                if (entry.TranslateText != null)
                 {
                     // Sizes are recomputed from the designer's OrgFontSize, not the current size,
                     // so repeated calls do not compound the ratio. Example: 30 with ratio 0.8
                     // gives 24; the cast truncates 24.9 to 24.
-                    int size = (int)(tpl.OrgFontSize * UserService.GetTranslationFontSizeRatio());
-                    tpl.TranslateText.fontSize = size;
-                    if (tpl.TranslateText.resizeTextForBestFit)
+                    int size = (int)(entry.OrgFontSize * UserService.GetTranslationFontSizeRatio());
+                    entry.TranslateText.fontSize = size;
+                    if (entry.TranslateText.resizeTextForBestFit)
                     {
                         // Best-fit text would otherwise grow back past the scaled size.
-                        tpl.TranslateText.resizeTextMaxSize = size;
+                        entry.TranslateText.resizeTextMaxSize = size;
                     }
 
                     // English uses DefaultFont; every other language uses OtherLanguageFont.
                     Font font = UserService.IsEnglish() ?  ViewManager.DefaultFont : ViewManager.OtherLanguageFont;
-                    if (font != tpl.TranslateText.font)
+                    if (font != entry.TranslateText.font)
                     {
-                        tpl.TranslateText.font = font;
+                        entry.TranslateText.font = font;
                     }
                 }
             }

@@ -15,11 +15,11 @@ namespace IXNETEC.Views
         public virtual void UpdateTranslateText()
         {
             UpdateTranslateFontSize();
-            foreach (TranslateTextObject obj in TranslateTextList)
+            foreach (TranslateTextObject entry in TranslateTextList)
             {
-                if (obj.TranslateText != null)
+                if (entry.TranslateText != null)
                 {
-                    obj.TranslateText.text = UserService.GetTranslatedNewMessage(obj.TextValue);
+                    entry.TranslateText.text = UserService.GetTranslatedNewMessage(entry.TextValue);
                 }
             }
         }

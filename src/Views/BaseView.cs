@@ -16,17 +16,17 @@ namespace IXNETEC.Views
         public TranslationFontSize[] TranslationFontSizeList;
         public virtual void UpdateTranslateFontSize()
         {
-            foreach (TranslationFontSize tpl in TranslationFontSizeList)
+            foreach (TranslationFontSize entry in TranslationFontSizeList)
             {
-                if (tpl.TranslateText != null)
+                if (entry.TranslateText != null)
                 {
                     // Scaled from OrgFontSize each time so repeated calls do not compound the
                     // ratio; unlike the element base, best-fit max size is left unchanged.
-                    tpl.TranslateText.fontSize = (int)(tpl.OrgFontSize * UserService.GetTranslationFontSizeRatio());
+                    entry.TranslateText.fontSize = (int)(entry.OrgFontSize * UserService.GetTranslationFontSizeRatio());
                     Font font = UserService.IsEnglish() ?  ViewManager.DefaultFont : ViewManager.OtherLanguageFont;
-                    if (font != tpl.TranslateText.font)
+                    if (font != entry.TranslateText.font)
                     {
-                        tpl.TranslateText.font = font;
+                        entry.TranslateText.font = font;
                     }
                 }
             }
