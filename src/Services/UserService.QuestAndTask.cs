@@ -821,7 +821,7 @@ namespace IXNETEC.Services
 		/// 取得信箱獎勵
 		/// </summary>
 		/// <param name="rInfo"></param>
-		public void GainRewardFomrMail(Melsatra.MailService.MailService.MailRewardInfo rInfo, out bool isAlreadyOwned, out int duplicateGem)
+		public void GainRewardFromMail(Melsatra.MailService.MailService.MailRewardInfo rInfo, out bool isAlreadyOwned, out int duplicateGem)
 		{
 			isAlreadyOwned = false;
 

@@ -36,7 +36,7 @@ namespace IXNETEC.Views
                 {
                     bool isAlreadyOwned;
                     int duplicateGem;
-                    UserService.GainRewardFomrMail(reward, out isAlreadyOwned, out duplicateGem);
+                    UserService.GainRewardFromMail(reward, out isAlreadyOwned, out duplicateGem);
                 }
                 InvokeCommitDatabase();
                 Init();
