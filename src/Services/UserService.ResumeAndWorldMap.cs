@@ -188,7 +188,7 @@ namespace IXNETEC.Services
 					case "JailTransition":
 						if (!fromPause)
 						{
-							int worldMapId = GetWordlMapIdByUserTrader(userTrader);
+							int worldMapId = GetWorldMapIdByUserTrader(userTrader);
 							UserPolice userPolice = GetUserPolice(worldMapId);
 							// The jail period is doubled unless the police record shows an ad was
 							// watched. JailUserTrader sets ActionRemainTime, and the elapsed time

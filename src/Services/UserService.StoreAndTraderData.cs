@@ -608,9 +608,9 @@ namespace IXNETEC.Services
 
         public void ChangeTraderLevelByChangeMap()
         {
-            // Only owned traders for which GetWordlMapIdByUserTrader returns 0 move to the current
+            // Only owned traders for which GetWorldMapIdByUserTrader returns 0 move to the current
             // map, in descending rank order.
-            foreach (var userTrader in OwnedUserTraderList.Where(x => GetWordlMapIdByUserTrader(x) == 0).OrderByDescending(x => x.Trader.TraderRank))
+            foreach (var userTrader in OwnedUserTraderList.Where(x => GetWorldMapIdByUserTrader(x) == 0).OrderByDescending(x => x.Trader.TraderRank))
             {
                 userTrader.CurrentWorldMapId = GetCurrentWorldMapId();
                 UpdateTraderInfo(userTrader, userTrader.Level);

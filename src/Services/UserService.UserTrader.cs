@@ -397,7 +397,7 @@ namespace IXNETEC.Services
 			return utsList.Any(x => x.UserTrader == ut);
 		}
 		
-		public int GetWordlMapIdByUserTrader(UserTrader ut)
+		public int GetWorldMapIdByUserTrader(UserTrader ut)
 		{
 			foreach (var kp in UserWorldMapDictionary)
 			{
@@ -421,7 +421,7 @@ namespace IXNETEC.Services
 			}
 			else
 			{
-				var worldMapId = GetWordlMapIdByUserTrader(userTrader);
+				var worldMapId = GetWorldMapIdByUserTrader(userTrader);
 				if (worldMapId > 0)
 				{
 					UpdateCurrentCoin(amount, worldMapId);
@@ -438,7 +438,7 @@ namespace IXNETEC.Services
 			}
 			else
 			{
-				var worldMapId = GetWordlMapIdByUserTrader(userTrader);
+				var worldMapId = GetWorldMapIdByUserTrader(userTrader);
 				if (worldMapId > 0)
 				{
 					UpdateCurrentLearning(amount, worldMapId);
