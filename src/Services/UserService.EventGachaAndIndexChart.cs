@@ -429,7 +429,7 @@ namespace IXNETEC.Services
             }
         }
 
-        public long GenerateNextIndextPoint(long currentValue, UserIndexChart userIndexChart)
+        public long GenerateNextIndexPoint(long currentValue, UserIndexChart userIndexChart)
         {
             // The current value must appear as an IndexPrice row in the current pattern, or First
             // throws. ClampIndexValue keeps results inside the global min and max, so every
@@ -541,7 +541,7 @@ namespace IXNETEC.Services
                         }
                         else
                         {
-                            userIndexChart.SetIndexPointValue(i, GenerateNextIndextPoint(userIndexChart.GetIndexPointValue(i - 1), userIndexChart));
+                            userIndexChart.SetIndexPointValue(i, GenerateNextIndexPoint(userIndexChart.GetIndexPointValue(i - 1), userIndexChart));
                         }
                     }
                 } while ((userIndexChart.ChartIndexCurrent > (IndexChartMax - 5000)) || (userIndexChart.ChartIndexCurrent < (IndexChartMin + 5000)));
@@ -604,7 +604,7 @@ namespace IXNETEC.Services
                         }
                         else
                         {
-                            userIndexChart.SetIndexPointValue(i, GenerateNextIndextPoint(lastChartValue, userIndexChart));
+                            userIndexChart.SetIndexPointValue(i, GenerateNextIndexPoint(lastChartValue, userIndexChart));
                             lastChartValue = userIndexChart.GetIndexPointValue(i);
                         }
                     }
@@ -639,7 +639,7 @@ namespace IXNETEC.Services
                     }
                     else
                     {
-                        userIndexChart.SetIndexPointValue(i, GenerateNextIndextPoint(lastChartValue, userIndexChart));
+                        userIndexChart.SetIndexPointValue(i, GenerateNextIndexPoint(lastChartValue, userIndexChart));
                         lastChartValue = userIndexChart.GetIndexPointValue(i);
                     }
                 }
