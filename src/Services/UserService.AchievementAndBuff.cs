@@ -647,7 +647,7 @@ namespace IXNETEC.Services
                 // Starts at 1 so the result is a multiplier. For example, a 0.2 trade buff plus
                 // 0.15 from skills gives 1.35.
                 float coinTapBuff = 1;
-                coinTapBuff += GetMajotTradeBuffAmount();
+                coinTapBuff += GetMajorTradeBuffAmount();
                 coinTapBuff += _coinTapAddAmount;
                 if (HasDecorationSkill(402))
                 {
@@ -661,7 +661,7 @@ namespace IXNETEC.Services
             }
         }
 
-        private float GetMajotTradeBuffAmount()
+        private float GetMajorTradeBuffAmount()
         {
             return GetUserSkillBuffAmount(KingArthurRewardTraderId, false);
         }
@@ -700,7 +700,7 @@ namespace IXNETEC.Services
             get
             {
                 float katchingMomentBuff = 1;
-                katchingMomentBuff += GetMajotTradeBuffAmount();
+                katchingMomentBuff += GetMajorTradeBuffAmount();
                 return katchingMomentBuff;
             }
         }
