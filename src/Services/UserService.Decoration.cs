@@ -125,14 +125,14 @@ namespace IXNETEC.Services
 			}
 			foreach (UserDecoration ud in UserDecorationList.Where(x => x.Decoration.Default && x.Decoration.WorldMapId == worldMapId))
 			{
-				GainDecortaion(ud);
+				GainDecoration(ud);
 			}
 		}
 
 		/// <summary>
 		/// Owns the decoration (once: task, theme achievement) and places it when its slot is empty.
 		/// </summary>
-		public void GainDecortaion(UserDecoration ud)
+		public void GainDecoration(UserDecoration ud)
 		{
 			if (!ud.Owned)
 			{
@@ -167,7 +167,7 @@ namespace IXNETEC.Services
 				EarnGem(GeneralConfig.TokenGachaDuplicateGem);
 				return true;
 			}
-			GainDecortaion(ud);
+			GainDecoration(ud);
 			return false;
 		}
 
@@ -216,7 +216,7 @@ namespace IXNETEC.Services
 			SpendCurrency(decoration.CurrencyType, price);
 			UpdateStatsAction("Decoration" + decoration.CurrencyType + "Spent", price);
 			UserDecoration ud = GetUserDecoration(decoration.DecorationId);
-			GainDecortaion(ud);
+			GainDecoration(ud);
 			AssignUserDecoration(ud, GetUserDecorationType(decoration.DecorationType, decoration.WorldMapId));
 			if (fromDecorationTrader)
 			{

@@ -949,7 +949,7 @@ namespace IXNETEC.Services
 				var udList = UserDecorationList.Where(x => x.Decoration.WorldMapId == uwm.WorldMap.WorldMapId && x.Decoration.Default);
 				foreach (var ud in udList)
 				{
-					GainDecortaion(ud);
+					GainDecoration(ud);
 				}
 				// The unlock steps are committed together, after which the owned-id cache is
 				// invalidated.
