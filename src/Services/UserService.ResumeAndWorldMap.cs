@@ -315,7 +315,7 @@ namespace IXNETEC.Services
 						{
 							userInvestor.Amount = 0;
 							userInvestor.RequireAmount = 100;
-							UpdateUserInvesterAction(userInvestor, "Cooldown");
+							UpdateUserInvestorAction(userInvestor, "Cooldown");
 						}
 					}
 					else

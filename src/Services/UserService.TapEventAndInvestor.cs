@@ -291,17 +291,17 @@ namespace IXNETEC.Services
                                 switch (ui.ActionType)
                                 {
                                     case UserInvestorActionType.ACTIVE:
-	                                    UpdateUserInvesterAction(ui, UserInvestorActionType.COMPLETE);
+	                                    UpdateUserInvestorAction(ui, UserInvestorActionType.COMPLETE);
                                         break;
                                     case UserInvestorActionType.COMPLETE:
-										UpdateUserInvesterAction(ui, UserInvestorActionType.LEAVE_TRANSITION);
+										UpdateUserInvestorAction(ui, UserInvestorActionType.LEAVE_TRANSITION);
                                         break;
                                     case UserInvestorActionType.COOLDOWN:      
 										
 										if (CanInvestorSetActive(ui))
 										{
 											CurrentUserInvestor.UserInvestor = ui;
-											UpdateUserInvesterAction(ui, UserInvestorActionType.COME_TRANSITION);
+											UpdateUserInvestorAction(ui, UserInvestorActionType.COME_TRANSITION);
 										}
 										else
 										{
@@ -317,22 +317,22 @@ namespace IXNETEC.Services
                                 switch (ui.ActionType)
                                 {
                                     case UserInvestorActionType.ACTIVE:
-	                                    UpdateUserInvesterAction(ui, UserInvestorActionType.COOLDOWN);
+	                                    UpdateUserInvestorAction(ui, UserInvestorActionType.COOLDOWN);
                                         break;
                                     case UserInvestorActionType.COMPLETE:
-	                                    UpdateUserInvesterAction(ui, UserInvestorActionType.COOLDOWN);
+	                                    UpdateUserInvestorAction(ui, UserInvestorActionType.COOLDOWN);
                                         break;
                                     case UserInvestorActionType.COOLDOWN:  
 	                                case UserInvestorActionType.COME_TRANSITION:
 										if (CanInvestorSetActive(ui))
-											UpdateUserInvesterAction(ui, UserInvestorActionType.ACTIVE);
+											UpdateUserInvestorAction(ui, UserInvestorActionType.ACTIVE);
 										else
 										{
 											AssignInvestorTargetWorldMap(ui, ui.TargetWorldMapId, 90);
 										}
                                         break;
                                     case UserInvestorActionType.LEAVE_TRANSITION:	
-										UpdateUserInvesterAction(ui, UserInvestorActionType.COOLDOWN);
+										UpdateUserInvestorAction(ui, UserInvestorActionType.COOLDOWN);
                                         break;
 
                                 }

@@ -20,7 +20,7 @@ namespace IXNETEC.Services
         /// ends it, and "Cooldown" settles the result and sends the investor away. Any other
         /// string, such as a transition, is stored as given.
         /// </summary>
-        public void UpdateUserInvesterAction(UserInvestor ui, string actionType)
+        public void UpdateUserInvestorAction(UserInvestor ui, string actionType)
         {
             bool itsCurrentWorldMap = ui.TargetWorldMapId == GetCurrentWorldMapId();
 
@@ -235,7 +235,7 @@ namespace IXNETEC.Services
                         ui.Amount = ui.RequireAmount;
                         // This snapshot feeds the pace calculation in the "Cooldown" branch.
                         ui.InvestRemainTime = ui.ActionRemainTime;
-                        UpdateUserInvesterAction(ui, "Complete");
+                        UpdateUserInvestorAction(ui, "Complete");
                     }
                     if (CurrentUserInvestor.UserInvestor == ui)
                         CurrentUserInvestor.InvestorAmount = ui.Amount;
@@ -257,7 +257,7 @@ namespace IXNETEC.Services
                 UserInvestor ui = GetUserInvestor(AvailUserInvestorIdList[i]);
                 if (ui.ActionType == "Active" && ui.TargetWorldMapId == worldMapId)
                 {
-                    UpdateUserInvesterAction(ui, "Complete");
+                    UpdateUserInvestorAction(ui, "Complete");
                     break;
                 }
             }

@@ -151,13 +151,13 @@ namespace IXNETEC.Views
             {
                 if (userInvestor.ActionType == "ComeTransition")
                 {
-                    UserService.UpdateUserInvesterAction(userInvestor, "Active");
+                    UserService.UpdateUserInvestorAction(userInvestor, "Active");
                 }
                 else if (userInvestor.ActionType == "LeaveTransition")
                 {
                     // The investor leaves the learning it brought before it goes away.
                     UserService.UserInvestorEarnLearning();
-                    UserService.UpdateUserInvesterAction(userInvestor, "Cooldown");
+                    UserService.UpdateUserInvestorAction(userInvestor, "Cooldown");
                 }
             }
         }
