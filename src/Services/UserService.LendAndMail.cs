@@ -496,7 +496,7 @@ namespace IXNETEC.Services
 			}
 		}
 
-		public bool AbsEnabled => AdsService != null && AdsService.HasAds( IXNETECApplicationDetails.CurrentDetails.DefaultAdZoneKey);
+		public bool AdsEnabled => AdsService != null && AdsService.HasAds( IXNETECApplicationDetails.CurrentDetails.DefaultAdZoneKey);
 
 		[Preload]
 		public List<Mail> MailList
@@ -623,7 +623,7 @@ namespace IXNETEC.Services
 					break;
 				case "Present":
 					// Without an ads service or an ad zone, only non-ad mails are offered.
-					if (!AbsEnabled || noAds)
+					if (!AdsEnabled || noAds)
 					{
 						// Weighted pick. Example: chances 2, 3 and 5 give a sum of 10. A weight of
 						// 4 passes the first (4 > 2, leaving 2) and picks the second. An empty

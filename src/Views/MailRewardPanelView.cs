@@ -23,7 +23,7 @@ namespace IXNETEC.Views
             Mail mail = _userMail.Mail;
             bool needAds = mail.WatchAds && !_userMail.AdsWatched;
             CollectButton.gameObject.SetActive(!needAds);
-            WatchAdsButton.gameObject.SetActive(needAds && UserService.AbsEnabled);
+            WatchAdsButton.gameObject.SetActive(needAds && UserService.AdsEnabled);
             string currency = mail.MailType == "CoinDrop" ? "Coin" : "Gem";
             RewardIcon.sprite = ViewManager.UIAtlas.GetSprite(UserService.GetCurrencyIconName(currency));
             RewardText.text = mail.Duration > 0 ? Converters.UnitTimerText(mail.Duration)

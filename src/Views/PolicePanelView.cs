@@ -52,7 +52,7 @@ namespace IXNETEC.Views
             OfferContainer.SetActive(_userPolice.ActionType == "Active");
             SuccessContainer.SetActive(_userPolice.ActionType == "BribeSuccess");
             FailContainer.SetActive(_userPolice.ActionType == "BribeFail");
-            WatchAdsButton.gameObject.SetActive(_userPolice.ActionType == "BribeFail" && !_userPolice.AdsWatched && UserService.AbsEnabled);
+            WatchAdsButton.gameObject.SetActive(_userPolice.ActionType == "BribeFail" && !_userPolice.AdsWatched && UserService.AdsEnabled);
         }
 
         public void OnBtnBribeClick()
