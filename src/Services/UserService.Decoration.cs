@@ -138,7 +138,7 @@ namespace IXNETEC.Services
 			{
 				ud.Owned = true;
 				UserDecorationDao.Save(ud);
-				TaskFullfill(TaskId.HaveDecoration, ud.DecorationId, 1);
+				TaskFulfill(TaskId.HaveDecoration, ud.DecorationId, 1);
 				if (ud.Decoration.ThemeId > 0)
 				{
 					UpdateAchievementAmount(string.Format("CollectTheme{0:00}", ud.Decoration.ThemeId), 1);

@@ -94,7 +94,7 @@ namespace IXNETEC.Services
             UserIndexCompanyDao.Save(userIndexCompany);
 
             // The task is counted even when no chart exists for world map 0 and no offer is drawn.
-            TaskFullfill(TaskId.UnlockIndexCompany, userIndexCompany.IndexCompanyId, 1);
+            TaskFulfill(TaskId.UnlockIndexCompany, userIndexCompany.IndexCompanyId, 1);
 
             var currentUserIndexChart = this.GetUserIndexChart(0);
 
@@ -156,7 +156,7 @@ namespace IXNETEC.Services
                     this.EarnCurrency(userIndexCompany.CurrentIndexRecommendation.BonusCurrencyType, (int)bonus );
                 }
                 this.CountIndexTradeSuccess();
-                TaskFullfill(TaskId.ProfitIndexTrading, userIndexCompany.IndexCompanyId, 1);
+                TaskFulfill(TaskId.ProfitIndexTrading, userIndexCompany.IndexCompanyId, 1);
 
             }
 

@@ -131,7 +131,7 @@ namespace IXNETEC.Services
                 SpendCurrency(userPlayerInvestment.PlayerInvestment.UnlockCurrencyType, userPlayerInvestment.PlayerInvestment.UnlockCurrencyAmount);
                 userPlayerInvestment.Unlocked = true;
 
-                TaskFullfill(TaskId.UnlockPlayerInvestment, userPlayerInvestment.InvestmentId, 1);
+                TaskFulfill(TaskId.UnlockPlayerInvestment, userPlayerInvestment.InvestmentId, 1);
 
                 // The refresh countdown starts at unlock, shortened by the refresh-reduce buff if
                 // the player has it.
@@ -175,7 +175,7 @@ namespace IXNETEC.Services
                 userPlayerInvestment.LotCount += finalLotCount;
                 UserPlayerInvestmentDao.Save(userPlayerInvestment);
                  
-                TaskFullfill(TaskId.BuyPlayerInvestment, userPlayerInvestment.InvestmentId, userPlayerInvestment.BuyPrice);
+                TaskFulfill(TaskId.BuyPlayerInvestment, userPlayerInvestment.InvestmentId, userPlayerInvestment.BuyPrice);
 
                 // The Any guard keeps an investment in the owned list at most once.
                 if (userPlayerInvestment.LotCount > 0 && !OwnedPlayerInvestmentList.Any(x => x.InvestmentId == userPlayerInvestment.InvestmentId))
@@ -218,13 +218,13 @@ namespace IXNETEC.Services
                 userPlayerInvestment.LotCount -= finalLotCount;
                 UserPlayerInvestmentDao.Save(userPlayerInvestment);
                  
-                TaskFullfill(TaskId.SellPlayerInvestment, userPlayerInvestment.InvestmentId, userPlayerInvestment.CurrentPrice);
+                TaskFulfill(TaskId.SellPlayerInvestment, userPlayerInvestment.InvestmentId, userPlayerInvestment.CurrentPrice);
 
                 if (userPlayerInvestment.BuyPrice < userPlayerInvestment.CurrentPrice)
                 {
                     // This is a fraction, not a percent. Buying at 10 and selling at 12 gives 0.2.
                     float profitPercentage = (userPlayerInvestment.CurrentPrice - userPlayerInvestment.BuyPrice) / userPlayerInvestment.BuyPrice;
-                    TaskFullfill(TaskId.ProfitPlayerInvestment, 0, profitPercentage);
+                    TaskFulfill(TaskId.ProfitPlayerInvestment, 0, profitPercentage);
                 }
 
                 CheckUpdateMaxProfit(earnAmount);

@@ -383,7 +383,7 @@ namespace IXNETEC.Services
             upc.SetOwned();
             UserPlayerCustomDao.Save(upc);
             UpdateAchievementAmount("CollectPlayerCustomization", 1);
-            TaskFullfill(TaskId.HavePlayerCustom, upc.PlayerCustomId, 1);
+            TaskFulfill(TaskId.HavePlayerCustom, upc.PlayerCustomId, 1);
         }
 
         public void BuyPlayerCustom(int playerCustomId, bool wear = true)

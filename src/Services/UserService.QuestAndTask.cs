@@ -48,7 +48,7 @@ namespace IXNETEC.Services
 			}
 		}
 
-		public void TaskFullfill(TaskId task, int typeId = 0, double amount = 1)
+		public void TaskFulfill(TaskId task, int typeId = 0, double amount = 1)
 		{
 			// Passes nextQuest false so that reporting progress never starts a new quest. With no
 			// current quest the report is dropped.

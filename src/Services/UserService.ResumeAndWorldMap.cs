@@ -811,8 +811,8 @@ namespace IXNETEC.Services
 				// Only income counts toward the coin tasks. Spending does not.
 				if(amount > 0)
                 {
-					if (HaveTaskStarting(TaskId.MakeCoinsPercentage, worldMapId)) TaskFullfill(TaskId.MakeCoinsPercentage, worldMapId, amount);
-					if (HaveTaskStarting(TaskId.HaveCoins, worldMapId)) TaskFullfill(TaskId.HaveCoins, worldMapId, amount);
+					if (HaveTaskStarting(TaskId.MakeCoinsPercentage, worldMapId)) TaskFulfill(TaskId.MakeCoinsPercentage, worldMapId, amount);
+					if (HaveTaskStarting(TaskId.HaveCoins, worldMapId)) TaskFulfill(TaskId.HaveCoins, worldMapId, amount);
 				}
 				userWorldMap.Save();
 			}
@@ -930,7 +930,7 @@ namespace IXNETEC.Services
 				uwm.IsOwned = true;
 				uwm.Save();
 				ResetGachaRankDictionary();
-				TaskFullfill(TaskId.UnlockWorld,  uwm.WorldMapId, 1);
+				TaskFulfill(TaskId.UnlockWorld,  uwm.WorldMapId, 1);
 				if(uwm.WorldMapId == 5)
 				{
 					// Map 5 starts with full lend popularity and 1000 coins. This is credited

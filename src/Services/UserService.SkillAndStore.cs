@@ -185,19 +185,19 @@ namespace IXNETEC.Services
         }
         if (userSkill.SkillId == 102)
         {
-          TaskFullfill(TaskId.UpgradeStockLicense, 0, userSkill.Level);
+          TaskFulfill(TaskId.UpgradeStockLicense, 0, userSkill.Level);
         }
         else if (userSkill.SkillId == 104)
         {
-          TaskFullfill(TaskId.UpgradeBondLicense, 0, userSkill.Level);
+          TaskFulfill(TaskId.UpgradeBondLicense, 0, userSkill.Level);
         }
         else if (userSkill.SkillId == 103)
         {
-          TaskFullfill(TaskId.UpgradeArtifactLicense, 0, userSkill.Level);
+          TaskFulfill(TaskId.UpgradeArtifactLicense, 0, userSkill.Level);
         }
         else
         {
-          TaskFullfill(TaskId.UpgradePlayerSkill, userSkill.SkillId, userSkill.Level);
+          TaskFulfill(TaskId.UpgradePlayerSkill, userSkill.SkillId, userSkill.Level);
         }
       }
       // The tap skill feeds the per-tap coin value, so the cached tap and hold earnings must be
@@ -257,13 +257,13 @@ namespace IXNETEC.Services
     }
     /// <summary>
     /// This fires on every recheck of an unlocked skill, not only on the transition to unlocked.
-    /// TaskFullfill therefore has to tolerate repeated calls.
+    /// TaskFulfill therefore has to tolerate repeated calls.
     /// </summary>
     private void CheckUnlockUserSkillTask(UserSkill userSkill)
     {
       if (!userSkill.Locked)
       {
-        TaskFullfill(TaskId.UnlockPlayerSkill, userSkill.SkillId, 1);
+        TaskFulfill(TaskId.UnlockPlayerSkill, userSkill.SkillId, 1);
       }
     }
     public void ActivePlayerSkill(UserSkill userSkill)
@@ -285,7 +285,7 @@ namespace IXNETEC.Services
         UserPlayer.WalkUpFlag = true;
         UserPlayer.PopEarnCoin = _currentCoinTap;
         UpdateAchievementAmount("TapCount", 1);
-        TaskFullfill(TaskId.GetBossTap, 0, 1);
+        TaskFulfill(TaskId.GetBossTap, 0, 1);
         _tapCountPerSecond++;
         if (UserPlayer.TapCountPerSecond == 0)
         {
@@ -392,7 +392,7 @@ namespace IXNETEC.Services
         UserPlayer.ActiveSkillId = userSkill.SkillId;
         UpdateCurrentEarnCoin();
       }
-      TaskFullfill(TaskId.UsePlayerSkill, userSkill.SkillId, 1);
+      TaskFulfill(TaskId.UsePlayerSkill, userSkill.SkillId, 1);
       if (userSkill.SkillId != 101) {
         var userInvestor = GetActiveInvestor();
         if (userInvestor != null) {

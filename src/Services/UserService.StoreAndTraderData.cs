@@ -851,10 +851,10 @@ namespace IXNETEC.Services
                 else if (trader.TraderGrade == "Premium")
                 {
                     PushNews("EarnPremiumTrader", false, trader.TraderId);
-                    TaskFullfill(TaskId.HirePremiumTrader);
+                    TaskFulfill(TaskId.HirePremiumTrader);
                 }
                 // Counts for every hire. A premium hire also completes HirePremiumTrader.
-                TaskFullfill(TaskId.HireNewTrader);
+                TaskFulfill(TaskId.HireNewTrader);
 
                 foreach (var recommendTrader in UserRecommendTraderDictionary)
                 {

@@ -67,7 +67,7 @@ namespace IXNETEC.Services
 					UserDataDao.Save(UserData);
 
 
-					TaskFullfill(TaskId.InvestTraderInvestment, userTrader.TraderId, 1);
+					TaskFulfill(TaskId.InvestTraderInvestment, userTrader.TraderId, 1);
 				}
 			}  
 		}
@@ -274,7 +274,7 @@ namespace IXNETEC.Services
 				// the stake with no gain or loss.
 				SpendGem(gemAmount);				
 				UpdateStatsAction(StatsType.RECOVER_GEM_COUNT, gemAmount);
-				TaskFullfill(TaskId.RecoverTraderInvestment, 0, 1);
+				TaskFulfill(TaskId.RecoverTraderInvestment, 0, 1);
 				
 				if (userTraderInvestment.TraderInvestment.CurrencyType == CurrencyType.COIN)
 					EarnCoin(userTraderInvestment.TotalBuyPrice, false);
@@ -367,17 +367,17 @@ namespace IXNETEC.Services
 						if (userTrader.TraderSkill == null || userTrader.TraderSkill.SkillId != 230)
 							UpdatePoliceEarnCount(userTrader, userTraderInvestment.TraderInvestmentId);
 						
-						TaskFullfill(TaskId.ProfitAllTraderInvestment, 0, 1);
-						TaskFullfill(TaskId.ProfitTraderInvestment, userTrader.TraderId, 1);
+						TaskFulfill(TaskId.ProfitAllTraderInvestment, 0, 1);
+						TaskFulfill(TaskId.ProfitTraderInvestment, userTrader.TraderId, 1);
 
 						if (debit > 0)
 						{
 							// Task progress is the sell/invested ratio. Example: 150 / 120 = 1.25.
 							float ratio = userTraderInvestment.SellPrice / investedAmount;
-							TaskFullfill(TaskId.ProfitMarginalTrading, 0, ratio);
+							TaskFulfill(TaskId.ProfitMarginalTrading, 0, ratio);
 						}
 
-						TaskFullfill(TaskId.ProfitTraderInvestmentByRank, userTrader.Trader.TraderRank, 1);
+						TaskFulfill(TaskId.ProfitTraderInvestmentByRank, userTrader.Trader.TraderRank, 1);
 
 						UpdateStatsAction(StatsType.SUCCESS_TRADE, 1);
 					}

@@ -140,10 +140,10 @@ namespace IXNETEC.Services
 						
 						if (hire.TraderGrade == "Premium")
 						{
-							TaskFullfill(TaskId.HirePremiumTrader, 0, 1);
+							TaskFulfill(TaskId.HirePremiumTrader, 0, 1);
 						}
 						
-						TaskFullfill(TaskId.HireNewTrader, 0, 1);
+						TaskFulfill(TaskId.HireNewTrader, 0, 1);
 						
 						return hire;
 					}
@@ -527,17 +527,17 @@ namespace IXNETEC.Services
 				UserTraderDao.Save(userTrader);
 				UserTraderLevelDao.Save(userTrader.UserTraderLevel);
 				
-				TaskFullfill(TaskId.UpgradeTrader, userTrader.TraderId, userTrader.Level);
-				TaskFullfill(TaskId.UpgradeAnyTrader, 0, userTrader.Level);
-				TaskFullfill(TaskId.HaveLevelTraders10, 0, userTrader.Level);
-				TaskFullfill(TaskId.HaveLevelTraders20, 0, userTrader.Level);
-				TaskFullfill(TaskId.HaveLevelTraders30, 0, userTrader.Level);
-				TaskFullfill(TaskId.HaveLevelTraders40, 0, userTrader.Level);
-				TaskFullfill(TaskId.HaveLevelTraders50, 0, userTrader.Level);
+				TaskFulfill(TaskId.UpgradeTrader, userTrader.TraderId, userTrader.Level);
+				TaskFulfill(TaskId.UpgradeAnyTrader, 0, userTrader.Level);
+				TaskFulfill(TaskId.HaveLevelTraders10, 0, userTrader.Level);
+				TaskFulfill(TaskId.HaveLevelTraders20, 0, userTrader.Level);
+				TaskFulfill(TaskId.HaveLevelTraders30, 0, userTrader.Level);
+				TaskFulfill(TaskId.HaveLevelTraders40, 0, userTrader.Level);
+				TaskFulfill(TaskId.HaveLevelTraders50, 0, userTrader.Level);
 				
 				if (userTrader.Level >= userTrader.Trader.MaxLevel)
 				{
-					TaskFullfill(TaskId.UpgradeMaxTrader, 0, UserTraderList.Where(x => x.IsOwned && x.Trader != null && x.Trader.MaxLevel <= x.GetMaxLevel()).Count());
+					TaskFulfill(TaskId.UpgradeMaxTrader, 0, UserTraderList.Where(x => x.IsOwned && x.Trader != null && x.Trader.MaxLevel <= x.GetMaxLevel()).Count());
 				}
 			}
 		}

@@ -75,9 +75,9 @@ namespace IXNETEC.Services
                     // GiveUpUserInvestor also arrives here with a short amount.
                     if (ui.Amount >= ui.RequireAmount)
                     {
-                        TaskFullfill(TaskId.GetInvestor, ui.InvestorId);
+                        TaskFulfill(TaskId.GetInvestor, ui.InvestorId);
                         if (ui.UsedSkill)
-                            TaskFullfill(TaskId.GetInvestorPlayerSkill, ui.InvestorId);
+                            TaskFulfill(TaskId.GetInvestorPlayerSkill, ui.InvestorId);
                     }
 
                     ui.UsedSkill = false;
