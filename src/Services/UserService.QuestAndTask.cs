@@ -1039,16 +1039,16 @@ namespace IXNETEC.Services
 			}
 
 			// The result for each skill type is computed once and cached for the session.
-			if (_mapSkillListDicitonary == null)
+			if (_mapSkillListDictionary == null)
 			{
-				_mapSkillListDicitonary = new Dictionary<string, List<Skill>>();
+				_mapSkillListDictionary = new Dictionary<string, List<Skill>>();
 			}
 
-			if (!_mapSkillListDicitonary.ContainsKey(skillType))
+			if (!_mapSkillListDictionary.ContainsKey(skillType))
 			{
-				_mapSkillListDicitonary[skillType] = SkillDictionary.Values.Where(x => x.SkillType == skillType).ToList();
+				_mapSkillListDictionary[skillType] = SkillDictionary.Values.Where(x => x.SkillType == skillType).ToList();
 			}
-			return _mapSkillListDicitonary[skillType];
+			return _mapSkillListDictionary[skillType];
 		}
 	}
 }

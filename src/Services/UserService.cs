@@ -406,7 +406,7 @@ namespace IXNETEC.Services
         public UserSkill BondTradingLicense;
         #endregion
 
-        Dictionary<string, List<Skill>> _mapSkillListDicitonary;
+        Dictionary<string, List<Skill>> _mapSkillListDictionary;
 
         Dictionary<string, List<Skill>> _mapSkillToDisplayLocationDictionary;
         #endregion

@@ -186,7 +186,7 @@ namespace IXNETEC.Services
         }
 
         [Preload]
-        public Dictionary<int, UserLender> UserLenderDictionaty
+        public Dictionary<int, UserLender> UserLenderDictionary
         {
             get
             {
@@ -224,9 +224,9 @@ namespace IXNETEC.Services
 
         public UserLender GetUserLender(int lenderId)
         {
-            if (UserLenderDictionaty.ContainsKey(lenderId))
+            if (UserLenderDictionary.ContainsKey(lenderId))
             { 
-                return UserLenderDictionaty[lenderId];
+                return UserLenderDictionary[lenderId];
             }
             return null;
         }
@@ -303,7 +303,7 @@ namespace IXNETEC.Services
                     currentUl.SuccessReturnCount = 0;
                     currentUl.FailReturnCount = 0;
                     UserLenderDao.Create(currentUl);
-                    UserLenderDictionaty[currentUl.LenderId] = currentUl;
+                    UserLenderDictionary[currentUl.LenderId] = currentUl;
                 }
                 currentUl.Lender = kv.Value;
                 UserLendRecord ulr = GetUserLendRecord(currentUl.Lender.LenderClassType);
@@ -497,7 +497,7 @@ namespace IXNETEC.Services
         public void GetLenderForLoanMenuButton(out Lender lender1, out Lender lender2, out Lender lender3)
         {
             if (_randomLenderIdList == null)
-                _randomLenderIdList = new List<int>(UserLenderDictionaty.Keys);
+                _randomLenderIdList = new List<int>(UserLenderDictionary.Keys);
 
             // The list is reshuffled when fewer than four ids remain from the start index.
             // Example: with 10 ids, the starts are 0, 3 and 6; then it reshuffles, so the last id
