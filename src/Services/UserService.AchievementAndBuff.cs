@@ -112,7 +112,7 @@ namespace IXNETEC.Services
                 // several tiers of one type from creating duplicates.
                 if (!UserAchievementList.Any(x => x.AchievementType == achievement.AchievementType))
                 {
-                    UserAchievement userAchievevement = new UserAchievement()
+                    UserAchievement userAchievement = new UserAchievement()
                     {
                         AchievementType = achievement.AchievementType,
                         Rating = 0,
@@ -120,9 +120,9 @@ namespace IXNETEC.Services
                     };
                     // The row is created in the database before it joins the cached list. The tier
                     // is linked afterwards, starting from rating 0.
-                    UserAchievementDao.Create(userAchievevement);
-                    UserAchievementList.Add(userAchievevement);
-                    userAchievevement.Achievement = GetAchievement(userAchievevement.AchievementType, userAchievevement.Rating);
+                    UserAchievementDao.Create(userAchievement);
+                    UserAchievementList.Add(userAchievement);
+                    userAchievement.Achievement = GetAchievement(userAchievement.AchievementType, userAchievement.Rating);
                 }
             }
         }

@@ -431,9 +431,9 @@ namespace IXNETEC.Services
             {
                 var rtl = GetActiveUserTraderList(0, false);
 
-                var sleeepingTraders = rtl.Where(x => x.ActionType == "IdleSleep");
+                var sleepingTraders = rtl.Where(x => x.ActionType == "IdleSleep");
 
-                foreach (var trader in sleeepingTraders)
+                foreach (var trader in sleepingTraders)
                 {
                     WakeUpTrader(trader);
                 }

@@ -1228,9 +1228,9 @@ namespace IXNETEC.Services
                 var userWorldMap = item.Value;
                 if (userWorldMap.IsOwned)
                 {
-                    var earnCoinPerSecound = GetTotalTraderEarnCoinPerSecond(false, worldMapId);
+                    var earnCoinPerSecond = GetTotalTraderEarnCoinPerSecond(false, worldMapId);
                     var maxOfflineCoin = userWorldMap.PlayerMaxCoin * GeneralConfig.OfflineVaultCapPercentage * 0.01f * GetTraderOfflineBuff(worldMapId);
-                    var addOfflineCoin = earnCoinPerSecound * elapsedOfflineGameTime;
+                    var addOfflineCoin = earnCoinPerSecond * elapsedOfflineGameTime;
                     // The cast to long truncates the fraction. The Min keeps the stored amount
                     // from passing the cap even when earlier earnings already reached it.
                     var currentOfflineCoin = (long)Math.Min(maxOfflineCoin, userWorldMap.OfflineCoin + addOfflineCoin);

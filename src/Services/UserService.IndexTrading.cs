@@ -234,8 +234,8 @@ namespace IXNETEC.Services
             // Seconds round up to whole minutes, so 61 s is charged as 2 minutes and 0 s costs
             // nothing.
             var totalMinute = remainTime / 60d;
-            var rountTotalMinute = (int) Math.Ceiling(totalMinute);
-            var cost = rountTotalMinute * this.GeneralConfig.IndexTradingRefreshLearningCostPerMinute;
+            var roundedTotalMinute = (int) Math.Ceiling(totalMinute);
+            var cost = roundedTotalMinute * this.GeneralConfig.IndexTradingRefreshLearningCostPerMinute;
             return cost;
         }
         

@@ -143,22 +143,22 @@ namespace IXNETEC.Services
                     // cached list. They are removed after the loop because a List cannot change
                     // during its own foreach.
                     HashSet<UserPlayerInvestment> removeSet = new HashSet<UserPlayerInvestment>();
-                    foreach (var userInverstment in _UserPlayerInvestmentList)
+                    foreach (var userInvestment in _UserPlayerInvestmentList)
                     {
-                        userInverstment.PlayerInvestment = GetPlayerInvestment(userInverstment.InvestmentId);
+                        userInvestment.PlayerInvestment = GetPlayerInvestment(userInvestment.InvestmentId);
 
-                        if (userInverstment.PlayerInvestment == null)
+                        if (userInvestment.PlayerInvestment == null)
                         {
-                            removeSet.Add(userInverstment);
+                            removeSet.Add(userInvestment);
                             continue;
                         }
 
-                        userInverstment.PlayerInvestmentPattern = GetPlayerInvestmentPattern(userInverstment.InvestmentId, userInverstment.CurrentPattern);
-                        userInverstment.News = GetNews(userInverstment.NewsId);
+                        userInvestment.PlayerInvestmentPattern = GetPlayerInvestmentPattern(userInvestment.InvestmentId, userInvestment.CurrentPattern);
+                        userInvestment.News = GetNews(userInvestment.NewsId);
                     }
-                    foreach (var userInverstment in removeSet)
+                    foreach (var userInvestment in removeSet)
                     {
-                        _UserPlayerInvestmentList.Remove(userInverstment);
+                        _UserPlayerInvestmentList.Remove(userInvestment);
                     }
                     removeSet.Clear();
                 }

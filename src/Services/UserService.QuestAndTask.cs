@@ -315,8 +315,8 @@ namespace IXNETEC.Services
 							// Counts owned traders at or above the target level and compares them
 							// with every trader in the list, owned or not. The task finishes only
 							// when all listed traders are owned and at that level.
-							bool issame = UserTraderList.Where(x => x.IsOwned && x.GetMaxLevel() >= ut.FinalReachAmount).Count() >= UserTraderList.Count;
-							if (issame)
+							bool allAtLevel = UserTraderList.Where(x => x.IsOwned && x.GetMaxLevel() >= ut.FinalReachAmount).Count() >= UserTraderList.Count;
+							if (allAtLevel)
 							{
 								ut.ChangeToFinishState();
 							}

@@ -693,8 +693,8 @@ namespace IXNETEC.Services
 				if (_worldMapDictionary == null)
 				{
 					_worldMapDictionary = new Dictionary<int, WorldMap>();
-					IEnumerable<WorldMap> wressultList = WorldMapDao.GetAll();
-					foreach (WorldMap worldMap in wressultList)
+					IEnumerable<WorldMap> worldMaps = WorldMapDao.GetAll();
+					foreach (WorldMap worldMap in worldMaps)
 					{
 						_worldMapDictionary[worldMap.WorldMapId] = worldMap;
 					}

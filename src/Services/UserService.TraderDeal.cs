@@ -342,9 +342,9 @@ namespace IXNETEC.Services
 						// Percentage gain × TradeSuccessLearningMultiplier, truncated. Example:
 						// buy 100, sell 130, multiplier 2 gives 60 before TradingLearningBuff. A
 						// result of 0 or less leaves TriggerPopLearning unchanged.
-						int popLeaningValue = (int)((userTraderInvestment.SellPrice - investedAmount) / investedAmount * 100 * userTrader.Trader.TradeSuccessLearningMultiplier);
-						if (popLeaningValue > 0)
-							userTrader.TriggerPopLearning = (int)((float)popLeaningValue * TradingLearningBuff(userTrader, userTraderInvestment.TraderInvestment));
+						int popLearningValue = (int)((userTraderInvestment.SellPrice - investedAmount) / investedAmount * 100 * userTrader.Trader.TradeSuccessLearningMultiplier);
+						if (popLearningValue > 0)
+							userTrader.TriggerPopLearning = (int)((float)popLearningValue * TradingLearningBuff(userTrader, userTraderInvestment.TraderInvestment));
 						
 
 						//Reward
@@ -384,10 +384,10 @@ namespace IXNETEC.Services
 					else
 					{
 						SoundManager.Play(SoundId.sfx_trader_sell_lost);
-						int popLeaningValue = (int)((investedAmount - userTraderInvestment.SellPrice) / investedAmount * 100 * userTrader.Trader.TradeFailLearningMultiplier);
+						int popLearningValue = (int)((investedAmount - userTraderInvestment.SellPrice) / investedAmount * 100 * userTrader.Trader.TradeFailLearningMultiplier);
 						// Unlike the profit branch, this is assigned even when the loss learning
 						// is zero.
-						userTrader.TriggerPopLearning = (int)((float)popLeaningValue * TradingLearningBuff(userTrader, userTraderInvestment.TraderInvestment));
+						userTrader.TriggerPopLearning = (int)((float)popLearningValue * TradingLearningBuff(userTrader, userTraderInvestment.TraderInvestment));
 						if (userTrader.ActionType == UserTraderActionType.SELL_RECOMMEND)
 						{
 							userTrader.ActionType = UserTraderActionType.SELL_RETURN_FAIL;

@@ -211,8 +211,8 @@ namespace IXNETEC.Services
                 if (_userLendRecordDictionary == null)
                 {
                     _userLendRecordDictionary = new Dictionary<int, UserLendRecord>();
-                    IEnumerable<UserLendRecord> uulrList = UserLendRecordDao.GetAll();
-                    foreach (UserLendRecord d in uulrList)
+                    IEnumerable<UserLendRecord> userLendRecords = UserLendRecordDao.GetAll();
+                    foreach (UserLendRecord d in userLendRecords)
                     {
                         // One record per lender class.
                         _userLendRecordDictionary[d.LenderClassType] = d;
