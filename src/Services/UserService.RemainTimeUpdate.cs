@@ -25,14 +25,14 @@ namespace IXNETEC.Services
 					if (this.CurrentGameTime - userTrader.LastUpdateFrenzyTime > 0.2f)
 					{
 						userTrader.LastUpdateFrenzyTime = this.CurrentGameTime;
-						int num = (int)Math.Ceiling((double)(this.GetTraderEarnCoin(userTrader, true) / (5 * this.GetTraderAnimationTime("IdleFrenzy"))));
+						int frenzyCoin = (int)Math.Ceiling((double)(this.GetTraderEarnCoin(userTrader, true) / (5 * this.GetTraderAnimationTime("IdleFrenzy"))));
 						// Skill 212 raises each frenzy pulse by its percentage. With Amount 50 the
 						// 10 coins become 15, truncated toward zero.
 						if (userTrader.TraderSkill != null && userTrader.TraderSkill.SkillId == 212)
 						{
-							num = (int)((float)num * (1f + userTrader.TraderSkill.Amount / 100f));
+							frenzyCoin = (int)(frenzyCoin * (1f + userTrader.TraderSkill.Amount / 100f));
 						}
-						this.TraderPassiveEarnCoin(userTrader, num);
+						this.TraderPassiveEarnCoin(userTrader, frenzyCoin);
 					}
 				}
 				// The gate is strictly greater than one second, so a tick landing exactly one
@@ -56,14 +56,14 @@ namespace IXNETEC.Services
 							// something else sets it.
 							if (userTrader.TraderSkill != null && (userTrader.TraderSkill.SkillId == 214 || userTrader.TraderSkill.SkillId == 212))
 							{
-								userTrader.EarnCoinRemainTime = (int)((float)userTrader.Trader.EarnCoinPeriod * (1f - userTrader.TraderSkill.Amount / 100f));
+								userTrader.EarnCoinRemainTime = (int)(userTrader.Trader.EarnCoinPeriod * (1f - userTrader.TraderSkill.Amount / 100f));
 							}
 							else
 							{
 								userTrader.EarnCoinRemainTime = userTrader.Trader.EarnCoinPeriod;
 							}
-							int num2 = (int)this.GetTraderEarnCoin(userTrader, true);
-							this.TraderPassiveEarnCoin(userTrader, num2);
+							int earnCoin = (int)this.GetTraderEarnCoin(userTrader, true);
+							this.TraderPassiveEarnCoin(userTrader, earnCoin);
 						}
 					}
 					if (userTrader.EarnLearningRemainTime > 0)
@@ -78,7 +78,7 @@ namespace IXNETEC.Services
 							// 214 and 212 shorten the coin period.
 							if (userTrader.TraderSkill != null && (userTrader.TraderSkill.SkillId == 213 || userTrader.TraderSkill.SkillId == 212))
 							{
-								userTrader.EarnLearningRemainTime = (int)((float)userTrader.Trader.EarnLearningPeriod * (1f - userTrader.TraderSkill.Amount / 100f));
+								userTrader.EarnLearningRemainTime = (int)(userTrader.Trader.EarnLearningPeriod * (1f - userTrader.TraderSkill.Amount / 100f));
 							}
 							else
 							{
@@ -86,8 +86,8 @@ namespace IXNETEC.Services
 							}
 							// Passive learning is one point scaled by the buff multiplier,
 							// truncated to an int.
-							int num3 = (int)(1f * this.PassiveLearningBuff(userTrader));
-							this.TraderPassiveEarnLearning(userTrader, num3);
+							int earnLearning = (int)(1f * this.PassiveLearningBuff(userTrader));
+							this.TraderPassiveEarnLearning(userTrader, earnLearning);
 						}
 					}
 					// Sleeping traders wake on the next tick while the player's wake flag is set.
@@ -107,21 +107,21 @@ namespace IXNETEC.Services
 			// Jailed traders are handled apart from the active list and only count down while time
 			// remains. Progress is saved every fifth second and on release, so a restart loses at
 			// most a few seconds.
-			foreach (UserTrader userTrader2 in this.UserTraderList.Where((UserTrader x) => x.ActionType == "Jail"))
+			foreach (UserTrader jailedTrader in this.UserTraderList.Where((UserTrader x) => x.ActionType == "Jail"))
 			{
-				if (this.CurrentGameTime - userTrader2.LastUpdateTime > 1f)
+				if (this.CurrentGameTime - jailedTrader.LastUpdateTime > 1f)
 				{
-					userTrader2.LastUpdateTime = this.CurrentGameTime;
-					if (userTrader2.ActionRemainTime > 0)
+					jailedTrader.LastUpdateTime = this.CurrentGameTime;
+					if (jailedTrader.ActionRemainTime > 0)
 					{
-						userTrader2.ActionRemainTime--;
-						if (userTrader2.ActionRemainTime == 0)
+						jailedTrader.ActionRemainTime--;
+						if (jailedTrader.ActionRemainTime == 0)
 						{
-							this.UpdateUserTraderAction(userTrader2);
+							this.UpdateUserTraderAction(jailedTrader);
 						}
-						else if (userTrader2.ActionRemainTime % 5 == 0)
+						else if (jailedTrader.ActionRemainTime % 5 == 0)
 						{
-							UserTraderDao.Save(userTrader2);
+							UserTraderDao.Save(jailedTrader);
 						}
 					}
 				}
@@ -155,16 +155,15 @@ namespace IXNETEC.Services
 		{
 			// The measured elapsed time is kept so the marginal trader cooldown can drain by real
 			// time rather than whole seconds.
-			float num = this.CurrentGameTime - this.UserData.LastUpdateTime;
-			if (num >= 1f)
+			float elapsedTime = this.CurrentGameTime - this.UserData.LastUpdateTime;
+			if (elapsedTime >= 1f)
 			{
 				this.UserData.LastUpdateTime = this.CurrentGameTime;
 				// Trade recommendations are suspended while police are active in the current
 				// world. The lock keeps them from racing other investment changes.
 				if (this._enableTraderRecommend && !this.IsUserPoliceActive(0))
 				{
-					object traderInvestmentLock = this._traderInvestmentLock;
-					lock (traderInvestmentLock)
+					lock (this._traderInvestmentLock)
 					{
 						// A buy is only offered when no trader is already in a buy step, at least
 						// one idle trader holds nothing, and the player has coins.
@@ -205,9 +204,9 @@ namespace IXNETEC.Services
 									// A roll decides whether to offer a gem-priced investment. If
 									// no gem investment can be bought, the result is null and the
 									// retry path below runs.
-									bool flag2 = UnityEngine.Random.Range(0f, 1f) <= this.GetGemTradingChance();
+									bool offerGemInvestment = UnityEngine.Random.Range(0f, 1f) <= this.GetGemTradingChance();
 									TraderInvestment traderInvestment = null;
-									if (flag2)
+									if (offerGemInvestment)
 									{
 										traderInvestment = traderInvestmentList.Where((TraderInvestment x) => this.CanBuyTraderInvestment(x, 0) && x.CurrencyType == "Gem").OrderBy((TraderInvestment x) => UnityEngine.Random.value).FirstOrDefault<TraderInvestment>();
 									}
@@ -216,21 +215,21 @@ namespace IXNETEC.Services
 									// random without that check.
 									if (this.GetCurrentWorldMapId() == 1)
 									{
-										TraderInvestment traderInvestment2;
-										if (flag2)
+										TraderInvestment pickedInvestment;
+										if (offerGemInvestment)
 										{
-											traderInvestment2 = traderInvestment;
+											pickedInvestment = traderInvestment;
 										}
 										else
 										{
-											traderInvestment2 = (from x in traderInvestmentList
+											pickedInvestment = (from x in traderInvestmentList
 											                     where this.CanBuyTraderInvestment(x, 0)
 											                     select x).OrderBy((TraderInvestment x) => UnityEngine.Random.value).FirstOrDefault<TraderInvestment>();
 										}
-										if (traderInvestment2 != null)
+										if (pickedInvestment != null)
 										{
 											this._lastBuyRecommendTraderId = userTrader.TraderId;
-											this.RecommendBuyTraderInvestment(traderInvestment2, userTrader);
+											this.RecommendBuyTraderInvestment(pickedInvestment, userTrader);
 										}
 										else
 										{
@@ -241,20 +240,20 @@ namespace IXNETEC.Services
 									}
 									else
 									{
-										TraderInvestment traderInvestment3;
-										if (flag2)
+										TraderInvestment pickedInvestment;
+										if (offerGemInvestment)
 										{
-											traderInvestment3 = traderInvestment;
+											pickedInvestment = traderInvestment;
 										}
 										else
 										{
 											int index = UnityEngine.Random.Range(0, traderInvestmentList.Count);
-											traderInvestment3 = traderInvestmentList[index];
+											pickedInvestment = traderInvestmentList[index];
 										}
-										if (traderInvestment3 != null)
+										if (pickedInvestment != null)
 										{
 											this._lastBuyRecommendTraderId = userTrader.TraderId;
-											this.RecommendBuyTraderInvestmentNew(traderInvestment3, userTrader);
+											this.RecommendBuyTraderInvestmentNew(pickedInvestment, userTrader);
 										}
 										else
 										{
@@ -315,7 +314,7 @@ namespace IXNETEC.Services
 				{
 					// The marginal trader cooldown drains by the measured elapsed time and may
 					// drop below zero. All checks treat it as expired once it is at or below zero.
-					this.UserData.MarginalTraderCoolDownRemainTime -= num;
+					this.UserData.MarginalTraderCoolDownRemainTime -= elapsedTime;
 				}
 				if (this.UserData.DynamicQuestCooldown > 0f)
 				{
@@ -324,8 +323,7 @@ namespace IXNETEC.Services
 				}
 				if (!this._TraderNeverSleep)
 				{
-					object traderSleepLock = this._traderSleepLock;
-					lock (traderSleepLock)
+					lock (this._traderSleepLock)
 					{
 						// Any tap in the last second resets the sleep countdown to the configured
 						// cooldown. Traders can only run down toward sleep while the player is not
@@ -411,10 +409,10 @@ namespace IXNETEC.Services
 
 		private void UpdatePlayerInvestmentPrice()
 		{
-			IEnumerable<UserPlayerInvestment> enumerable = from x in this.UserPlayerInvestmentList
+			IEnumerable<UserPlayerInvestment> unlockedInvestments = from x in this.UserPlayerInvestmentList
 			                                               where x.Unlocked
 			                                               select x;
-			foreach (UserPlayerInvestment userPlayerInvestment in enumerable)
+			foreach (UserPlayerInvestment userPlayerInvestment in unlockedInvestments)
 			{
 				if (this.CurrentGameTime - userPlayerInvestment.LastUpdateTime >= 1f)
 				{
@@ -443,8 +441,7 @@ namespace IXNETEC.Services
 			{
 				return;
 			}
-			object mailLock = this._mailLock;
-			lock (mailLock)
+			lock (this._mailLock)
 			{
 				foreach (KeyValuePair<int, UserMail> keyValuePair in this.UserMailDictionary)
 				{
@@ -490,9 +487,9 @@ namespace IXNETEC.Services
 					{
 						userSkill.HoldingLastUpdateTime = this.CurrentGameTime;
 					}
-					float num = this.CurrentGameTime - userSkill.HoldingLastUpdateTime;
+					float elapsedTime = this.CurrentGameTime - userSkill.HoldingLastUpdateTime;
 					userSkill.HoldingLastUpdateTime = this.CurrentGameTime;
-					userSkill.HoldingCoolDownRemainTime -= num;
+					userSkill.HoldingCoolDownRemainTime -= elapsedTime;
 					if (userSkill.HoldingCoolDownRemainTime < 0f)
 					{
 						userSkill.HoldingCoolDownRemainTime = userSkill.HoldingCoolDownTime;
@@ -508,8 +505,7 @@ namespace IXNETEC.Services
 					UserBuff userBuff = this.UserBuffList.FirstOrDefault((UserBuff x) => x.BuffType == "CoinHold" && x.RemainTime > 0);
 					if (userBuff != null)
 					{
-						object buffLock = this._buffLock;
-						lock (buffLock)
+						lock (this._buffLock)
 						{
 							this.UserPlayer.PopEarnCoin = this._currentCoinHold;
 							this.UserPlayer.TapCountPerSecond = (int)userBuff.Amount;
@@ -532,8 +528,7 @@ namespace IXNETEC.Services
 			{
 				if (this.CurrentGameTime - userBuff.LastUpdateTime > 1f)
 				{
-					object buffLock = this._buffLock;
-					lock (buffLock)
+					lock (this._buffLock)
 					{
 						userBuff.LastUpdateTime = this.CurrentGameTime;
 						if (userBuff.RemainTime > 0)
@@ -550,9 +545,9 @@ namespace IXNETEC.Services
 									// Automated trading pays each second, but only for buffs
 									// belonging to the current world. The pay is the buff amount
 									// times the coin tap skill amount.
-									int num = (int)((float)userBuff.Amount * this.CoinTap.CurrentSkillUpgrade.Amount);
-									this.EarnCoin(num, true);
-									this.UserPlayer.PopEarnCoin = num;
+									int automatedCoin = (int)((float)userBuff.Amount * this.CoinTap.CurrentSkillUpgrade.Amount);
+									this.EarnCoin(automatedCoin, true);
+									this.UserPlayer.PopEarnCoin = automatedCoin;
 								}
 							}
 						}
