@@ -134,8 +134,7 @@ namespace IXNETEC.Services
             {
                 if (userAchievement != null && userAchievement.Achievement != null && !string.IsNullOrEmpty(userAchievement.Achievement.SocialAchievementId))
                 {
-                    string socialAchievementId = userAchievement.Achievement.SocialAchievementId;
-                    socialAchievementId = GetGooglePlayAchievementId(userAchievement.Achievement.SocialAchievementId);
+                    string socialAchievementId = GetGooglePlayAchievementId(userAchievement.Achievement.SocialAchievementId);
                     // Progress is a fraction of the current tier's target. For example, 30 of 100
                     // gives 0.3. It is not capped, so a total past the target gives more than 1.
                     float progress = (float)((double)userAchievement.Amount / (double)userAchievement.Achievement.Amount);
@@ -251,8 +250,7 @@ namespace IXNETEC.Services
                     
                     if (isReport && SocialService != null && !string.IsNullOrEmpty(userAchievement.Achievement.SocialAchievementId))
                     {
-                        string socialAchievementId = userAchievement.Achievement.SocialAchievementId;
-                        socialAchievementId = GetGooglePlayAchievementId(userAchievement.Achievement.SocialAchievementId);
+                        string socialAchievementId = GetGooglePlayAchievementId(userAchievement.Achievement.SocialAchievementId);
                         Debug.Log("report achievement - " + socialAchievementId);
                         // Reports 100 as full completion. If the service has not initialised yet,
                         // the report is only logged and is not queued here.
@@ -346,8 +344,7 @@ namespace IXNETEC.Services
 
                     if (isReport && SocialService != null && !string.IsNullOrEmpty(userAchievement.Achievement.SocialAchievementId))
                     {
-                        string socialAchievementId = userAchievement.Achievement.SocialAchievementId;
-                        socialAchievementId = GetGooglePlayAchievementId(userAchievement.Achievement.SocialAchievementId);
+                        string socialAchievementId = GetGooglePlayAchievementId(userAchievement.Achievement.SocialAchievementId);
                         Debug.Log("report achievement - " + socialAchievementId);
                         if (SocialService.Inited)
                         {

@@ -236,7 +236,7 @@ namespace IXNETEC.Services
                 Amounts = new float[maxCount];
                 for (var i = 0; i < maxCount; i++)
                 {
-                    Amounts[i] = (float) 0;
+                    Amounts[i] = 0f;
                 }
             }
 
@@ -274,7 +274,7 @@ namespace IXNETEC.Services
                 // A zero count returns 0, even if Amounts still holds leftover values.
                 if (_count == 0)
                 {
-                    return (float)0;
+                    return 0f;
                 }
 
                 // Example: with Amounts[0] = 2 and Amounts[3] = 1.5, GetAmount(3) is 3.5, while

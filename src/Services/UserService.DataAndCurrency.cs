@@ -190,8 +190,7 @@ namespace IXNETEC.Services
 
         public float GetGemTradingChance()
         {
-            float gemTradingChance = GeneralConfig.BaseTraderGemTradeChance * _gemTradingChanceIncrease;
-            return gemTradingChance; 
+            return GeneralConfig.BaseTraderGemTradeChance * _gemTradingChanceIncrease;
         }
 
         public int GetBuffReducedRefreshAmount(int currentAmount)

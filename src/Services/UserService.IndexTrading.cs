@@ -235,8 +235,7 @@ namespace IXNETEC.Services
             // nothing.
             var totalMinute = remainTime / 60d;
             var roundedTotalMinute = (int) Math.Ceiling(totalMinute);
-            var cost = roundedTotalMinute * this.GeneralConfig.IndexTradingRefreshLearningCostPerMinute;
-            return cost;
+            return roundedTotalMinute * this.GeneralConfig.IndexTradingRefreshLearningCostPerMinute;
         }
         
         public void RefreshIndexCompanyCooldown(UserIndexCompany userIndexCompany, int worldMapId = 0 )

@@ -720,7 +720,7 @@ namespace IXNETEC.Services
                     // becomes a random value in that range.
                     if (totalAmount > worldMap.MaxTraderInvestmentCap)
                     {
-                        totalAmount = UnityEngine.Random.Range((float)worldMap.MinTraderInvestmentCap, (float)worldMap.MaxTraderInvestmentCap);
+                        totalAmount = UnityEngine.Random.Range(worldMap.MinTraderInvestmentCap, worldMap.MaxTraderInvestmentCap);
                     }
                 } 
             }
@@ -731,7 +731,7 @@ namespace IXNETEC.Services
                 {
                     if (totalAmount > worldMap.MaxGemInvestmentCap)
                     {
-                        totalAmount = UnityEngine.Random.Range((float)worldMap.MinGemInvestmentCap, (float)worldMap.MaxGemInvestmentCap);
+                        totalAmount = UnityEngine.Random.Range(worldMap.MinGemInvestmentCap, worldMap.MaxGemInvestmentCap);
                     }
                 }
             }

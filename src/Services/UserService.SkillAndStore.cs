@@ -217,8 +217,7 @@ namespace IXNETEC.Services
     private long GetStepUpgradeUserSkillCost(UserSkill userSkill, int step, int levelOffset = 0)
     {
       var lstSkillUpgrade = SkillUpgradeList.Where(x => x.SkillId == userSkill.SkillId && x.Level > userSkill.Level + levelOffset && x.Level <= userSkill.Level + levelOffset + step);
-      var cost = lstSkillUpgrade.Sum(x => x.CurrencyCost);
-      return cost;
+      return lstSkillUpgrade.Sum(x => x.CurrencyCost);
     }
     private void UpdateSkillInfo(UserSkill userSkill, int levelOffset = 0)
     {

@@ -344,7 +344,7 @@ namespace IXNETEC.Services
 						// result of 0 or less leaves TriggerPopLearning unchanged.
 						int popLearningValue = (int)((userTraderInvestment.SellPrice - investedAmount) / investedAmount * 100 * userTrader.Trader.TradeSuccessLearningMultiplier);
 						if (popLearningValue > 0)
-							userTrader.TriggerPopLearning = (int)((float)popLearningValue * TradingLearningBuff(userTrader, userTraderInvestment.TraderInvestment));
+							userTrader.TriggerPopLearning = (int)(popLearningValue * TradingLearningBuff(userTrader, userTraderInvestment.TraderInvestment));
 						
 
 						//Reward
@@ -387,7 +387,7 @@ namespace IXNETEC.Services
 						int popLearningValue = (int)((investedAmount - userTraderInvestment.SellPrice) / investedAmount * 100 * userTrader.Trader.TradeFailLearningMultiplier);
 						// Unlike the profit branch, this is assigned even when the loss learning
 						// is zero.
-						userTrader.TriggerPopLearning = (int)((float)popLearningValue * TradingLearningBuff(userTrader, userTraderInvestment.TraderInvestment));
+						userTrader.TriggerPopLearning = (int)(popLearningValue * TradingLearningBuff(userTrader, userTraderInvestment.TraderInvestment));
 						if (userTrader.ActionType == UserTraderActionType.SELL_RECOMMEND)
 						{
 							userTrader.ActionType = UserTraderActionType.SELL_RETURN_FAIL;
