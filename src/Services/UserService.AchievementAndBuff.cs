@@ -987,7 +987,7 @@ namespace IXNETEC.Services
         private object _currencyLock = new object();
         private object _playerLock = new object();
 
-        #region IndexChart
+        #region Easter Egg
         private readonly string[] EasterEggNameList = new string[] { "king arthur" };
         #endregion
 
@@ -995,7 +995,7 @@ namespace IXNETEC.Services
         private object _tutorialLock = new object();
         #endregion
 
-        #region PlayerLimitedSkill
+        #region GameProgress
         private object gameProgressLock = new object();
         #endregion
 

@@ -10,7 +10,7 @@ namespace IXNETEC.Services
 {
     public partial class UserService
     {
-        #region ~~~ EventGachaing
+        #region EventGacha
 
         private void AddDupEventGacha(int eventId)
         {
@@ -364,7 +364,7 @@ namespace IXNETEC.Services
         }
         #endregion
 
-        #region ~~~ SpookyIndex
+        #region SpookyIndex
 
         //cache values to speed up checks.
         public long IndexChartMax
