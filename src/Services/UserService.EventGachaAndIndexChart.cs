@@ -913,7 +913,7 @@ namespace IXNETEC.Services
                         GenerateNextIndexRecommendation(userIndexCompany, userIndexChart.ChartIndexCurrent);
                         userIndexChart.TriggerRefreshOffer = true;
                     }
-                    else if (userIndexCompany.CooldownRemainTime % NEWS_RECORD_COUNT == 0)
+                    else if (userIndexCompany.CooldownRemainTime % 10 == 0)
                     {
                         //Trigger save, but no need to save each int change.
                         UserIndexCompanyDao.Save(userIndexCompany);

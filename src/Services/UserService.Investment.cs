@@ -792,7 +792,7 @@ namespace IXNETEC.Services
             // duration is used instead.
             if (userTraderInvestment.RemainTime <= 0)
             {
-                userTraderInvestment.RemainTime = DefaultPlayerCustomIdBelow;
+                userTraderInvestment.RemainTime = 100;
             }
             userTraderInvestment.TraderInvestment = traderInvestment;
             UserTraderInvestmentDao.Save(userTraderInvestment);

@@ -338,9 +338,9 @@ namespace IXNETEC.Services
                                 }
                             }
                         }
-                        else if (((int)ui.ActionRemainTime % NEWS_RECORD_COUNT) == 0) //save to deal with event after app quit
+                        else if (((int)ui.ActionRemainTime % 10) == 0) //save to deal with event after app quit
 						{
-							// Remaining time is persisted only at multiples of NEWS_RECORD_COUNT,
+							// Remaining time is persisted only at multiples of 10,
 							// so a restart can restore a value up to that many units higher.
 							UserInvestorDao.Save(ui);
 						}
