@@ -222,19 +222,19 @@ namespace IXNETEC.Services
                         // Only world maps 1, 2, 3 and 5 are checked, and only once that map is
                         // unlocked. Any other map leaves worldMapId at 0 and skips the check.
                         int worldMapId = 0;
-                        if (achievementId == "MaxCoinUS" && IsUnlockedWorldMap(1))
+                        if (achievementId == "MaxCoinUS" && IsUnlockedWorldMap(WorldMap.US))
                         {
                             worldMapId = 1;
                         }
-                        else if (achievementId == "MaxCoinJapan" && IsUnlockedWorldMap(2))
+                        else if (achievementId == "MaxCoinJapan" && IsUnlockedWorldMap(WorldMap.Japan))
                         {
                             worldMapId = 2;
                         }
-                        else if(achievementId == "MaxCoinSpooky" && IsUnlockedWorldMap(3))
+                        else if(achievementId == "MaxCoinSpooky" && IsUnlockedWorldMap(WorldMap.Spooky))
                         {
                             worldMapId = 3;
                         }
-                        else if (achievementId == "MaxCoinEngland" && IsUnlockedWorldMap(5))
+                        else if (achievementId == "MaxCoinEngland" && IsUnlockedWorldMap(WorldMap.England))
                         {
                             worldMapId = 5;
                         }

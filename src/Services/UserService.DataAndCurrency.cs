@@ -449,7 +449,7 @@ namespace IXNETEC.Services
                         UserStats.InvestorGems += (int)amount;
                         // While the current world map is 2, the matching Japan counter receives
                         // the same amount. On other maps only the general counter moves.
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanInvestorGems += (int)amount;
                         }
@@ -469,7 +469,7 @@ namespace IXNETEC.Services
                         break;
                     case "DecorationCoinSpent":
                         UserStats.DecorationCoinSpent += amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanDecorationCoinSpent += amount;
                         }
@@ -477,7 +477,7 @@ namespace IXNETEC.Services
                         break;
                     case "DecorationGemSpent":
                         UserStats.DecorationGemSpent += (int)amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanDecorationGemSpent += (int)amount;
                         }
@@ -485,7 +485,7 @@ namespace IXNETEC.Services
                         break;
                     case "TraderCoinProfit":
                         UserStats.TraderCoinProfit += amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanTraderCoinProfit += amount;
                         }
@@ -493,7 +493,7 @@ namespace IXNETEC.Services
                         break;
                     case "TraderCoinLoss":
                         UserStats.TraderCoinLoss += amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanTraderCoinLoss += amount;
                         }
@@ -501,7 +501,7 @@ namespace IXNETEC.Services
                         break;
                     case "TraderGemProfit":
                         UserStats.TraderGemProfit += (int)amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanTraderGemProfit += (int)amount;
                         }
@@ -509,7 +509,7 @@ namespace IXNETEC.Services
                         break;
                     case "TraderGemLoss":
                         UserStats.TraderGemLoss += (int)amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanTraderGemLoss += (int)amount;
                         }
@@ -517,7 +517,7 @@ namespace IXNETEC.Services
                         break;
                     case "TraderUpgradeCoinSpent":
                         UserStats.TraderUpgradeCoinsSpent += amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanTraderUpgradeCoinsSpent += amount;
                         }
@@ -525,7 +525,7 @@ namespace IXNETEC.Services
                         break;
                     case "InvestorSuccessCount":
                         UserStats.InvestorSuccessCount += (int)amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanInvestorSuccessCount += (int)amount;
                         }
@@ -533,7 +533,7 @@ namespace IXNETEC.Services
                         break;
                     case "InvestorFailCount":
                         UserStats.InvestorFailCount += (int)amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanInvestorFailCount += (int)amount;
                         }
@@ -541,7 +541,7 @@ namespace IXNETEC.Services
                         break;
                     case "BondSellCount":
                         UserStats.BondSellCount += (int)amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanBondSellCount += (int)amount;
                         }
@@ -549,7 +549,7 @@ namespace IXNETEC.Services
                         break;
                     case "ArtifactSellCount":
                         UserStats.ArtifactSellCount += (int)amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanArtifactSellCount += (int)amount;
                         }
@@ -557,7 +557,7 @@ namespace IXNETEC.Services
                         break;
                     case "StockSellCount":
                         UserStats.StockSellCount += (int)amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanStockSellCount += (int)amount;
                         }

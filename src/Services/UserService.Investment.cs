@@ -692,7 +692,7 @@ namespace IXNETEC.Services
             userTraderInvestment.TraderInvestmentConfigId = traderInvestmentConfig.TraderInvestmentConfigId;
 
             // Skill 237 only applies on world map 3.
-            bool isInvestmentGambling = userTrader.TraderSkill != null && userTrader.TraderSkill.SkillId == 237 && GetCurrentWorldMapId() == 3;
+            bool isInvestmentGambling = userTrader.TraderSkill != null && userTrader.TraderSkill.SkillId == 237 && GetCurrentWorldMapId() == WorldMap.Spooky;
 
             // Skill 228 switches to the marginal portion range and, for coin, adds the value of
             // held player investments to the amount base.

@@ -885,15 +885,15 @@ namespace IXNETEC.Services
                 }
 
                 //index-chart
-                if (UserWorldMapDictionary.ContainsKey(3)
-                    && UserWorldMapDictionary[3].IsOwned)
+                if (UserWorldMapDictionary.ContainsKey(WorldMap.Spooky)
+                    && UserWorldMapDictionary[WorldMap.Spooky].IsOwned)
                 {
                     UpdateIndexChart();
                 }
 
                 //lend-chart
-                if (UserWorldMapDictionary.ContainsKey(5)
-                    && UserWorldMapDictionary[5].IsOwned)
+                if (UserWorldMapDictionary.ContainsKey(WorldMap.England)
+                    && UserWorldMapDictionary[WorldMap.England].IsOwned)
                 {
                     UpdateLendChart();
                 }

@@ -36,11 +36,11 @@ namespace IXNETEC.Services
 				foreach (NewsConfig newsConfig in NewsConfigList)
 				{
 					// Secondary world map is not ready for index trading
-					if (newsConfig.NewsType == "IndexTrading" && GetCurrentWorldMapId() != 3)
+					if (newsConfig.NewsType == "IndexTrading" && GetCurrentWorldMapId() != WorldMap.Spooky)
 					{
 						continue;
 					}
-					if (newsConfig.NewsType == "OwnedPlayerInvestment" && GetCurrentWorldMapId() == 3)
+					if (newsConfig.NewsType == "OwnedPlayerInvestment" && GetCurrentWorldMapId() == WorldMap.Spooky)
 					{
 						continue;
 					}

@@ -296,28 +296,28 @@ namespace IXNETEC.Services
                     UnlockMaxCoinPlayerCustom[PlayerGender].Dequeue();
                     continue;
                 }
-                if (GetPlayerMaxCoin(1) < upc.PlayerCustom.GetIntUnlockValue())
+                if (GetPlayerMaxCoin(WorldMap.US) < upc.PlayerCustom.GetIntUnlockValue())
                     break;
                 upc.SetCanClaim();
                 UnlockMaxCoinPlayerCustom[PlayerGender].Dequeue();
             }
-            UpdateAchievementAmount("MaxCoin", GetPlayerMaxCoin(1));
+            UpdateAchievementAmount("MaxCoin", GetPlayerMaxCoin(WorldMap.US));
             string achName = null;
             // Only world maps 1, 2, 3 and 5 have a per-map max coin achievement. Any other map id
             // updates only "MaxCoin".
-            if (GetCurrentWorldMapId() == 1)
+            if (GetCurrentWorldMapId() == WorldMap.US)
             {
                 achName = "MaxCoinUS";
             }
-            else if (GetCurrentWorldMapId() == 2)
+            else if (GetCurrentWorldMapId() == WorldMap.Japan)
             {
                 achName = "MaxCoinJapan";
             }
-            else if (GetCurrentWorldMapId() == 3)
+            else if (GetCurrentWorldMapId() == WorldMap.Spooky)
             {
                 achName = "MaxCoinSpooky";
             }
-            else if (GetCurrentWorldMapId() == 5)
+            else if (GetCurrentWorldMapId() == WorldMap.England)
             {
                 achName = "MaxCoinEngland";
             }

@@ -242,16 +242,16 @@ namespace IXNETEC.Services
                             bondValue += value;
                             // World map 2 entries count toward both the overall total and the jp
                             // total.
-                            if (playerInvestment.PlayerInvestment.WorldMapId == 2)
+                            if (playerInvestment.PlayerInvestment.WorldMapId == WorldMap.Japan)
                                 jpBondValue += value;
                             break;
                         case "Artifact":
                             artifactValue += value;
-                            if (playerInvestment.PlayerInvestment.WorldMapId == 2)
+                            if (playerInvestment.PlayerInvestment.WorldMapId == WorldMap.Japan)
                                 jpArtifactValue += value;
                             break;
                         case "Stock":
-                            if (playerInvestment.PlayerInvestment.WorldMapId == 2)
+                            if (playerInvestment.PlayerInvestment.WorldMapId == WorldMap.Japan)
                                 jpStockValue += value;
                             stockValue += value;
                             break;

@@ -181,7 +181,7 @@ namespace IXNETEC.Services
 								                                 select x;
 								// During the marginal cooldown, outside world 1, traders with
 								// skill 228 are kept out of the pick.
-								if (this.UserData.MarginalTraderCoolDownRemainTime > 0f && this.GetCurrentWorldMapId() != 1)
+								if (this.UserData.MarginalTraderCoolDownRemainTime > 0f && this.GetCurrentWorldMapId() != WorldMap.US)
 								{
 									source = from x in source
 									         where x.TraderSkill == null || x.TraderSkill.SkillId != 228
@@ -213,7 +213,7 @@ namespace IXNETEC.Services
 									// World 1 only offers investments that pass
 									// CanBuyTraderInvestment. Other worlds pick any list entry at
 									// random without that check.
-									if (this.GetCurrentWorldMapId() == 1)
+									if (this.GetCurrentWorldMapId() == WorldMap.US)
 									{
 										TraderInvestment pickedInvestment;
 										if (offerGemInvestment)
@@ -355,7 +355,7 @@ namespace IXNETEC.Services
 				// The world map button appears only once the UI has loaded and all of these are
 				// met: world 1, the finish dialog done, at least 1,000,000 coins, a cooldown
 				// investor, and no police or police on cooldown.
-				if (this.UserData.LoadUIFinish && !this.UserData.WorldMapButtonActive && this.GetCurrentWorldMapId() == 1 && this.IsTutorialFinished("FinishDialog") && !this.IsTutorialFinished("WorldMapDialog") && this.GetCurrentCoin() >= 1000000L && this.HasCoolDownInvestor(0) && (!this.IsTutorialFinished("NinethTraderDialog") || this.IsTutorialFinished("SwitchTraderButton")) && (this.GetUserPolice(0) == null || this.GetUserPolice(0).ActionType == "Cooldown"))
+				if (this.UserData.LoadUIFinish && !this.UserData.WorldMapButtonActive && this.GetCurrentWorldMapId() == WorldMap.US && this.IsTutorialFinished("FinishDialog") && !this.IsTutorialFinished("WorldMapDialog") && this.GetCurrentCoin() >= 1000000L && this.HasCoolDownInvestor(0) && (!this.IsTutorialFinished("NinethTraderDialog") || this.IsTutorialFinished("SwitchTraderButton")) && (this.GetUserPolice(0) == null || this.GetUserPolice(0).ActionType == "Cooldown"))
 				{
 					this.UserData.WorldMapButtonActive = true;
 				}

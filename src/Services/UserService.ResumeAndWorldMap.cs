@@ -604,7 +604,7 @@ namespace IXNETEC.Services
 			}
 
 			//Index chart refresh update
-			if (UserWorldMapDictionary.ContainsKey(3) && UserWorldMapDictionary[3].IsOwned)
+			if (UserWorldMapDictionary.ContainsKey(WorldMap.Spooky) && UserWorldMapDictionary[WorldMap.Spooky].IsOwned)
 			{
 				foreach(UserIndexChart uic in UserIndexChartDict.Values)
 				{
@@ -643,7 +643,7 @@ namespace IXNETEC.Services
 			}
 
 			//Lend chart refresh update
-			if (UserWorldMapDictionary.ContainsKey(5) && UserWorldMapDictionary[5].IsOwned)
+			if (UserWorldMapDictionary.ContainsKey(WorldMap.England) && UserWorldMapDictionary[WorldMap.England].IsOwned)
 			{
 				foreach (UserLendChart ulc in UserLendChartDictionary.Values)
 				{
@@ -871,7 +871,7 @@ namespace IXNETEC.Services
 				total += bri.TotalBuyPrice;
 			}
 
-			if(worldMapId == 1 || worldMapId == 2)
+			if(worldMapId == WorldMap.US || worldMapId == WorldMap.Japan)
 			{
 				var ownedPlayerInvestment = OwnedPlayerInvestmentList.Where(x => x.PlayerInvestment.WorldMapId == worldMapId && x.LotCount > 0);
 
@@ -880,14 +880,14 @@ namespace IXNETEC.Services
 					total += ownedInvestment.TotalSellPrice;
 				}
 			}
-			else if(worldMapId == 3)
+			else if(worldMapId == WorldMap.Spooky)
 			{
 				foreach (var indexCompany in InvestedIndexCompanyList)
 				{
 					total += indexCompany.BuyPrice;
 				}
 			}
-			else if(worldMapId == 5)
+			else if(worldMapId == WorldMap.England)
 			{
 				var userLendRecords = UserLendRecordDictionary.Values.Where(x => x.LendCurrency == "Coin" && (x.State == UserLendRecord.LendRecordState.Collecting || x.State == UserLendRecord.LendRecordState.Result));
 				foreach(var userLendRecord in userLendRecords)
@@ -924,19 +924,19 @@ namespace IXNETEC.Services
         /// </summary>
         public void UnlockWorldMap(UserWorldMap uwm)
         {
-			if(CanSpendKey(1))
+			if(CanSpendKey(WorldMap.UnlockWorldKeyAmount))
             {
-				SpendKey(1);
+				SpendKey(WorldMap.UnlockWorldKeyAmount);
 				uwm.IsOwned = true;
 				uwm.Save();
 				ResetGachaRankDictionary();
 				TaskFulfill(TaskId.UnlockWorld,  uwm.WorldMapId, 1);
-				if(uwm.WorldMapId == 5)
+				if(uwm.WorldMapId == WorldMap.England)
 				{
 					// Map 5 starts with full lend popularity and 1000 coins. This is credited
 					// after IsOwned is set so the coin update finds an owned map.
 					UserData.LendPopularity = MaxLendPopularity;
-					UpdateCurrentCoin(1000, 5);
+					UpdateCurrentCoin(1000, WorldMap.England);
 					ResetFirstDefaultRate();
                 }
 				TravelToNewMap(uwm);

@@ -192,7 +192,7 @@ namespace IXNETEC.Services
 							UpdateStatsAction(StatsType.JAPAN_MARGINAL_TRADE_PROFIT, (long)userTraderInvestment.SellPrice);
 						}
 					}
-					else if (userTraderInvestment.WorldMapId == 1)
+					else if (userTraderInvestment.WorldMapId == WorldMap.US)
 					{
 						//Get a random sell change unit multiplier
 						TraderInvestmentConfig traderInvestmentConfig = TraderInvestmentConfigList.Where(x => x.InvestmentType == userTraderInvestment.TraderInvestment.InvestmentType && x.CurrencyType == userTraderInvestment.TraderInvestment.CurrencyType && x.TraderRank == userTrader.Trader.TraderRank && x.SellAccuracy <= GetTraderAccuracy(userTrader) && x.WorldMapId == userTraderInvestment.TraderInvestment.WorldMapId).OrderBy(x => UnityEngine.Random.value).FirstOrDefault();

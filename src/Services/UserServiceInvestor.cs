@@ -116,7 +116,7 @@ namespace IXNETEC.Services
                         ui.NeedReset = false;
                         ui.Amount = 0;
                         UpdateAchievementAmount("InvestorSuccessCount", 1);
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                             UpdateAchievementAmount("InvestorSuccessCountJp", 1);
                     }
                     TapEventNew tapEvent3 = GetTapEventNew(uwm2.TapSeqId);
