@@ -44,10 +44,10 @@ namespace IXNETEC.Services
                 
                 if( _initCB != null)
                 {
-                    var tmp = _initCB;
+                    var callback = _initCB;
                     _initCB = null;
                     
-                    tmp(success);
+                    callback(success);
                 }
             });
         }

@@ -1168,9 +1168,9 @@ namespace IXNETEC.Services
             }
         }
 
-        public void UpdateFingerDown(bool flag)
+        public void UpdateFingerDown(bool isDown)
         {
-            _fingerDown = flag;
+            _fingerDown = isDown;
         }
 
         [Preload]

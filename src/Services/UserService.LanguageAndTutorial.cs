@@ -759,9 +759,9 @@ namespace IXNETEC.Services
             get { return _ShouldSendStats; }
         }
 
-        public void UpdateShouldSendStats(bool flag)
+        public void UpdateShouldSendStats(bool shouldSend)
         {
-            _ShouldSendStats = flag;
+            _ShouldSendStats = shouldSend;
         }
 
         public bool ShouldTopoSort

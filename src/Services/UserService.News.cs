@@ -199,7 +199,7 @@ namespace IXNETEC.Services
 			return null;
 		}
 
-		public bool IsCorrectWorldMapNew(News n)
+		public bool IsCorrectWorldMapNews(News n)
 		{
 			if (n == null)
 			{
