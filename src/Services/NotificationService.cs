@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Melsatra;
 using UnityEngine;
-using IXNETEC.Business;
 
 namespace IXNETEC.Services
 {

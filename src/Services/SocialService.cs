@@ -1,10 +1,7 @@
 using System;
-using System.Security.Cryptography;
 using System.Collections.Generic;
 using UnityEngine;
-using IXNETEC.Business;
 using Melsatra.SocialService;
-using Melsatra;
 
 namespace IXNETEC.Services
 {

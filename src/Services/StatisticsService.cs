@@ -1,4 +1,3 @@
-using IXNETEC.Business;
 using UnityEngine;
 
 namespace IXNETEC.Services

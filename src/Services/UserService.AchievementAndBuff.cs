@@ -1,8 +1,6 @@
-using SQLite4Unity3d;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TapjoyUnity;
 using IXNETEC.Business;
 using IXNETEC.Models;
 using UnityEngine;

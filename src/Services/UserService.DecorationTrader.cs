@@ -1,11 +1,9 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using IXNETEC.Models;
 using IXNETEC.Business;
 using UnityEngine;
-using UnityEngine.UI;
 using SQLite4Unity3d;
 using DG.Tweening;
 using Serializable = System.SerializableAttribute;

@@ -3,7 +3,6 @@ using IXNETEC.Models;
 using System.Linq;
 using IXNETEC.Business;
 using System;
-using DG.Tweening;
 
 namespace IXNETEC.Services
 {

@@ -1,8 +1,6 @@
-using System;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine; 
-using UnityEngine.Purchasing; 
 using SQLite4Unity3d; 
 using IXNETEC.Models; 
 using IXNETEC.Business;

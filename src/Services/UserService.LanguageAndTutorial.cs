@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
-using IXNETEC;
 using IXNETEC.Business;
 using IXNETEC.Models;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using IXNETEC.Business;
 using IXNETEC.Models;
-using Melsatra;
 using Melsatra.AdsService;
 using UnityEngine;
 

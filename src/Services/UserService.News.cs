@@ -1,8 +1,6 @@
-using System;
 using System.Linq;
 using IXNETEC.Models;
 using IXNETEC.Business;
-using UnityEngine;
 using UnityEngine.UI;
 using SQLite4Unity3d;
 using DG.Tweening;

@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using IXNETEC.Models;
 using IXNETEC.Business;
 using UnityEngine;
 using UnityEngine.UI;

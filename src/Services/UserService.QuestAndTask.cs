@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Melsatra;
 using IXNETEC.Business;
 using IXNETEC.Models;
-using UnityEngine;
 
 namespace IXNETEC.Services
 {

@@ -1,10 +1,8 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using IXNETEC.Models;
 using IXNETEC.Business;
-using UnityEngine;
 using UnityEngine.UI;
 using SQLite4Unity3d;
 using DG.Tweening;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using IXNETEC.Business;
 using IXNETEC.Models;
-using UnityEngine;
 
 namespace IXNETEC.Services
 {

@@ -1,11 +1,8 @@
 using System;
 using System.Linq;
-using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using IXNETEC.Models;
 using IXNETEC.Business;
-using UObject = UnityEngine.Object;
 
 namespace IXNETEC.Services
 {

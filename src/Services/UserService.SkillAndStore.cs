@@ -1,10 +1,8 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Collections.Generic;
 using IXNETEC.Models;
 using IXNETEC.Business;
-using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
 

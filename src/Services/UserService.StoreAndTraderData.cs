@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using IXNETEC.Models;
 using IXNETEC.Business;
-using UnityEngine;
 
 namespace IXNETEC.Services
 {

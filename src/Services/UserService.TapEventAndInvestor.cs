@@ -1,10 +1,8 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using IXNETEC.Business;
 using IXNETEC.Models;
-using UnityEngine;
 
 namespace IXNETEC.Services
 {

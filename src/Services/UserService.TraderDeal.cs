@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using IXNETEC.Business;
 using IXNETEC.Models;
-using UnityEngine;
 
 namespace IXNETEC.Services
 {

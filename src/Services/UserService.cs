@@ -1,15 +1,11 @@
 #pragma warning disable 168
 #pragma warning disable 219
-using System.Collections;
 using System.Collections.Generic;
-using UnityEngine;
 using SQLite4Unity3d;
 using Melsatra.Data;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using IXNETEC.Business;
 using IXNETEC.Managers;
-using System.Linq.Expressions;
 using Melsatra.AdsService;
 using System.Collections.ObjectModel;
 using System.Reflection;

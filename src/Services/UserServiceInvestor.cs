@@ -4,7 +4,6 @@ using System.Linq;
 using IXNETEC.Models;
 using IXNETEC.Business;
 using UnityEngine;
-using IXNETEC;
 using IXNETEC.Services;
 
 namespace IXNETEC.Services

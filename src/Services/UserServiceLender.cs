@@ -1,10 +1,8 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using IXNETEC.Models;
 using IXNETEC.Business;
 using UnityEngine;
-using IXNETEC;
 using IXNETEC.Services;
 
 namespace IXNETEC.Services
