@@ -52,10 +52,10 @@ namespace IXNETEC.Services
             else
             {
                 detect = false;
-                var s = PlayerPrefs.GetInt("language_setting");
+                var storedLanguage = PlayerPrefs.GetInt("language_setting");
                 // The stored int is cast straight back to the enum, so the numeric values of
                 // Translation.Language must stay stable across builds.
-                lang = (Translation.Language)s;
+                lang = (Translation.Language)storedLanguage;
             }
 
             // detect doubles as SetLang's save flag. An auto-detected language is written to

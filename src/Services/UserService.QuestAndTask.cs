@@ -19,8 +19,8 @@ namespace IXNETEC.Services
 				{
 					_skillDictionary = new Dictionary<int, Skill>();
 
-					IEnumerable<Skill> temp = SkillDao.GetAll();
-					foreach (Skill item in temp)
+					IEnumerable<Skill> skills = SkillDao.GetAll();
+					foreach (Skill item in skills)
 					{
 						_skillDictionary[item.SkillId] = item;
 					}
@@ -589,14 +589,14 @@ namespace IXNETEC.Services
 					else
 					{
 						// 動態任務
-						List<int> temp = AvailQuestDictionary[questType].Where(x => x != UserData.LastQuestId).ToList();
+						List<int> questIds = AvailQuestDictionary[questType].Where(x => x != UserData.LastQuestId).ToList();
 						// When the last quest played is the only dynamic quest left, none is
 						// started, so the same quest never repeats back to back.
-						if (temp.Count == 0)
+						if (questIds.Count == 0)
 						{
 							continue;
 						}
-						questId = temp[UnityEngine.Random.Range(0, temp.Count)];
+						questId = questIds[UnityEngine.Random.Range(0, questIds.Count)];
 					}
 
 					// Remove deletes one occurrence of the id from the pool. A dynamic quest comes
@@ -928,8 +928,8 @@ namespace IXNETEC.Services
 
 					// Ordered by SkillId. Within one world, a later row with the same SkillId
 					// replaces the earlier one.
-					IEnumerable<UserSkill> temp = UserSkillDao.GetAll().OrderBy(x => x.SkillId);
-					foreach (UserSkill item in temp)
+					IEnumerable<UserSkill> userSkills = UserSkillDao.GetAll().OrderBy(x => x.SkillId);
+					foreach (UserSkill item in userSkills)
 					{
 						_userSkillDictionary[item.UserSkillId] = item;
 						if (!_worldUserSkillDictionary.ContainsKey(item.WorldMapId))

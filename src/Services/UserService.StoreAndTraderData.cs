@@ -694,12 +694,12 @@ namespace IXNETEC.Services
             // non-empty one is kept as it is.
             if (!_activeUserTraderByWorldMapDictionary.ContainsKey(worldMapId) || (changeWorld && _activeUserTraderByWorldMapDictionary[worldMapId].Count == 0))
             {
-                var temp = AllActiveUserTraderList
+                var activeTraders = AllActiveUserTraderList
                     .Where(x => GetUserTraderSpot(x, false) != null && GetUserTraderSpot(x, false).WorldMapId == worldMapId).ToList();
 
-                if (temp != null)
+                if (activeTraders != null)
                 {
-                    _activeUserTraderByWorldMapDictionary[worldMapId] = temp;
+                    _activeUserTraderByWorldMapDictionary[worldMapId] = activeTraders;
                 }
                 else
                 {

@@ -168,8 +168,8 @@ namespace IXNETEC.Services
                 if (_lenderRefreshDictionary == null)
                 {
                     _lenderRefreshDictionary = new Dictionary<int, LenderRefresh>();
-                    IEnumerable<LenderRefresh> lenderConfigList = LenderRefreshDao.GetAll();
-                    foreach (LenderRefresh d in lenderConfigList)
+                    IEnumerable<LenderRefresh> lenderRefreshList = LenderRefreshDao.GetAll();
+                    foreach (LenderRefresh d in lenderRefreshList)
                     {
                         // The maximum popularity is tracked in the same pass that builds the
                         // dictionary.
