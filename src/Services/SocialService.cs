@@ -1,10 +1,7 @@
 using System;
-using System.Security.Cryptography;
 using System.Collections.Generic;
 using UnityEngine;
-using IXNETEC.Business;
 using Melsatra.SocialService;
-using Melsatra;
 
 namespace IXNETEC.Services
 {
@@ -44,10 +41,10 @@ namespace IXNETEC.Services
                 
                 if( _initCB != null)
                 {
-                    var tmp = _initCB;
+                    var callback = _initCB;
                     _initCB = null;
                     
-                    tmp(success);
+                    callback(success);
                 }
             });
         }

@@ -4,7 +4,6 @@ using System.Linq;
 using IXNETEC.Models;
 using IXNETEC.Business;
 using UnityEngine;
-using IXNETEC;
 using IXNETEC.Services;
 
 namespace IXNETEC.Services
@@ -20,7 +19,7 @@ namespace IXNETEC.Services
         /// ends it, and "Cooldown" settles the result and sends the investor away. Any other
         /// string, such as a transition, is stored as given.
         /// </summary>
-        public void UpdateUserInvesterAction(UserInvestor ui, string actionType)
+        public void UpdateUserInvestorAction(UserInvestor ui, string actionType)
         {
             bool itsCurrentWorldMap = ui.TargetWorldMapId == GetCurrentWorldMapId();
 
@@ -75,9 +74,9 @@ namespace IXNETEC.Services
                     // GiveUpUserInvestor also arrives here with a short amount.
                     if (ui.Amount >= ui.RequireAmount)
                     {
-                        TaskFullfill(TaskId.GetInvestor, ui.InvestorId);
+                        TaskFulfill(TaskId.GetInvestor, ui.InvestorId);
                         if (ui.UsedSkill)
-                            TaskFullfill(TaskId.GetInvestorPlayerSkill, ui.InvestorId);
+                            TaskFulfill(TaskId.GetInvestorPlayerSkill, ui.InvestorId);
                     }
 
                     ui.UsedSkill = false;
@@ -116,7 +115,7 @@ namespace IXNETEC.Services
                         ui.NeedReset = false;
                         ui.Amount = 0;
                         UpdateAchievementAmount("InvestorSuccessCount", 1);
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                             UpdateAchievementAmount("InvestorSuccessCountJp", 1);
                     }
                     TapEventNew tapEvent3 = GetTapEventNew(uwm2.TapSeqId);
@@ -235,7 +234,7 @@ namespace IXNETEC.Services
                         ui.Amount = ui.RequireAmount;
                         // This snapshot feeds the pace calculation in the "Cooldown" branch.
                         ui.InvestRemainTime = ui.ActionRemainTime;
-                        UpdateUserInvesterAction(ui, "Complete");
+                        UpdateUserInvestorAction(ui, "Complete");
                     }
                     if (CurrentUserInvestor.UserInvestor == ui)
                         CurrentUserInvestor.InvestorAmount = ui.Amount;
@@ -257,7 +256,7 @@ namespace IXNETEC.Services
                 UserInvestor ui = GetUserInvestor(AvailUserInvestorIdList[i]);
                 if (ui.ActionType == "Active" && ui.TargetWorldMapId == worldMapId)
                 {
-                    UpdateUserInvesterAction(ui, "Complete");
+                    UpdateUserInvestorAction(ui, "Complete");
                     break;
                 }
             }

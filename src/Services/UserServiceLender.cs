@@ -1,10 +1,8 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using IXNETEC.Models;
 using IXNETEC.Business;
 using UnityEngine;
-using IXNETEC;
 using IXNETEC.Services;
 
 namespace IXNETEC.Services
@@ -170,8 +168,8 @@ namespace IXNETEC.Services
                 if (_lenderRefreshDictionary == null)
                 {
                     _lenderRefreshDictionary = new Dictionary<int, LenderRefresh>();
-                    IEnumerable<LenderRefresh> lenderConfigList = LenderRefreshDao.GetAll();
-                    foreach (LenderRefresh d in lenderConfigList)
+                    IEnumerable<LenderRefresh> lenderRefreshList = LenderRefreshDao.GetAll();
+                    foreach (LenderRefresh d in lenderRefreshList)
                     {
                         // The maximum popularity is tracked in the same pass that builds the
                         // dictionary.
@@ -186,7 +184,7 @@ namespace IXNETEC.Services
         }
 
         [Preload]
-        public Dictionary<int, UserLender> UserLenderDictionaty
+        public Dictionary<int, UserLender> UserLenderDictionary
         {
             get
             {
@@ -211,8 +209,8 @@ namespace IXNETEC.Services
                 if (_userLendRecordDictionary == null)
                 {
                     _userLendRecordDictionary = new Dictionary<int, UserLendRecord>();
-                    IEnumerable<UserLendRecord> uulrList = UserLendRecordDao.GetAll();
-                    foreach (UserLendRecord d in uulrList)
+                    IEnumerable<UserLendRecord> userLendRecords = UserLendRecordDao.GetAll();
+                    foreach (UserLendRecord d in userLendRecords)
                     {
                         // One record per lender class.
                         _userLendRecordDictionary[d.LenderClassType] = d;
@@ -224,9 +222,9 @@ namespace IXNETEC.Services
 
         public UserLender GetUserLender(int lenderId)
         {
-            if (UserLenderDictionaty.ContainsKey(lenderId))
+            if (UserLenderDictionary.ContainsKey(lenderId))
             { 
-                return UserLenderDictionaty[lenderId];
+                return UserLenderDictionary[lenderId];
             }
             return null;
         }
@@ -303,7 +301,7 @@ namespace IXNETEC.Services
                     currentUl.SuccessReturnCount = 0;
                     currentUl.FailReturnCount = 0;
                     UserLenderDao.Create(currentUl);
-                    UserLenderDictionaty[currentUl.LenderId] = currentUl;
+                    UserLenderDictionary[currentUl.LenderId] = currentUl;
                 }
                 currentUl.Lender = kv.Value;
                 UserLendRecord ulr = GetUserLendRecord(currentUl.Lender.LenderClassType);
@@ -497,7 +495,7 @@ namespace IXNETEC.Services
         public void GetLenderForLoanMenuButton(out Lender lender1, out Lender lender2, out Lender lender3)
         {
             if (_randomLenderIdList == null)
-                _randomLenderIdList = new List<int>(UserLenderDictionaty.Keys);
+                _randomLenderIdList = new List<int>(UserLenderDictionary.Keys);
 
             // The list is reshuffled when fewer than four ids remain from the start index.
             // Example: with 10 ids, the starts are 0, 3 and 6; then it reshuffles, so the last id

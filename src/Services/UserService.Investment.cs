@@ -1,8 +1,6 @@
-using System;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine; 
-using UnityEngine.Purchasing; 
 using SQLite4Unity3d; 
 using IXNETEC.Models; 
 using IXNETEC.Business;
@@ -131,7 +129,7 @@ namespace IXNETEC.Services
                 SpendCurrency(userPlayerInvestment.PlayerInvestment.UnlockCurrencyType, userPlayerInvestment.PlayerInvestment.UnlockCurrencyAmount);
                 userPlayerInvestment.Unlocked = true;
 
-                TaskFullfill(TaskId.UnlockPlayerInvestment, userPlayerInvestment.InvestmentId, 1);
+                TaskFulfill(TaskId.UnlockPlayerInvestment, userPlayerInvestment.InvestmentId, 1);
 
                 // The refresh countdown starts at unlock, shortened by the refresh-reduce buff if
                 // the player has it.
@@ -175,7 +173,7 @@ namespace IXNETEC.Services
                 userPlayerInvestment.LotCount += finalLotCount;
                 UserPlayerInvestmentDao.Save(userPlayerInvestment);
                  
-                TaskFullfill(TaskId.BuyPlayerInvestment, userPlayerInvestment.InvestmentId, userPlayerInvestment.BuyPrice);
+                TaskFulfill(TaskId.BuyPlayerInvestment, userPlayerInvestment.InvestmentId, userPlayerInvestment.BuyPrice);
 
                 // The Any guard keeps an investment in the owned list at most once.
                 if (userPlayerInvestment.LotCount > 0 && !OwnedPlayerInvestmentList.Any(x => x.InvestmentId == userPlayerInvestment.InvestmentId))
@@ -218,13 +216,13 @@ namespace IXNETEC.Services
                 userPlayerInvestment.LotCount -= finalLotCount;
                 UserPlayerInvestmentDao.Save(userPlayerInvestment);
                  
-                TaskFullfill(TaskId.SellPlayerInvestment, userPlayerInvestment.InvestmentId, userPlayerInvestment.CurrentPrice);
+                TaskFulfill(TaskId.SellPlayerInvestment, userPlayerInvestment.InvestmentId, userPlayerInvestment.CurrentPrice);
 
                 if (userPlayerInvestment.BuyPrice < userPlayerInvestment.CurrentPrice)
                 {
                     // This is a fraction, not a percent. Buying at 10 and selling at 12 gives 0.2.
                     float profitPercentage = (userPlayerInvestment.CurrentPrice - userPlayerInvestment.BuyPrice) / userPlayerInvestment.BuyPrice;
-                    TaskFullfill(TaskId.ProfitPlayerInvestment, 0, profitPercentage);
+                    TaskFulfill(TaskId.ProfitPlayerInvestment, 0, profitPercentage);
                 }
 
                 CheckUpdateMaxProfit(earnAmount);
@@ -692,7 +690,7 @@ namespace IXNETEC.Services
             userTraderInvestment.TraderInvestmentConfigId = traderInvestmentConfig.TraderInvestmentConfigId;
 
             // Skill 237 only applies on world map 3.
-            bool isInvestmentGambling = userTrader.TraderSkill != null && userTrader.TraderSkill.SkillId == 237 && GetCurrentWorldMapId() == 3;
+            bool isInvestmentGambling = userTrader.TraderSkill != null && userTrader.TraderSkill.SkillId == 237 && GetCurrentWorldMapId() == WorldMap.Spooky;
 
             // Skill 228 switches to the marginal portion range and, for coin, adds the value of
             // held player investments to the amount base.
@@ -720,7 +718,7 @@ namespace IXNETEC.Services
                     // becomes a random value in that range.
                     if (totalAmount > worldMap.MaxTraderInvestmentCap)
                     {
-                        totalAmount = UnityEngine.Random.Range((float)worldMap.MinTraderInvestmentCap, (float)worldMap.MaxTraderInvestmentCap);
+                        totalAmount = UnityEngine.Random.Range(worldMap.MinTraderInvestmentCap, worldMap.MaxTraderInvestmentCap);
                     }
                 } 
             }
@@ -731,7 +729,7 @@ namespace IXNETEC.Services
                 {
                     if (totalAmount > worldMap.MaxGemInvestmentCap)
                     {
-                        totalAmount = UnityEngine.Random.Range((float)worldMap.MinGemInvestmentCap, (float)worldMap.MaxGemInvestmentCap);
+                        totalAmount = UnityEngine.Random.Range(worldMap.MinGemInvestmentCap, worldMap.MaxGemInvestmentCap);
                     }
                 }
             }
@@ -792,7 +790,7 @@ namespace IXNETEC.Services
             // duration is used instead.
             if (userTraderInvestment.RemainTime <= 0)
             {
-                userTraderInvestment.RemainTime = DefaultPlayerCustomIdBelow;
+                userTraderInvestment.RemainTime = 100;
             }
             userTraderInvestment.TraderInvestment = traderInvestment;
             UserTraderInvestmentDao.Save(userTraderInvestment);

@@ -1,8 +1,6 @@
-using System;
 using System.Linq;
 using IXNETEC.Models;
 using IXNETEC.Business;
-using UnityEngine;
 using UnityEngine.UI;
 using SQLite4Unity3d;
 using DG.Tweening;
@@ -36,11 +34,11 @@ namespace IXNETEC.Services
 				foreach (NewsConfig newsConfig in NewsConfigList)
 				{
 					// Secondary world map is not ready for index trading
-					if (newsConfig.NewsType == "IndexTrading" && GetCurrentWorldMapId() != 3)
+					if (newsConfig.NewsType == "IndexTrading" && GetCurrentWorldMapId() != WorldMap.Spooky)
 					{
 						continue;
 					}
-					if (newsConfig.NewsType == "OwnedPlayerInvestment" && GetCurrentWorldMapId() == 3)
+					if (newsConfig.NewsType == "OwnedPlayerInvestment" && GetCurrentWorldMapId() == WorldMap.Spooky)
 					{
 						continue;
 					}
@@ -199,7 +197,7 @@ namespace IXNETEC.Services
 			return null;
 		}
 
-		public bool IsCorrectWorldMapNew(News n)
+		public bool IsCorrectWorldMapNews(News n)
 		{
 			if (n == null)
 			{

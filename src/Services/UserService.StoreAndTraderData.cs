@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using IXNETEC.Models;
 using IXNETEC.Business;
-using UnityEngine;
 
 namespace IXNETEC.Services
 {
@@ -608,9 +607,9 @@ namespace IXNETEC.Services
 
         public void ChangeTraderLevelByChangeMap()
         {
-            // Only owned traders for which GetWordlMapIdByUserTrader returns 0 move to the current
+            // Only owned traders for which GetWorldMapIdByUserTrader returns 0 move to the current
             // map, in descending rank order.
-            foreach (var userTrader in OwnedUserTraderList.Where(x => GetWordlMapIdByUserTrader(x) == 0).OrderByDescending(x => x.Trader.TraderRank))
+            foreach (var userTrader in OwnedUserTraderList.Where(x => GetWorldMapIdByUserTrader(x) == 0).OrderByDescending(x => x.Trader.TraderRank))
             {
                 userTrader.CurrentWorldMapId = GetCurrentWorldMapId();
                 UpdateTraderInfo(userTrader, userTrader.Level);
@@ -695,12 +694,12 @@ namespace IXNETEC.Services
             // non-empty one is kept as it is.
             if (!_activeUserTraderByWorldMapDictionary.ContainsKey(worldMapId) || (changeWorld && _activeUserTraderByWorldMapDictionary[worldMapId].Count == 0))
             {
-                var temp = AllActiveUserTraderList
+                var activeTraders = AllActiveUserTraderList
                     .Where(x => GetUserTraderSpot(x, false) != null && GetUserTraderSpot(x, false).WorldMapId == worldMapId).ToList();
 
-                if (temp != null)
+                if (activeTraders != null)
                 {
-                    _activeUserTraderByWorldMapDictionary[worldMapId] = temp;
+                    _activeUserTraderByWorldMapDictionary[worldMapId] = activeTraders;
                 }
                 else
                 {
@@ -851,10 +850,10 @@ namespace IXNETEC.Services
                 else if (trader.TraderGrade == "Premium")
                 {
                     PushNews("EarnPremiumTrader", false, trader.TraderId);
-                    TaskFullfill(TaskId.HirePremiumTrader);
+                    TaskFulfill(TaskId.HirePremiumTrader);
                 }
                 // Counts for every hire. A premium hire also completes HirePremiumTrader.
-                TaskFullfill(TaskId.HireNewTrader);
+                TaskFulfill(TaskId.HireNewTrader);
 
                 foreach (var recommendTrader in UserRecommendTraderDictionary)
                 {

@@ -190,8 +190,7 @@ namespace IXNETEC.Services
 
         public float GetGemTradingChance()
         {
-            float gemTradingChance = GeneralConfig.BaseTraderGemTradeChance * _gemTradingChanceIncrease;
-            return gemTradingChance; 
+            return GeneralConfig.BaseTraderGemTradeChance * _gemTradingChanceIncrease;
         }
 
         public int GetBuffReducedRefreshAmount(int currentAmount)
@@ -450,7 +449,7 @@ namespace IXNETEC.Services
                         UserStats.InvestorGems += (int)amount;
                         // While the current world map is 2, the matching Japan counter receives
                         // the same amount. On other maps only the general counter moves.
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanInvestorGems += (int)amount;
                         }
@@ -470,7 +469,7 @@ namespace IXNETEC.Services
                         break;
                     case "DecorationCoinSpent":
                         UserStats.DecorationCoinSpent += amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanDecorationCoinSpent += amount;
                         }
@@ -478,7 +477,7 @@ namespace IXNETEC.Services
                         break;
                     case "DecorationGemSpent":
                         UserStats.DecorationGemSpent += (int)amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanDecorationGemSpent += (int)amount;
                         }
@@ -486,7 +485,7 @@ namespace IXNETEC.Services
                         break;
                     case "TraderCoinProfit":
                         UserStats.TraderCoinProfit += amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanTraderCoinProfit += amount;
                         }
@@ -494,7 +493,7 @@ namespace IXNETEC.Services
                         break;
                     case "TraderCoinLoss":
                         UserStats.TraderCoinLoss += amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanTraderCoinLoss += amount;
                         }
@@ -502,7 +501,7 @@ namespace IXNETEC.Services
                         break;
                     case "TraderGemProfit":
                         UserStats.TraderGemProfit += (int)amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanTraderGemProfit += (int)amount;
                         }
@@ -510,7 +509,7 @@ namespace IXNETEC.Services
                         break;
                     case "TraderGemLoss":
                         UserStats.TraderGemLoss += (int)amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanTraderGemLoss += (int)amount;
                         }
@@ -518,7 +517,7 @@ namespace IXNETEC.Services
                         break;
                     case "TraderUpgradeCoinSpent":
                         UserStats.TraderUpgradeCoinsSpent += amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanTraderUpgradeCoinsSpent += amount;
                         }
@@ -526,7 +525,7 @@ namespace IXNETEC.Services
                         break;
                     case "InvestorSuccessCount":
                         UserStats.InvestorSuccessCount += (int)amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanInvestorSuccessCount += (int)amount;
                         }
@@ -534,7 +533,7 @@ namespace IXNETEC.Services
                         break;
                     case "InvestorFailCount":
                         UserStats.InvestorFailCount += (int)amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanInvestorFailCount += (int)amount;
                         }
@@ -542,7 +541,7 @@ namespace IXNETEC.Services
                         break;
                     case "BondSellCount":
                         UserStats.BondSellCount += (int)amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanBondSellCount += (int)amount;
                         }
@@ -550,7 +549,7 @@ namespace IXNETEC.Services
                         break;
                     case "ArtifactSellCount":
                         UserStats.ArtifactSellCount += (int)amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanArtifactSellCount += (int)amount;
                         }
@@ -558,7 +557,7 @@ namespace IXNETEC.Services
                         break;
                     case "StockSellCount":
                         UserStats.StockSellCount += (int)amount;
-                        if (GetCurrentWorldMapId() == 2)
+                        if (GetCurrentWorldMapId() == WorldMap.Japan)
                         {
                             UserStats.JapanStockSellCount += (int)amount;
                         }
@@ -1169,9 +1168,9 @@ namespace IXNETEC.Services
             }
         }
 
-        public void UpdateFingerDown(bool flag)
+        public void UpdateFingerDown(bool isDown)
         {
-            _fingerDown = flag;
+            _fingerDown = isDown;
         }
 
         [Preload]
@@ -1228,9 +1227,9 @@ namespace IXNETEC.Services
                 var userWorldMap = item.Value;
                 if (userWorldMap.IsOwned)
                 {
-                    var earnCoinPerSecound = GetTotalTraderEarnCoinPerSecond(false, worldMapId);
+                    var earnCoinPerSecond = GetTotalTraderEarnCoinPerSecond(false, worldMapId);
                     var maxOfflineCoin = userWorldMap.PlayerMaxCoin * GeneralConfig.OfflineVaultCapPercentage * 0.01f * GetTraderOfflineBuff(worldMapId);
-                    var addOfflineCoin = earnCoinPerSecound * elapsedOfflineGameTime;
+                    var addOfflineCoin = earnCoinPerSecond * elapsedOfflineGameTime;
                     // The cast to long truncates the fraction. The Min keeps the stored amount
                     // from passing the cap even when earlier earnings already reached it.
                     var currentOfflineCoin = (long)Math.Min(maxOfflineCoin, userWorldMap.OfflineCoin + addOfflineCoin);

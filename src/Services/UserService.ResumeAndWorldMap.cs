@@ -1,11 +1,8 @@
 using System;
 using System.Linq;
-using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using IXNETEC.Models;
 using IXNETEC.Business;
-using UObject = UnityEngine.Object;
 
 namespace IXNETEC.Services
 {
@@ -188,7 +185,7 @@ namespace IXNETEC.Services
 					case "JailTransition":
 						if (!fromPause)
 						{
-							int worldMapId = GetWordlMapIdByUserTrader(userTrader);
+							int worldMapId = GetWorldMapIdByUserTrader(userTrader);
 							UserPolice userPolice = GetUserPolice(worldMapId);
 							// The jail period is doubled unless the police record shows an ad was
 							// watched. JailUserTrader sets ActionRemainTime, and the elapsed time
@@ -315,7 +312,7 @@ namespace IXNETEC.Services
 						{
 							userInvestor.Amount = 0;
 							userInvestor.RequireAmount = 100;
-							UpdateUserInvesterAction(userInvestor, "Cooldown");
+							UpdateUserInvestorAction(userInvestor, "Cooldown");
 						}
 					}
 					else
@@ -604,7 +601,7 @@ namespace IXNETEC.Services
 			}
 
 			//Index chart refresh update
-			if (UserWorldMapDictionary.ContainsKey(3) && UserWorldMapDictionary[3].IsOwned)
+			if (UserWorldMapDictionary.ContainsKey(WorldMap.Spooky) && UserWorldMapDictionary[WorldMap.Spooky].IsOwned)
 			{
 				foreach(UserIndexChart uic in UserIndexChartDict.Values)
 				{
@@ -643,7 +640,7 @@ namespace IXNETEC.Services
 			}
 
 			//Lend chart refresh update
-			if (UserWorldMapDictionary.ContainsKey(5) && UserWorldMapDictionary[5].IsOwned)
+			if (UserWorldMapDictionary.ContainsKey(WorldMap.England) && UserWorldMapDictionary[WorldMap.England].IsOwned)
 			{
 				foreach (UserLendChart ulc in UserLendChartDictionary.Values)
 				{
@@ -693,8 +690,8 @@ namespace IXNETEC.Services
 				if (_worldMapDictionary == null)
 				{
 					_worldMapDictionary = new Dictionary<int, WorldMap>();
-					IEnumerable<WorldMap> wressultList = WorldMapDao.GetAll();
-					foreach (WorldMap worldMap in wressultList)
+					IEnumerable<WorldMap> worldMaps = WorldMapDao.GetAll();
+					foreach (WorldMap worldMap in worldMaps)
 					{
 						_worldMapDictionary[worldMap.WorldMapId] = worldMap;
 					}
@@ -811,8 +808,8 @@ namespace IXNETEC.Services
 				// Only income counts toward the coin tasks. Spending does not.
 				if(amount > 0)
                 {
-					if (HaveTaskStarting(TaskId.MakeCoinsPercentage, worldMapId)) TaskFullfill(TaskId.MakeCoinsPercentage, worldMapId, amount);
-					if (HaveTaskStarting(TaskId.HaveCoins, worldMapId)) TaskFullfill(TaskId.HaveCoins, worldMapId, amount);
+					if (HaveTaskStarting(TaskId.MakeCoinsPercentage, worldMapId)) TaskFulfill(TaskId.MakeCoinsPercentage, worldMapId, amount);
+					if (HaveTaskStarting(TaskId.HaveCoins, worldMapId)) TaskFulfill(TaskId.HaveCoins, worldMapId, amount);
 				}
 				userWorldMap.Save();
 			}
@@ -871,7 +868,7 @@ namespace IXNETEC.Services
 				total += bri.TotalBuyPrice;
 			}
 
-			if(worldMapId == 1 || worldMapId == 2)
+			if(worldMapId == WorldMap.US || worldMapId == WorldMap.Japan)
 			{
 				var ownedPlayerInvestment = OwnedPlayerInvestmentList.Where(x => x.PlayerInvestment.WorldMapId == worldMapId && x.LotCount > 0);
 
@@ -880,14 +877,14 @@ namespace IXNETEC.Services
 					total += ownedInvestment.TotalSellPrice;
 				}
 			}
-			else if(worldMapId == 3)
+			else if(worldMapId == WorldMap.Spooky)
 			{
 				foreach (var indexCompany in InvestedIndexCompanyList)
 				{
 					total += indexCompany.BuyPrice;
 				}
 			}
-			else if(worldMapId == 5)
+			else if(worldMapId == WorldMap.England)
 			{
 				var userLendRecords = UserLendRecordDictionary.Values.Where(x => x.LendCurrency == "Coin" && (x.State == UserLendRecord.LendRecordState.Collecting || x.State == UserLendRecord.LendRecordState.Result));
 				foreach(var userLendRecord in userLendRecords)
@@ -924,19 +921,19 @@ namespace IXNETEC.Services
         /// </summary>
         public void UnlockWorldMap(UserWorldMap uwm)
         {
-			if(CanSpendKey(1))
+			if(CanSpendKey(WorldMap.UnlockWorldKeyAmount))
             {
-				SpendKey(1);
+				SpendKey(WorldMap.UnlockWorldKeyAmount);
 				uwm.IsOwned = true;
 				uwm.Save();
 				ResetGachaRankDictionary();
-				TaskFullfill(TaskId.UnlockWorld,  uwm.WorldMapId, 1);
-				if(uwm.WorldMapId == 5)
+				TaskFulfill(TaskId.UnlockWorld,  uwm.WorldMapId, 1);
+				if(uwm.WorldMapId == WorldMap.England)
 				{
 					// Map 5 starts with full lend popularity and 1000 coins. This is credited
 					// after IsOwned is set so the coin update finds an owned map.
 					UserData.LendPopularity = MaxLendPopularity;
-					UpdateCurrentCoin(1000, 5);
+					UpdateCurrentCoin(1000, WorldMap.England);
 					ResetFirstDefaultRate();
                 }
 				TravelToNewMap(uwm);
@@ -949,7 +946,7 @@ namespace IXNETEC.Services
 				var udList = UserDecorationList.Where(x => x.Decoration.WorldMapId == uwm.WorldMap.WorldMapId && x.Decoration.Default);
 				foreach (var ud in udList)
 				{
-					GainDecortaion(ud);
+					GainDecoration(ud);
 				}
 				// The unlock steps are committed together, after which the owned-id cache is
 				// invalidated.

@@ -3,7 +3,6 @@ using IXNETEC.Models;
 using System.Linq;
 using IXNETEC.Business;
 using System;
-using DG.Tweening;
 
 namespace IXNETEC.Services
 {
@@ -94,7 +93,7 @@ namespace IXNETEC.Services
             UserIndexCompanyDao.Save(userIndexCompany);
 
             // The task is counted even when no chart exists for world map 0 and no offer is drawn.
-            TaskFullfill(TaskId.UnlockIndexCompany, userIndexCompany.IndexCompanyId, 1);
+            TaskFulfill(TaskId.UnlockIndexCompany, userIndexCompany.IndexCompanyId, 1);
 
             var currentUserIndexChart = this.GetUserIndexChart(0);
 
@@ -156,7 +155,7 @@ namespace IXNETEC.Services
                     this.EarnCurrency(userIndexCompany.CurrentIndexRecommendation.BonusCurrencyType, (int)bonus );
                 }
                 this.CountIndexTradeSuccess();
-                TaskFullfill(TaskId.ProfitIndexTrading, userIndexCompany.IndexCompanyId, 1);
+                TaskFulfill(TaskId.ProfitIndexTrading, userIndexCompany.IndexCompanyId, 1);
 
             }
 
@@ -234,9 +233,8 @@ namespace IXNETEC.Services
             // Seconds round up to whole minutes, so 61 s is charged as 2 minutes and 0 s costs
             // nothing.
             var totalMinute = remainTime / 60d;
-            var rountTotalMinute = (int) Math.Ceiling(totalMinute);
-            var cost = rountTotalMinute * this.GeneralConfig.IndexTradingRefreshLearningCostPerMinute;
-            return cost;
+            var roundedTotalMinute = (int) Math.Ceiling(totalMinute);
+            return roundedTotalMinute * this.GeneralConfig.IndexTradingRefreshLearningCostPerMinute;
         }
         
         public void RefreshIndexCompanyCooldown(UserIndexCompany userIndexCompany, int worldMapId = 0 )

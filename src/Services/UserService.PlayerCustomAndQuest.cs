@@ -1,11 +1,8 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Numerics;
 using IXNETEC.Business;
 using IXNETEC.Models;
-using UnityEngine;
 
 namespace IXNETEC.Services
 {
@@ -296,28 +293,28 @@ namespace IXNETEC.Services
                     UnlockMaxCoinPlayerCustom[PlayerGender].Dequeue();
                     continue;
                 }
-                if (GetPlayerMaxCoin(1) < upc.PlayerCustom.GetIntUnlockValue())
+                if (GetPlayerMaxCoin(WorldMap.US) < upc.PlayerCustom.GetIntUnlockValue())
                     break;
                 upc.SetCanClaim();
                 UnlockMaxCoinPlayerCustom[PlayerGender].Dequeue();
             }
-            UpdateAchievementAmount("MaxCoin", GetPlayerMaxCoin(1));
+            UpdateAchievementAmount("MaxCoin", GetPlayerMaxCoin(WorldMap.US));
             string achName = null;
             // Only world maps 1, 2, 3 and 5 have a per-map max coin achievement. Any other map id
             // updates only "MaxCoin".
-            if (GetCurrentWorldMapId() == 1)
+            if (GetCurrentWorldMapId() == WorldMap.US)
             {
                 achName = "MaxCoinUS";
             }
-            else if (GetCurrentWorldMapId() == 2)
+            else if (GetCurrentWorldMapId() == WorldMap.Japan)
             {
                 achName = "MaxCoinJapan";
             }
-            else if (GetCurrentWorldMapId() == 3)
+            else if (GetCurrentWorldMapId() == WorldMap.Spooky)
             {
                 achName = "MaxCoinSpooky";
             }
-            else if (GetCurrentWorldMapId() == 5)
+            else if (GetCurrentWorldMapId() == WorldMap.England)
             {
                 achName = "MaxCoinEngland";
             }
@@ -383,7 +380,7 @@ namespace IXNETEC.Services
             upc.SetOwned();
             UserPlayerCustomDao.Save(upc);
             UpdateAchievementAmount("CollectPlayerCustomization", 1);
-            TaskFullfill(TaskId.HavePlayerCustom, upc.PlayerCustomId, 1);
+            TaskFulfill(TaskId.HavePlayerCustom, upc.PlayerCustomId, 1);
         }
 
         public void BuyPlayerCustom(int playerCustomId, bool wear = true)

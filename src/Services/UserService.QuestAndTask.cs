@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Melsatra;
 using IXNETEC.Business;
 using IXNETEC.Models;
-using UnityEngine;
 
 namespace IXNETEC.Services
 {
@@ -21,8 +19,8 @@ namespace IXNETEC.Services
 				{
 					_skillDictionary = new Dictionary<int, Skill>();
 
-					IEnumerable<Skill> temp = SkillDao.GetAll();
-					foreach (Skill item in temp)
+					IEnumerable<Skill> skills = SkillDao.GetAll();
+					foreach (Skill item in skills)
 					{
 						_skillDictionary[item.SkillId] = item;
 					}
@@ -48,7 +46,7 @@ namespace IXNETEC.Services
 			}
 		}
 
-		public void TaskFullfill(TaskId task, int typeId = 0, double amount = 1)
+		public void TaskFulfill(TaskId task, int typeId = 0, double amount = 1)
 		{
 			// Passes nextQuest false so that reporting progress never starts a new quest. With no
 			// current quest the report is dropped.
@@ -315,8 +313,8 @@ namespace IXNETEC.Services
 							// Counts owned traders at or above the target level and compares them
 							// with every trader in the list, owned or not. The task finishes only
 							// when all listed traders are owned and at that level.
-							bool issame = UserTraderList.Where(x => x.IsOwned && x.GetMaxLevel() >= ut.FinalReachAmount).Count() >= UserTraderList.Count;
-							if (issame)
+							bool allAtLevel = UserTraderList.Where(x => x.IsOwned && x.GetMaxLevel() >= ut.FinalReachAmount).Count() >= UserTraderList.Count;
+							if (allAtLevel)
 							{
 								ut.ChangeToFinishState();
 							}
@@ -591,14 +589,14 @@ namespace IXNETEC.Services
 					else
 					{
 						// 動態任務
-						List<int> temp = AvailQuestDictionary[questType].Where(x => x != UserData.LastQuestId).ToList();
+						List<int> questIds = AvailQuestDictionary[questType].Where(x => x != UserData.LastQuestId).ToList();
 						// When the last quest played is the only dynamic quest left, none is
 						// started, so the same quest never repeats back to back.
-						if (temp.Count == 0)
+						if (questIds.Count == 0)
 						{
 							continue;
 						}
-						questId = temp[UnityEngine.Random.Range(0, temp.Count)];
+						questId = questIds[UnityEngine.Random.Range(0, questIds.Count)];
 					}
 
 					// Remove deletes one occurrence of the id from the pool. A dynamic quest comes
@@ -821,7 +819,7 @@ namespace IXNETEC.Services
 		/// 取得信箱獎勵
 		/// </summary>
 		/// <param name="rInfo"></param>
-		public void GainRewardFomrMail(Melsatra.MailService.MailService.MailRewardInfo rInfo, out bool isAlreadyOwned, out int duplicateGem)
+		public void GainRewardFromMail(Melsatra.MailService.MailService.MailRewardInfo rInfo, out bool isAlreadyOwned, out int duplicateGem)
 		{
 			isAlreadyOwned = false;
 
@@ -930,8 +928,8 @@ namespace IXNETEC.Services
 
 					// Ordered by SkillId. Within one world, a later row with the same SkillId
 					// replaces the earlier one.
-					IEnumerable<UserSkill> temp = UserSkillDao.GetAll().OrderBy(x => x.SkillId);
-					foreach (UserSkill item in temp)
+					IEnumerable<UserSkill> userSkills = UserSkillDao.GetAll().OrderBy(x => x.SkillId);
+					foreach (UserSkill item in userSkills)
 					{
 						_userSkillDictionary[item.UserSkillId] = item;
 						if (!_worldUserSkillDictionary.ContainsKey(item.WorldMapId))
@@ -1039,16 +1037,16 @@ namespace IXNETEC.Services
 			}
 
 			// The result for each skill type is computed once and cached for the session.
-			if (_mapSkillListDicitonary == null)
+			if (_mapSkillListDictionary == null)
 			{
-				_mapSkillListDicitonary = new Dictionary<string, List<Skill>>();
+				_mapSkillListDictionary = new Dictionary<string, List<Skill>>();
 			}
 
-			if (!_mapSkillListDicitonary.ContainsKey(skillType))
+			if (!_mapSkillListDictionary.ContainsKey(skillType))
 			{
-				_mapSkillListDicitonary[skillType] = SkillDictionary.Values.Where(x => x.SkillType == skillType).ToList();
+				_mapSkillListDictionary[skillType] = SkillDictionary.Values.Where(x => x.SkillType == skillType).ToList();
 			}
-			return _mapSkillListDicitonary[skillType];
+			return _mapSkillListDictionary[skillType];
 		}
 	}
 }

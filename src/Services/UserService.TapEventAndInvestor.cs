@@ -1,10 +1,8 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using IXNETEC.Business;
 using IXNETEC.Models;
-using UnityEngine;
 
 namespace IXNETEC.Services
 {
@@ -291,17 +289,17 @@ namespace IXNETEC.Services
                                 switch (ui.ActionType)
                                 {
                                     case UserInvestorActionType.ACTIVE:
-	                                    UpdateUserInvesterAction(ui, UserInvestorActionType.COMPLETE);
+	                                    UpdateUserInvestorAction(ui, UserInvestorActionType.COMPLETE);
                                         break;
                                     case UserInvestorActionType.COMPLETE:
-										UpdateUserInvesterAction(ui, UserInvestorActionType.LEAVE_TRANSITION);
+										UpdateUserInvestorAction(ui, UserInvestorActionType.LEAVE_TRANSITION);
                                         break;
                                     case UserInvestorActionType.COOLDOWN:      
 										
 										if (CanInvestorSetActive(ui))
 										{
 											CurrentUserInvestor.UserInvestor = ui;
-											UpdateUserInvesterAction(ui, UserInvestorActionType.COME_TRANSITION);
+											UpdateUserInvestorAction(ui, UserInvestorActionType.COME_TRANSITION);
 										}
 										else
 										{
@@ -317,30 +315,30 @@ namespace IXNETEC.Services
                                 switch (ui.ActionType)
                                 {
                                     case UserInvestorActionType.ACTIVE:
-	                                    UpdateUserInvesterAction(ui, UserInvestorActionType.COOLDOWN);
+	                                    UpdateUserInvestorAction(ui, UserInvestorActionType.COOLDOWN);
                                         break;
                                     case UserInvestorActionType.COMPLETE:
-	                                    UpdateUserInvesterAction(ui, UserInvestorActionType.COOLDOWN);
+	                                    UpdateUserInvestorAction(ui, UserInvestorActionType.COOLDOWN);
                                         break;
                                     case UserInvestorActionType.COOLDOWN:  
 	                                case UserInvestorActionType.COME_TRANSITION:
 										if (CanInvestorSetActive(ui))
-											UpdateUserInvesterAction(ui, UserInvestorActionType.ACTIVE);
+											UpdateUserInvestorAction(ui, UserInvestorActionType.ACTIVE);
 										else
 										{
 											AssignInvestorTargetWorldMap(ui, ui.TargetWorldMapId, 90);
 										}
                                         break;
                                     case UserInvestorActionType.LEAVE_TRANSITION:	
-										UpdateUserInvesterAction(ui, UserInvestorActionType.COOLDOWN);
+										UpdateUserInvestorAction(ui, UserInvestorActionType.COOLDOWN);
                                         break;
 
                                 }
                             }
                         }
-                        else if (((int)ui.ActionRemainTime % NEWS_RECORD_COUNT) == 0) //save to deal with event after app quit
+                        else if (((int)ui.ActionRemainTime % 10) == 0) //save to deal with event after app quit
 						{
-							// Remaining time is persisted only at multiples of NEWS_RECORD_COUNT,
+							// Remaining time is persisted only at multiples of 10,
 							// so a restart can restore a value up to that many units higher.
 							UserInvestorDao.Save(ui);
 						}

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using IXNETEC.Business;
 using IXNETEC.Models;
-using UnityEngine;
 
 namespace IXNETEC.Services
 {
@@ -67,7 +66,7 @@ namespace IXNETEC.Services
 					UserDataDao.Save(UserData);
 
 
-					TaskFullfill(TaskId.InvestTraderInvestment, userTrader.TraderId, 1);
+					TaskFulfill(TaskId.InvestTraderInvestment, userTrader.TraderId, 1);
 				}
 			}  
 		}
@@ -192,7 +191,7 @@ namespace IXNETEC.Services
 							UpdateStatsAction(StatsType.JAPAN_MARGINAL_TRADE_PROFIT, (long)userTraderInvestment.SellPrice);
 						}
 					}
-					else if (userTraderInvestment.WorldMapId == 1)
+					else if (userTraderInvestment.WorldMapId == WorldMap.US)
 					{
 						//Get a random sell change unit multiplier
 						TraderInvestmentConfig traderInvestmentConfig = TraderInvestmentConfigList.Where(x => x.InvestmentType == userTraderInvestment.TraderInvestment.InvestmentType && x.CurrencyType == userTraderInvestment.TraderInvestment.CurrencyType && x.TraderRank == userTrader.Trader.TraderRank && x.SellAccuracy <= GetTraderAccuracy(userTrader) && x.WorldMapId == userTraderInvestment.TraderInvestment.WorldMapId).OrderBy(x => UnityEngine.Random.value).FirstOrDefault();
@@ -274,7 +273,7 @@ namespace IXNETEC.Services
 				// the stake with no gain or loss.
 				SpendGem(gemAmount);				
 				UpdateStatsAction(StatsType.RECOVER_GEM_COUNT, gemAmount);
-				TaskFullfill(TaskId.RecoverTraderInvestment, 0, 1);
+				TaskFulfill(TaskId.RecoverTraderInvestment, 0, 1);
 				
 				if (userTraderInvestment.TraderInvestment.CurrencyType == CurrencyType.COIN)
 					EarnCoin(userTraderInvestment.TotalBuyPrice, false);
@@ -342,9 +341,9 @@ namespace IXNETEC.Services
 						// Percentage gain × TradeSuccessLearningMultiplier, truncated. Example:
 						// buy 100, sell 130, multiplier 2 gives 60 before TradingLearningBuff. A
 						// result of 0 or less leaves TriggerPopLearning unchanged.
-						int popLeaningValue = (int)((userTraderInvestment.SellPrice - investedAmount) / investedAmount * 100 * userTrader.Trader.TradeSuccessLearningMultiplier);
-						if (popLeaningValue > 0)
-							userTrader.TriggerPopLearning = (int)((float)popLeaningValue * TradingLearningBuff(userTrader, userTraderInvestment.TraderInvestment));
+						int popLearningValue = (int)((userTraderInvestment.SellPrice - investedAmount) / investedAmount * 100 * userTrader.Trader.TradeSuccessLearningMultiplier);
+						if (popLearningValue > 0)
+							userTrader.TriggerPopLearning = (int)(popLearningValue * TradingLearningBuff(userTrader, userTraderInvestment.TraderInvestment));
 						
 
 						//Reward
@@ -367,27 +366,27 @@ namespace IXNETEC.Services
 						if (userTrader.TraderSkill == null || userTrader.TraderSkill.SkillId != 230)
 							UpdatePoliceEarnCount(userTrader, userTraderInvestment.TraderInvestmentId);
 						
-						TaskFullfill(TaskId.ProfitAllTraderInvestment, 0, 1);
-						TaskFullfill(TaskId.ProfitTraderInvestment, userTrader.TraderId, 1);
+						TaskFulfill(TaskId.ProfitAllTraderInvestment, 0, 1);
+						TaskFulfill(TaskId.ProfitTraderInvestment, userTrader.TraderId, 1);
 
 						if (debit > 0)
 						{
 							// Task progress is the sell/invested ratio. Example: 150 / 120 = 1.25.
 							float ratio = userTraderInvestment.SellPrice / investedAmount;
-							TaskFullfill(TaskId.ProfitMarginalTrading, 0, ratio);
+							TaskFulfill(TaskId.ProfitMarginalTrading, 0, ratio);
 						}
 
-						TaskFullfill(TaskId.ProfitTraderInvestmentByRank, userTrader.Trader.TraderRank, 1);
+						TaskFulfill(TaskId.ProfitTraderInvestmentByRank, userTrader.Trader.TraderRank, 1);
 
 						UpdateStatsAction(StatsType.SUCCESS_TRADE, 1);
 					}
 					else
 					{
 						SoundManager.Play(SoundId.sfx_trader_sell_lost);
-						int popLeaningValue = (int)((investedAmount - userTraderInvestment.SellPrice) / investedAmount * 100 * userTrader.Trader.TradeFailLearningMultiplier);
+						int popLearningValue = (int)((investedAmount - userTraderInvestment.SellPrice) / investedAmount * 100 * userTrader.Trader.TradeFailLearningMultiplier);
 						// Unlike the profit branch, this is assigned even when the loss learning
 						// is zero.
-						userTrader.TriggerPopLearning = (int)((float)popLeaningValue * TradingLearningBuff(userTrader, userTraderInvestment.TraderInvestment));
+						userTrader.TriggerPopLearning = (int)(popLearningValue * TradingLearningBuff(userTrader, userTraderInvestment.TraderInvestment));
 						if (userTrader.ActionType == UserTraderActionType.SELL_RECOMMEND)
 						{
 							userTrader.ActionType = UserTraderActionType.SELL_RETURN_FAIL;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
-using IXNETEC;
 using IXNETEC.Business;
 using IXNETEC.Models;
 using UnityEngine;
@@ -53,10 +52,10 @@ namespace IXNETEC.Services
             else
             {
                 detect = false;
-                var s = PlayerPrefs.GetInt("language_setting");
+                var storedLanguage = PlayerPrefs.GetInt("language_setting");
                 // The stored int is cast straight back to the enum, so the numeric values of
                 // Translation.Language must stay stable across builds.
-                lang = (Translation.Language)s;
+                lang = (Translation.Language)storedLanguage;
             }
 
             // detect doubles as SetLang's save flag. An auto-detected language is written to
@@ -759,9 +758,9 @@ namespace IXNETEC.Services
             get { return _ShouldSendStats; }
         }
 
-        public void UpdateShouldSendStats(bool flag)
+        public void UpdateShouldSendStats(bool shouldSend)
         {
-            _ShouldSendStats = flag;
+            _ShouldSendStats = shouldSend;
         }
 
         public bool ShouldTopoSort
@@ -885,15 +884,15 @@ namespace IXNETEC.Services
                 }
 
                 //index-chart
-                if (UserWorldMapDictionary.ContainsKey(3)
-                    && UserWorldMapDictionary[3].IsOwned)
+                if (UserWorldMapDictionary.ContainsKey(WorldMap.Spooky)
+                    && UserWorldMapDictionary[WorldMap.Spooky].IsOwned)
                 {
                     UpdateIndexChart();
                 }
 
                 //lend-chart
-                if (UserWorldMapDictionary.ContainsKey(5)
-                    && UserWorldMapDictionary[5].IsOwned)
+                if (UserWorldMapDictionary.ContainsKey(WorldMap.England)
+                    && UserWorldMapDictionary[WorldMap.England].IsOwned)
                 {
                     UpdateLendChart();
                 }

@@ -1,6 +1,4 @@
-using System;
 using System.Linq;
-using System.Collections.Generic;
 using UnityEngine;
 using Melsatra;
 
@@ -236,7 +234,7 @@ namespace IXNETEC.Services
                 Amounts = new float[maxCount];
                 for (var i = 0; i < maxCount; i++)
                 {
-                    Amounts[i] = (float) 0;
+                    Amounts[i] = 0f;
                 }
             }
 
@@ -274,7 +272,7 @@ namespace IXNETEC.Services
                 // A zero count returns 0, even if Amounts still holds leftover values.
                 if (_count == 0)
                 {
-                    return (float)0;
+                    return 0f;
                 }
 
                 // Example: with Amounts[0] = 2 and Amounts[3] = 1.5, GetAmount(3) is 3.5, while
@@ -431,9 +429,9 @@ namespace IXNETEC.Services
             {
                 var rtl = GetActiveUserTraderList(0, false);
 
-                var sleeepingTraders = rtl.Where(x => x.ActionType == "IdleSleep");
+                var sleepingTraders = rtl.Where(x => x.ActionType == "IdleSleep");
 
-                foreach (var trader in sleeepingTraders)
+                foreach (var trader in sleepingTraders)
                 {
                     WakeUpTrader(trader);
                 }

@@ -1,8 +1,6 @@
-using SQLite4Unity3d;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TapjoyUnity;
 using IXNETEC.Business;
 using IXNETEC.Models;
 using UnityEngine;
@@ -112,7 +110,7 @@ namespace IXNETEC.Services
                 // several tiers of one type from creating duplicates.
                 if (!UserAchievementList.Any(x => x.AchievementType == achievement.AchievementType))
                 {
-                    UserAchievement userAchievevement = new UserAchievement()
+                    UserAchievement userAchievement = new UserAchievement()
                     {
                         AchievementType = achievement.AchievementType,
                         Rating = 0,
@@ -120,9 +118,9 @@ namespace IXNETEC.Services
                     };
                     // The row is created in the database before it joins the cached list. The tier
                     // is linked afterwards, starting from rating 0.
-                    UserAchievementDao.Create(userAchievevement);
-                    UserAchievementList.Add(userAchievevement);
-                    userAchievevement.Achievement = GetAchievement(userAchievevement.AchievementType, userAchievevement.Rating);
+                    UserAchievementDao.Create(userAchievement);
+                    UserAchievementList.Add(userAchievement);
+                    userAchievement.Achievement = GetAchievement(userAchievement.AchievementType, userAchievement.Rating);
                 }
             }
         }
@@ -134,8 +132,7 @@ namespace IXNETEC.Services
             {
                 if (userAchievement != null && userAchievement.Achievement != null && !string.IsNullOrEmpty(userAchievement.Achievement.SocialAchievementId))
                 {
-                    string socialAchievementId = userAchievement.Achievement.SocialAchievementId;
-                    socialAchievementId = GetGooglePlayAchievementId(userAchievement.Achievement.SocialAchievementId);
+                    string socialAchievementId = GetGooglePlayAchievementId(userAchievement.Achievement.SocialAchievementId);
                     // Progress is a fraction of the current tier's target. For example, 30 of 100
                     // gives 0.3. It is not capped, so a total past the target gives more than 1.
                     float progress = (float)((double)userAchievement.Amount / (double)userAchievement.Achievement.Amount);
@@ -223,19 +220,19 @@ namespace IXNETEC.Services
                         // Only world maps 1, 2, 3 and 5 are checked, and only once that map is
                         // unlocked. Any other map leaves worldMapId at 0 and skips the check.
                         int worldMapId = 0;
-                        if (achievementId == "MaxCoinUS" && IsUnlockedWorldMap(1))
+                        if (achievementId == "MaxCoinUS" && IsUnlockedWorldMap(WorldMap.US))
                         {
                             worldMapId = 1;
                         }
-                        else if (achievementId == "MaxCoinJapan" && IsUnlockedWorldMap(2))
+                        else if (achievementId == "MaxCoinJapan" && IsUnlockedWorldMap(WorldMap.Japan))
                         {
                             worldMapId = 2;
                         }
-                        else if(achievementId == "MaxCoinSpooky" && IsUnlockedWorldMap(3))
+                        else if(achievementId == "MaxCoinSpooky" && IsUnlockedWorldMap(WorldMap.Spooky))
                         {
                             worldMapId = 3;
                         }
-                        else if (achievementId == "MaxCoinEngland" && IsUnlockedWorldMap(5))
+                        else if (achievementId == "MaxCoinEngland" && IsUnlockedWorldMap(WorldMap.England))
                         {
                             worldMapId = 5;
                         }
@@ -251,8 +248,7 @@ namespace IXNETEC.Services
                     
                     if (isReport && SocialService != null && !string.IsNullOrEmpty(userAchievement.Achievement.SocialAchievementId))
                     {
-                        string socialAchievementId = userAchievement.Achievement.SocialAchievementId;
-                        socialAchievementId = GetGooglePlayAchievementId(userAchievement.Achievement.SocialAchievementId);
+                        string socialAchievementId = GetGooglePlayAchievementId(userAchievement.Achievement.SocialAchievementId);
                         Debug.Log("report achievement - " + socialAchievementId);
                         // Reports 100 as full completion. If the service has not initialised yet,
                         // the report is only logged and is not queued here.
@@ -346,8 +342,7 @@ namespace IXNETEC.Services
 
                     if (isReport && SocialService != null && !string.IsNullOrEmpty(userAchievement.Achievement.SocialAchievementId))
                     {
-                        string socialAchievementId = userAchievement.Achievement.SocialAchievementId;
-                        socialAchievementId = GetGooglePlayAchievementId(userAchievement.Achievement.SocialAchievementId);
+                        string socialAchievementId = GetGooglePlayAchievementId(userAchievement.Achievement.SocialAchievementId);
                         Debug.Log("report achievement - " + socialAchievementId);
                         if (SocialService.Inited)
                         {
@@ -647,7 +642,7 @@ namespace IXNETEC.Services
                 // Starts at 1 so the result is a multiplier. For example, a 0.2 trade buff plus
                 // 0.15 from skills gives 1.35.
                 float coinTapBuff = 1;
-                coinTapBuff += GetMajotTradeBuffAmount();
+                coinTapBuff += GetMajorTradeBuffAmount();
                 coinTapBuff += _coinTapAddAmount;
                 if (HasDecorationSkill(402))
                 {
@@ -661,7 +656,7 @@ namespace IXNETEC.Services
             }
         }
 
-        private float GetMajotTradeBuffAmount()
+        private float GetMajorTradeBuffAmount()
         {
             return GetUserSkillBuffAmount(KingArthurRewardTraderId, false);
         }
@@ -700,7 +695,7 @@ namespace IXNETEC.Services
             get
             {
                 float katchingMomentBuff = 1;
-                katchingMomentBuff += GetMajotTradeBuffAmount();
+                katchingMomentBuff += GetMajorTradeBuffAmount();
                 return katchingMomentBuff;
             }
         }
@@ -990,7 +985,7 @@ namespace IXNETEC.Services
         private object _currencyLock = new object();
         private object _playerLock = new object();
 
-        #region IndexChart
+        #region Easter Egg
         private readonly string[] EasterEggNameList = new string[] { "king arthur" };
         #endregion
 
@@ -998,7 +993,7 @@ namespace IXNETEC.Services
         private object _tutorialLock = new object();
         #endregion
 
-        #region PlayerLimitedSkill
+        #region GameProgress
         private object gameProgressLock = new object();
         #endregion
 
